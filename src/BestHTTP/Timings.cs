@@ -1,0 +1,5 @@
+using BestHTTP.Extensions;
+
+namespace BestHTTP
+{
+}

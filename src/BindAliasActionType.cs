@@ -1,0 +1,5 @@
+public struct BindAliasActionType
+{
+	public static string kGtResponseBindType = "bindAlias";
+	public static string kGtResponseUnBindType = "unbindAlias";
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+using Client.Messaging.Extensions;
+
+// ReSharper disable once CheckNamespace
+namespace Client.Messaging
+{
+    public static class MessageBusGameObjectExtensions
+	{
+		public static MessageBusSubscriber SubcribeToMessage<T>(this GameObject gameObject, string messageKey)
+		{
+			var subscriber = gameObject.GetComponent<MessageBusSubscriber>() ?? gameObject.AddComponent<MessageBusSubscriber>();
+			subscriber.Subcribe<T>(messageKey);
+
+			return subscriber;
+		}
+
+		public static MessageBusSubscriber CreateSubscriber(this GameObject gameObject)
+		{
+			return gameObject.GetComponent<MessageBusSubscriber>() ?? gameObject.AddComponent<MessageBusSubscriber>();
+		}
+
+		public static MessageBusSubscriber GetSubscriber(this GameObject gameObject)
+		{
+			return gameObject.GetComponent<MessageBusSubscriber>();
+		}
+	}
+}

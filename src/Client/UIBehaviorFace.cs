@@ -1,0 +1,58 @@
+using Client.Game.Code;
+using LitJson;
+using UnityEngine;
+
+namespace Client
+{
+	/// <summary>
+	/// Face block whose number parameter defaults to one. Its expression is held as BehaviorTurn
+	/// while a BehaviorFace is created.
+	/// </summary>
+	public class UIBehaviorFace : UICodeBehavior, IParamNumber
+    {
+        private UIIntVal m_Number;
+
+        public BehaviorTurn codeState
+        {
+            get { return (BehaviorTurn)m_Expression; }
+            set { base.codeState = value; }
+        }
+
+        public UIIntVal number
+        {
+            get { return m_Number; }
+            set { m_Number = value; }
+        }
+
+        protected override void OnAwake()
+        {
+            codeState = new BehaviorFace();
+            // The number icon is optional; without it Save leaves codeState.number untouched.
+            m_Number = GetComponentInChildren<UIIntValIcon>();
+            if (m_Number != null)
+            {
+                m_Number.Initialize();
+                m_Number.paramNumber = this;
+                m_Number.val = IntVal.one;
+            }
+            base.OnAwake();
+        }
+
+        public override void Save()
+        {
+            base.Save();
+            if (m_Number != null)
+            {
+                m_Number.Save();
+                codeState.number = m_Number.val;
+            }
+        }
+
+        public override void DeserializeParam(JsonData jsonData)
+        {
+            // Deserialises into the existing icon in place; the returned value is not kept.
+            DeserializeNumber(jsonData, m_Number);
+            base.DeserializeParam(jsonData);
+        }
+    }
+}
