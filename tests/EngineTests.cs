@@ -1,0 +1,51 @@
+using Client.Game.Vision;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+    // Scripts of the game that lean on the engine's clock and input.
+    public class EngineTests
+    {
+        [Fact]
+        public void FixedStepsFollowTheSimulatedClockAndTimeScale()
+        {
+            var deck = new GameObject("deck").AddComponent<VisionNpcDeck>();
+            int calls = 0;
+            deck.Init(() => calls++);
+            Engine.RunSeconds(1f);
+            Assert.InRange(calls, 49, 51);
+
+            Time.timeScale = 0f;
+            calls = 0;
+            Engine.RunSeconds(1f);
+            Time.timeScale = 1f;
+            Assert.Equal(0, calls);
+            Object.DestroyImmediate(deck.gameObject);
+        }
+
+        [Fact]
+        public void DraggedUiStaysInsideTheMarkedBox()
+        {
+            var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+            foreach (var mark in new[] { "Top:0,800", "Down:0,200", "Left:300,0", "Right:900,0" })
+            {
+                var parts = mark.Split(':', ',');
+                new GameObject(parts[0]).transform.position = new Vector3(float.Parse(parts[1]), float.Parse(parts[2]));
+            }
+            var target = new GameObject("far", typeof(RectTransform), typeof(UnityEngine.UI.Image));
+            target.transform.SetParent(canvas.transform, false);
+            target.transform.position = new Vector3(1800, 1000);
+            var card = new GameObject("card", typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(DragUI));
+            card.transform.SetParent(canvas.transform, false);
+            card.transform.position = new Vector3(500, 500);
+
+            EventSystem.Drag(card, target);
+
+            Assert.Equal(new Vector3(900, 800), card.transform.position);
+            foreach (var name in new[] { "Canvas", "Top", "Down", "Left", "Right" }) Object.DestroyImmediate(GameObject.Find(name));
+        }
+    }
+}
