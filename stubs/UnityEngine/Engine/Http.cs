@@ -9,7 +9,7 @@ using System.Threading;
 namespace UnityEngine.StandIn
 {
     /// <summary>One request on its way; Start runs it on a thread-pool thread and calls done there.</summary>
-    internal sealed class HttpTransfer
+    public sealed class HttpTransfer
     {
         public string Url, Method = "GET", ContentType;
         public byte[] Body;
