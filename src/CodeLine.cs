@@ -1,4 +1,3 @@
-using DataHelper;
 using UnityEngine;
 using XLua;
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ConsoleLogData = Client.LogManager.ConsoleLogData;
 
 public class DefaultLogAdapter : ILogAdapter {
 

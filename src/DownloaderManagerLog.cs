@@ -1,3 +1,4 @@
+using Client;
 using LitJson;
 using System.Security.Cryptography;
 using System.Text;

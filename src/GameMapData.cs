@@ -1,6 +1,5 @@
 using Client;
 using Client.Framework;
-using Client.GameEvent;
 using System;
 using System.Collections.Generic;
 

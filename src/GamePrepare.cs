@@ -1,4 +1,5 @@
 using BestHTTP;
+using Client;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security;

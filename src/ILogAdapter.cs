@@ -1,3 +1,5 @@
+using ConsoleLogData = Client.LogManager.ConsoleLogData;
+
 /// <summary>
 /// Log backend contract. Entries reach the console through the delegate handed to
 /// SetAddLogInConsoleDelegate.

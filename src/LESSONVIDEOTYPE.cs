@@ -7,5 +7,8 @@ public enum LESSONVIDEOTYPE
     NORMAL = 0, 
     
     //节假日课件
-    HOLIDAY = 1
+    HOLIDAY = 1,
+
+    //主课件
+    MAIN = NORMAL
 }

@@ -80,6 +80,10 @@ public static class MessageKey
     /// </summary>
     public const string CODING_TIMER_RESUME = "coding_timer_reusme";
 
+    public const string CodingTimerPause = CODING_TIMER_PAUSE;
+
+    public const string CodingTimerResume = CODING_TIMER_RESUME;
+
     #endregion
     /// <summary>
     /// 刷新用户信息 金币

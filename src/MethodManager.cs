@@ -1,3 +1,4 @@
+using Client;
 using ILRuntime.Runtime.Enviorment;
 using System;
 using System.Collections;

@@ -15,8 +15,6 @@ using Org.BouncyCastle.Crypto.Encodings;
 using LitJson;
 using Org.BouncyCastle.Crypto.Modes;
 using Client.Framework;
-using Client.MiniGame;
-using Client.StartUp;
 
 
 /// <summary>

@@ -1,10 +1,7 @@
 using UnityEngine;
 using LitJson;
 using Client;
-using Client.NNetWork;
 using Ookii.Dialogs;
-using System.Windows.Forms;
-using Schema;
 using XLua;
 
 /// <summary>

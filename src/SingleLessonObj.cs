@@ -5,7 +5,6 @@ using Client.Resource;
 using System;
 using UnityEngine.UI;
 using XLua;
-using DataHelper;
 
 /// <summary>
 /// One lesson tile, showing its stars and marking the current lesson, or showing a lock when it is

@@ -12,4 +12,8 @@ public enum UITITLEBARTYPE
     RULE = 1 << 4,//16
     BACK = 1 << 5,//32
     MAX = 1 << 6,//64
+    NONE = None,
+    NEED_LIFE = LIFECOUNT,
+    NEED_COIN = COIN,
+    SETTING = 1 << 7,//128
 }

@@ -1,9 +1,8 @@
 using System.Collections;
 using UnityEngine;
 using Client;
-using Client.NNetWork;
+using cn.sharesdk.unity3d;
 using System;
-using Schema;
 using Client.Framework;
 using LitJson;
 using XLua;

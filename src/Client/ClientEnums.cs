@@ -17,7 +17,8 @@ namespace Client
     public enum CoursePromptType
     {
         STAR,
-        PREPARE
+        PREPARE,
+        LIVE = STAR
     }
 
     public enum DIYWCTYPE

@@ -56,7 +56,7 @@ namespace Client
                             // url, workId, id, worksType, 1, token, user token.
                             webUrlParam = new WebUrlParam()
                             {
-                                m_params = new string[6] {GameData.ConfigData.BianChengApiH5WorkPreviewUrl, "workId", m_worksInfoData.workId.ToString(),
+                                m_params = new string[7] {GameData.ConfigData.BianChengApiH5WorkPreviewUrl, "workId", m_worksInfoData.workId.ToString(),
                               "worksType","1", "token", playerSetting.playerData.UserToken},
                                 isProtrait = false,
                                 isNeedNav = false
@@ -66,7 +66,7 @@ namespace Client
                         {
                             webUrlParam = new WebUrlParam()
                             {
-                                m_params = new string[6] {GameData.ConfigData.BianChengApiH5IdeUrl, "sectionId", m_worksInfoData.sectionId.ToString(),
+                                m_params = new string[7] {GameData.ConfigData.BianChengApiH5IdeUrl, "sectionId", m_worksInfoData.sectionId.ToString(),
                               "worksType","1", "token", playerSetting.playerData.UserToken},
                                 isProtrait = false,
                                 isNeedNav = false

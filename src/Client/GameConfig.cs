@@ -73,13 +73,21 @@ namespace Client
             get { return PathUtils.CombinePath(new string[] { PathUtils.GameConfigWWWPath, Global.strBaseConfigName }); }
         }
 
-        private GameConfig()
+        internal GameConfig()
         { 
         }
  
         public void Init()        
         {
             Load(GameConfigFile);
+        }
+
+        /// <summary>
+        /// The host shell's start names its method package; every package reads the same file.
+        /// </summary>
+        public void Init(string methodName)
+        {
+            Init();
         }
 
         public void ReInit(string localPath)
@@ -97,7 +105,7 @@ namespace Client
         {
             try
             {
-                XmlNode configNode = FileUtils.ReadXMLFile(pathConfig).SelectSingleNode("gameconfig");
+                XmlNode configNode = ReadXMLFile(pathConfig).SelectSingleNode("gameconfig");
                 
                 XmlElement elNodeUpdate = configNode.SelectSingleNode("cdnurl") as XmlElement;
                 m_BaseUrl_ = elNodeUpdate.GetAttribute("baseurl");

@@ -49,6 +49,21 @@ namespace Client
             Game_Face,
         }
 
+        /// <summary>
+        /// The step types as the guide window names them, numbered as GuideType.
+        /// </summary>
+        public enum GuideTypeEnum
+        {
+            GuideTypeOnlyClick = (int)GuideType.Click,
+            GuideTypeDraging = (int)GuideType.Drag,
+            GuideTypeExplain = (int)GuideType.Explain,
+            GuideTypeCircle = (int)GuideType.Game_Static,
+            GuideTypeReadme = (int)GuideType.Game_Repeat,
+            GuideTypeRouting = (int)GuideType.Game_Route,
+            GuideTypeTurn = (int)GuideType.Game_Turn,
+            GuideTypeFace = (int)GuideType.Game_Face,
+        }
+
         public enum GuideDirectEnum
         {
             None = -1,
@@ -69,6 +84,8 @@ namespace Client
             OrderCmd = 3,
             /// <summary>设置变量值</summary>
             AddVar = 4,
+            /// <summary>删除指令，箭头指向执行区的空位</summary>
+            DelCmdby3 = 5,
         }
         public enum GuideCircleAnimEnum
         {

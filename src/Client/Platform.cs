@@ -1,4 +1,3 @@
-using LIBCOM_MOBILE;
 using UnityEngine;
 
 namespace Client

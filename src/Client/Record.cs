@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using LitJson;
 using System;
-using ZyGames.UI;
 using Client.Framework;
 
 

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.AI;
-using ZyGames.UI;
 using UnityEngine;
 using System;
-using LIBCOM_MOBILE;
 using Client.Game;
-using Service.LogicImpl;
 
 namespace Client
 {

@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static Client.UI.UIMainPanel;
 using static UnityEngine.UI.Dropdown;
 using UnityEngine;
 using Chinar;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using Client.Game.Code;
 using UnityEngine;
 namespace Client
 {

@@ -2,14 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Client.UI;
 
-using Ratel;
 using System;
 using Client.Framework;
-using Base.Utils;
 using Client.Messaging;
 using DG.Tweening;
-using Client.NativePlugin.MediaLibrary;
-using Client.Robot;
 using Client.NativePlugin;
 
 namespace Client

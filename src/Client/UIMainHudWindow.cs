@@ -1,7 +1,6 @@
 using Client.Framework;
 using Client.UI;
 using DG.Tweening;
-using NetWork_Framework;
 using Spine.Unity;
 using SuperScrollView;
 using System;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static Client.Framework.BuyCourseRsp;
-using static Client.ResourceFilesProcessSystem.ResFileProSys;
 using static CommonNetRequest;
 
 namespace Client

@@ -1,7 +1,6 @@
 using Client.Framework;
 using Client.Messaging;
 using Client.UI;
-using Client.XUI.Prom;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;

@@ -39,7 +39,7 @@ namespace Client
             base.Init();
             if (versionText != null)
             {
-                versionText.text = ClientVersion.GetViewVersion();
+                versionText.text = ClientVersion.Singleton.GetViewVersion();
             }
         }
 

@@ -34,8 +34,8 @@ namespace Client
 
         public void OnCardBuyLevelClick()
         {
-            // Any result other than NONE means too few coins, so no unlock request is sent.
-            if (UITools.CheckEnough(GROWTHTYPE.GOLDCOINS, GameData.mapData.openMapLearningCardNum * 60) != JUMP_STORE_TYPE.NONE)
+            // Any result other than OK means too few coins, so no unlock request is sent.
+            if (UITools.CheckEnough(GROWTHTYPE.GOLDCOINS, GameData.mapData.openMapLearningCardNum * 60) != UITools.RESULT.OK)
             {
                 return;
             }

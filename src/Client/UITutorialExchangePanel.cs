@@ -81,10 +81,10 @@ namespace Client
                 DataRecord.RecordToUmeng(DATA_RECORD_TYPE.CODE_LEVEL_LOSE_LEARN_BUY_GOLD_CLICK);
 
             }
-            // Any result other than NOENOUGH.NULL means the balance is short, so no request is
+            // Any result other than RESULT.OK means the balance is short, so no request is
             // sent.
             if (UITools.CheckEnough(GROWTHTYPE.GOLDCOINS,
-                this.m_mapListData.Coinprice) != UITools.NOENOUGH.NULL)
+                this.m_mapListData.Coinprice) != UITools.RESULT.OK)
             {
                 return;
             }
@@ -107,7 +107,7 @@ namespace Client
 
             }    
             if (UITools.CheckEnough(GROWTHTYPE.LEARNINGCARD,
-                this.m_mapListData.Videoprice) != UITools.NOENOUGH.NULL)
+                this.m_mapListData.Videoprice) != UITools.RESULT.OK)
             {
                 return;
             }

@@ -1,5 +1,4 @@
 using Client.Framework;
-using GameData;
 using UnityEngine;
 using UnityEngine.UI;
 

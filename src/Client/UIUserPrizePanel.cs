@@ -2,7 +2,6 @@ using Client.Framework;
 using Client.UI;
 using System;
 using System.Collections.Generic;
-using Ratel;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -90,7 +89,7 @@ namespace Client
 
         void JsonParse(string jsonStr)
         {
-            MJson.ParseArray(UJson.ToObject(jsonStr), out m_currenRewardListData);
+            MJson.ParseArray(UJson.ToObject(jsonStr), ref m_currenRewardListData);
         }
 
         public UserPrizeItem AddItem(PrizedetailData data)

@@ -1,5 +1,5 @@
 using Client.Framework;
-using GameData;
+using static Client.GameData;
 using UnityEngine;
 using UnityEngine.UI;
 

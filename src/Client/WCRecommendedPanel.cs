@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Events;
 using System.Collections.Generic;
+using Client.Framework;
 using Client;
 using Client.UI;
 using Client.Resource;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Client.Framework;
 
 namespace Client {
     /// <summary>

@@ -1,5 +1,5 @@
 using Client;
-using Client.ActorConfig;
+using static Client.ActorConfig;
 using Client.Game;
 using Client.Game.Vision;
 using Client.Game.Map;

@@ -2,8 +2,6 @@ using BestHTTP.Forms;
 
 namespace Client.Framework
 {
-    public delegate void RequestCallback(NHSender message);
-
     /// <summary>
     /// Base class for API requests. Subclasses set the api, URL type, method and body, and create
     /// the receiver.

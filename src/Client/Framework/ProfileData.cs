@@ -1113,6 +1113,17 @@ namespace Client.Framework
             ParseArray<T>(subJD, ref list, action);
         }
 
+        public static void Parse<T>(LitJson.JsonData jd, string key, ref T value) where T : MJson, new()
+        {
+            LitJson.JsonData subJD = ParseSubData(jd, key);
+            if (subJD == null)
+                return;
+
+            if (value == null)
+                value = new T();
+            value.Parse(subJD);
+        }
+
         #endregion
 
         #region ParseArray

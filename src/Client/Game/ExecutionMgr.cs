@@ -85,7 +85,7 @@ namespace Client.Game
             }
             // States past Failed count as terminal; m_IsGameOver guards GameOver so the message is
             // sent once until Restore or Clear.
-            if (m_MainFunc.state > CodeState.CodeStateType.Failed && !m_IsGameOver)
+            if (m_MainFunc.state > ExeState.Failed && !m_IsGameOver)
             {
                 m_IsGameOver = true;
                 GameOver();

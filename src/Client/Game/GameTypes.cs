@@ -13,7 +13,8 @@ namespace Client.Game
         Up,
         Right,
         Down,
-        Left
+        Left,
+        Top = Up
     }
 
     public enum LevelPlotType

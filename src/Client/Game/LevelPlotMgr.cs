@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Client.Game.Code;
-using Vision;
 using UnityEngine;
 using Client.UI;
 using Client.Game.Vision;
@@ -121,7 +120,7 @@ namespace Client.Game
             }
             // m_IsGameOver keeps GameOver to one call per scene; StartExecute clears it for the
             // next.
-            if (m_CodeBlock.state > CodeState.CodeStateType.Failed && !m_IsGameOver)
+            if (m_CodeBlock.state > ExeState.Failed && !m_IsGameOver)
             {
                 m_IsGameOver = true;
                 GameOver();

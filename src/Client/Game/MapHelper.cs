@@ -1,4 +1,5 @@
 using Client.Game.Map;
+using Client.Game.Role;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Client.Game

@@ -10,8 +10,20 @@ namespace Client.Game.Code
         None,
         Executing,
         Finish,
+        /// <summary>
+        /// Threshold: a finished run whose code is at most this reached no target.
+        /// </summary>
+        Succ,
         NotArriveTarget,
         ArriveTarget,
+        /// <summary>
+        /// Threshold: a move step whose code is below this still takes place.
+        /// </summary>
+        ToBroken,
+        /// <summary>
+        /// Threshold: a move ending with a code above this makes the player crash.
+        /// </summary>
+        WaitAction,
         Break,
         Error,
         OutOfRange,
@@ -28,6 +40,10 @@ namespace Client.Game.Code
         Waiting,
         Prepared,
         Executing,
+        /// <summary>
+        /// Threshold: the states above this are terminal (Finished, Break, Error).
+        /// </summary>
+        Failed,
         Finished,
         Break,
         Error
@@ -41,7 +57,9 @@ namespace Client.Game.Code
         ADD = 1,
         SUB = 2,
         MUL = 3,
-        DIV = 4
+        DIV = 4,
+        Add = ADD,
+        Subtract = SUB
     }
 
     public interface IBehaviorExecutor

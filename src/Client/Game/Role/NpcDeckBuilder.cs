@@ -159,7 +159,7 @@ namespace Client.Game.Role {
 
                     var mapGridData = MapHelper.GetForwardGridByFriend(rectData, (DirectionType)i, friend);
                     foreach (var grid in mapGridData) {
-                        int obstacles = MapHelper.CheckObstacle(grid);
+                        ObstaclesType obstacles = MapHelper.CheckObstacle(grid);
                         if (Actor.HasType(obstacles, ObstaclesType.DropDeck)) {
 
                             var point = MapHelper.GetForwardPoint(rectData, (DirectionType)i);

@@ -372,9 +372,11 @@ namespace UnityEngine.EventSystems
         }
 
         // Unity's raycast cannot reach an object under a CanvasGroup that does not block raycasts.
+        // The input module sends nothing while the scene's EventSystem is disabled.
         static bool Reachable(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
+            if (current == null && Object.FindObjectOfType<EventSystem>() != null) return false;
             for (var t = go.transform; t != null; t = t.parent)
             {
                 foreach (var group in t.GetComponents<CanvasGroup>())
@@ -465,7 +467,7 @@ namespace UnityEngine.EventSystems
         public static bool Type(GameObject go, string text, bool submit = true)
         {
             var field = go != null ? go.GetComponentInParent<InputField>() : null;
-            if (field == null || !field.IsActive() || !field.IsInteractable() || field.readOnly) return false;
+            if (field == null || !Reachable(go) || !field.IsActive() || !field.IsInteractable() || field.readOnly) return false;
             Click(field.gameObject);
             field.ActivateInputField();
             field.StandInType(text ?? "");

@@ -1,0 +1,95 @@
+// Part of the start (stubs/Player): lays the root objects of each scene as the game's Unity scenes held them.
+// Scripts are named by class and resolved in the game's assembly, so a scene lays what the build holds.
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        /// <summary>The first scene of the build: ClientInit boots the game and loads "Start".</summary>
+        public const string Boot = "Splash";
+
+        public static void Lay(string scene)
+        {
+            switch (scene)
+            {
+                case Boot:
+                    MainCamera();
+                    Root("ClientInit", "Client.ClientInit");
+                    break;
+                case "Start":
+                    new GameObject("aniRoot").transform.SetParent(MainCamera().transform, false);
+                    Root("ClientApp", "Client.ClientApp");
+                    UiRoot("UIWindowRoot", "Client.UI.WindowRoot");
+                    Root("EventSystem", "UnityEngine.EventSystems.EventSystem");
+                    Root("ShareSDK", "cn.sharesdk.unity3d.ShareSDK");
+                    break;
+                case "Begin":
+                    new GameObject("aniRoot").transform.SetParent(MainCamera().transform, false);
+                    var home = new GameObject("homeCamera");
+                    home.tag = "homeCamera";
+                    new GameObject("homeCamera").transform.SetParent(home.transform, false);
+                    break;
+                case "Coding":
+                    Add(MainCamera(), "Client.Game.CodingCameraControl");
+                    break;
+                case "Login":
+                    MainCamera();
+                    break;
+                case "MapEditor":
+                case "_MapEditorScene":
+                    Add(MainCamera(), "MapEditor.MECameraControl");
+                    UiRoot("Canvas", null);
+                    Root("MapContainer", "MapEditor.MapContainer");
+                    Root("EventSystem", "UnityEngine.EventSystems.EventSystem");
+                    Root("MainEntrance", "MapEditor.MainEntrance");
+                    break;
+                default:
+                    Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings");
+                    break;
+            }
+        }
+
+        static GameObject MainCamera()
+        {
+            var go = new GameObject("Main Camera");
+            go.tag = "MainCamera";
+            var camera = go.AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 5.4f;
+            go.transform.position = new Vector3(0, 0, -10);
+            return go;
+        }
+
+        static GameObject UiRoot(string name, string script)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.AddComponent<Canvas>();
+            go.AddComponent<UnityEngine.UI.CanvasScaler>();
+            go.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+            if (script != null) Add(go, script);
+            return go;
+        }
+
+        static GameObject Root(string name, string script)
+        {
+            var go = new GameObject(name);
+            Add(go, script);
+            return go;
+        }
+
+        static void Add(GameObject go, string script)
+        {
+            var type = FindType(script);
+            if (type == null) Debug.LogWarning("[Player] script " + script + " is not in the build; " + go.name + " is laid without it");
+            else go.AddComponent(type);
+        }
+
+        public static Type FindType(string fullName)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(t => t != null);
+        }
+    }
+}
