@@ -887,7 +887,7 @@ public class CommonNetRequest : TSingleton<CommonNetRequest>
     /// </summary>
     /// <param name="workType"></param>
     /// <param name="callBack"></param>
-    public void ReqMoreWorksDataByType(WorkType workType, System.Action<List<WorkInfoData>> callBack)
+    public void ReqMoreWorksDataByType(Client.WorkType workType, System.Action<List<WorkInfoData>> callBack)
     {
         LogManager.Log("workType = " + workType + "   " + (int)workType);
         var req = new GetWorksMoreReq((int)workType);

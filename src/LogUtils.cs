@@ -44,4 +44,11 @@ public static class LogUtils
     {
         Debug.LogException(e);
     }
+
+    /// <summary>
+    /// The hot-fix code runs through reflection, so no log call of it needs redirecting.
+    /// </summary>
+    public static void LogCLRRedirection(ILRuntime.Runtime.Enviorment.AppDomain appDomain)
+    {
+    }
 }

@@ -1,53 +1,41 @@
-using System.Reflection;
-using Client;
+using Client.Game.Code;
+using Client.Game.Vision;
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    // DOTween moves run by the game's windows on the simulated clock.
+    // DOTween moves of the game's characters on the simulated clock.
     public class TweenTests
     {
-        static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
         [Fact]
-        public void CoursePanelClosesOnlyWhenItsShrinkTweenHasFinished()
+        public void PlayerMoveEndsWhenItsTweenHasArrived()
         {
-            Vector3 oldHudButton = Global.hudBtnV3;
-            Global.hudBtnV3 = new Vector3(4f, 2f, 0f);
-            var go = new GameObject("UICoursePanel", typeof(RectTransform));
-            go.SetActive(false);
-            var parent = new GameObject("Parent", typeof(RectTransform)).transform;
-            parent.SetParent(go.transform, false);
-            var rawImage = new GameObject("RawImage", typeof(RectTransform), typeof(RawImage)).GetComponent<RawImage>();
-            rawImage.transform.SetParent(go.transform, false);
-            var panel = go.AddComponent<UICoursePanel>();
-            SetField(panel, "parent", parent);
-            SetField(panel, "rawImage", rawImage);
-            go.SetActive(true);
+            var go = new GameObject("Player");
+            new GameObject("Model", typeof(Animator)).transform.SetParent(go.transform, false);
+            var player = go.AddComponent<VisionPlayer>();
             try
             {
-                panel.ToBack();
+                player.Init(1, 0, 0);
+                Vector3 start = player.transform.position;
+                Vector3 target = player.ForwardPositionForStep(1f);
+                bool left = false, arrived = false;
 
-                Engine.RunSeconds(0.15f);
-                Assert.True(go.activeSelf);
-                Assert.InRange(parent.localScale.x, 0.25f, 0.95f);
+                player.OnMoveAction(target, ErrorCode.Finish, () => left = true, () => arrived = true);
 
-                Engine.RunSeconds(0.2f);
-                Assert.False(go.activeSelf);
-                Assert.Equal(0.2f, parent.localScale.x, 3);
-                Assert.Equal(4f, parent.position.x, 3);
-                Assert.Equal(2f, parent.position.y, 3);
+                Engine.RunSeconds(0.35f);
+                Assert.False(arrived);
+                Assert.InRange(Vector3.Distance(start, player.transform.position), 0.3f, 0.7f);
+
+                Engine.RunSeconds(0.4f);
+                Assert.True(left);
+                Assert.True(arrived);
+                Assert.Equal(target, player.transform.position);
             }
             finally
             {
                 Object.DestroyImmediate(go);
-                Global.hudBtnV3 = oldHudButton;
             }
         }
     }

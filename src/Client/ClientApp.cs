@@ -22,10 +22,12 @@ namespace Client
         private bool m_bInitedBeforeDownload_ = false;
         private bool m_bInitedAfterDownload_ = false;
         private ClientManager m_sClientManager = null;
+        public static ClientApp Singleton { get; private set; }
 
         #region Unity Life Circle
         public void Awake()
         {
+            Singleton = this;
             DontDestroyOnLoad(transform.gameObject);
             // About 22 ms per frame at 45 fps.
             Application.targetFrameRate = 45;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Client.Framework;
+using Client.UI;
 using LitJson;
 
 namespace Client

@@ -54,7 +54,7 @@ namespace Client
         /// Returns null when config or function is missing or the prefab fails to load; the prefab
         /// must carry a UIExpression component.
         /// </summary>
-        public static UIExpression CreateCmdBase( CmdData cmdData , UIEditFuncPanel func , Transform parent )
+        public static UIExpression CreateCmdBase( CmdData cmdData , UIEditFuncPanel func , Transform parent = null )
         {
             if (null == cmdData || func == null )
                 return null;

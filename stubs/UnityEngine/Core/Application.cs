@@ -130,7 +130,7 @@ namespace UnityEngine
         }
     }
 
-    public static class SystemInfo
+    public sealed class SystemInfo
     {
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static string deviceModel { get { return "PC"; } }
