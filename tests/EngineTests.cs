@@ -27,6 +27,28 @@ namespace Tests
         }
 
         [Fact]
+        public void NetLoaderShowsItsSpinnerAfterOneScaledSecond()
+        {
+            new GameObject("UIWindowRoot", typeof(RectTransform), typeof(Canvas), typeof(Client.UI.WindowRoot));
+            var path = "Prefabs/UI/Common/UINetLoaderPanel";
+            Client.UI.UIManager.ShowWindow(path);
+            var spinner = Client.UI.UIManager.Singleton.GetWindow(path).transform.Find("loading").gameObject;
+            Time.timeScale = 0.5f;
+            Engine.RunSeconds(1.9f);
+            Assert.False(spinner.activeSelf);
+            Engine.RunSeconds(0.2f);
+            Time.timeScale = 1f;
+            Assert.True(spinner.activeSelf);
+
+            Client.UI.UIManager.HideWindow(path);
+            Client.UI.UIManager.ShowWindow(path);
+            Client.UI.UIManager.HideWindow(path);
+            Engine.RunSeconds(1.5f);
+            Assert.False(spinner.activeSelf);
+            Object.DestroyImmediate(GameObject.Find("UIWindowRoot"));
+        }
+
+        [Fact]
         public void DraggedUiStaysInsideTheMarkedBox()
         {
             var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));

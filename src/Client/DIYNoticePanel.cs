@@ -25,6 +25,7 @@ public class DIYNoticePanel : WWindow
     {
         base.Init();
         descText = transform.Find("Animation/desText").GetComponent<Text>();
+        descText.text = descString;
         closeBtn = transform.Find("Animation/imgBg/closeBtn").GetComponent<UIButtonExtension>();
         confirmBtn = transform.Find("Animation/imgBg/confirmBtn").GetComponent<UIButtonExtension>();
 

@@ -250,7 +250,7 @@ namespace Client
         /// <returns></returns>
         public string getRecordLogUrl()
         {
-            return "https://analytics.example/data/data/dot-log";
+            return TSingleton<GameConfig>.Singleton.DotLogBaseUrl + "/data/data/dot-log";
         }
 
         /// <summary>

@@ -17,6 +17,26 @@ namespace Client
         private string m_certificate = string.Empty;
         private string m_showLog = string.Empty;
 		private string m_ShowBundleVersion = string.Empty;
+        private string m_WxBaseUrl = "https://mp.weixin.qq.com";
+        private string m_DotLogBaseUrl = "https://analytics.example";
+
+        /// <summary>
+        /// The host of the WeChat QR-code images (optional element wxurl).
+        /// </summary>
+        public string WxBaseUrl
+        {
+            get { return m_WxBaseUrl; }
+            set { m_WxBaseUrl = value; }
+        }
+
+        /// <summary>
+        /// The host of the analytics dot-log (optional element dotlogurl).
+        /// </summary>
+        public string DotLogBaseUrl
+        {
+            get { return m_DotLogBaseUrl; }
+            set { m_DotLogBaseUrl = value; }
+        }
 
         public string DownLoadCDNURL
         {
@@ -146,6 +166,14 @@ namespace Client
                 XmlElement showBundleVersionNode = configNode.SelectSingleNode("showBundleVersion") as XmlElement;
                 // This element is optional; without it isShowBundleVersion is false.
                 m_ShowBundleVersion = showBundleVersionNode != null ? showBundleVersionNode.GetAttribute("code") : string.Empty;
+
+                // Both are optional; without them the QR code and the dot-log keep their own hosts.
+                XmlElement wxNode = configNode.SelectSingleNode("wxurl") as XmlElement;
+                if (wxNode != null)
+                    m_WxBaseUrl = wxNode.GetAttribute("baseurl");
+                XmlElement dotLogNode = configNode.SelectSingleNode("dotlogurl") as XmlElement;
+                if (dotLogNode != null)
+                    m_DotLogBaseUrl = dotLogNode.GetAttribute("baseurl");
             }
             catch (Exception e)
             {

@@ -34,7 +34,7 @@ namespace Client
         private UIButtonExtension BackBtn;
 
         private string mTicket;
-        private const string mWxurl = "https://mp.weixin.qq.com/cgi-bin/showqrcode?ticket=";
+        private string mWxurl { get { return TSingleton<GameConfig>.Singleton.WxBaseUrl + "/cgi-bin/showqrcode?ticket="; } }
 
         protected override void Init()
         {

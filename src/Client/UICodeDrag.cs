@@ -120,7 +120,7 @@ namespace Client
                 if (intVal != null)
                 {
                     intVal.Initialize();
-                    intVal.val.val = number;
+                    intVal.val = new IntVal(number);
                 }
                 return intVal;
             }

@@ -276,12 +276,12 @@ namespace Client
             if (data.workId != 0)
             {
                 HomeWork.GetComponentInChildren<Text>().text = "查看作业";
-                GoToWorkFull.GetComponentInChildren<Text>().text = "查看作业";
+                GoToWorkFull.GetComponentInChildren<Text>(true).text = "查看作业";
             }
             else
             {
                 HomeWork.GetComponentInChildren<Text>().text = "去做作业";
-                GoToWorkFull.GetComponentInChildren<Text>().text = "去做作业";
+                GoToWorkFull.GetComponentInChildren<Text>(true).text = "去做作业";
             }
         }
 
@@ -334,12 +334,12 @@ namespace Client
                         if (_filter.Contains(_playIndex))
                         {
                             HomeWork.GetComponentInChildren<Text>().text = "查看作业";
-                            GoToWorkFull.GetComponentInChildren<Text>().text = "查看作业";
+                            GoToWorkFull.GetComponentInChildren<Text>(true).text = "查看作业";
                         }
                         else
                         {
                             HomeWork.GetComponentInChildren<Text>().text = "去做作业";
-                            GoToWorkFull.GetComponentInChildren<Text>().text = "去做作业";
+                            GoToWorkFull.GetComponentInChildren<Text>(true).text = "去做作业";
                         }
 
                         if (_sectionDataList[_playIndex].isChallenge == 0)
@@ -1166,12 +1166,12 @@ namespace Client
                 if (_filter.Contains(index))
                 {
                     HomeWork.GetComponentInChildren<Text>().text = "查看作业";
-                    GoToWorkFull.GetComponentInChildren<Text>().text = "查看作业";
+                    GoToWorkFull.GetComponentInChildren<Text>(true).text = "查看作业";
                 }
                 else
                 {
                     HomeWork.GetComponentInChildren<Text>().text = "去做作业";
-                    GoToWorkFull.GetComponentInChildren<Text>().text = "去做作业";
+                    GoToWorkFull.GetComponentInChildren<Text>(true).text = "去做作业";
                 }
             }
             else

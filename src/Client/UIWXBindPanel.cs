@@ -17,7 +17,7 @@ namespace Client
 
         UIButtonExtension mCloseBtn;
 
-        const string mWxurl = "https://mp.weixin.qq.com/cgi-bin/showqrcode?ticket=";
+        string mWxurl { get { return GameConfig.Singleton.WxBaseUrl + "/cgi-bin/showqrcode?ticket="; } }
 
         /// <summary>
         /// 扫码ticket

@@ -12,7 +12,7 @@
 //          token with code 10001. GET answers content: /h5/* a blank page, *.mp4 an empty video,
 //          anything else a 1x1 PNG (images, the WeChat QR code at /cgi-bin/showqrcode).
 //
-// Log-in:  SMS code "123456" for any phone (a wrong code gives 20002); student number "10001",
+// Log-in:  SMS code "123456" for any phone (a wrong code gives 20002); student number "100010001" (the game asks for 9 or 10 characters),
 //          password "123456" (a wrong pair gives 20001). A phone's account is made on its first
 //          log-in. The WeChat QR code counts as scanned from the second /student/subscribeLogin
 //          poll on, always as the same WeChat user, who must bind a phone the first time.
@@ -345,6 +345,10 @@ namespace GameServer
             {
                 Reply(context.Response, 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes("<html><body></body></html>"));
             }
+            else if (path.StartsWith("/res/") && UploadedFile(path.Substring(5)) != null)
+            {
+                Reply(context.Response, 200, "image/jpeg", UploadedFile(path.Substring(5)));
+            }
             else if (path.EndsWith(".mp4"))
             {
                 Reply(context.Response, 200, "video/mp4", new byte[0]);
@@ -352,6 +356,14 @@ namespace GameServer
             else
             {
                 Reply(context.Response, 200, "image/png", s_Png);
+            }
+        }
+
+        byte[] UploadedFile(string key)
+        {
+            lock (m_Lock)
+            {
+                return m_State.Uploads.TryGetValue(key, out byte[] data) ? data : null;
             }
         }
 

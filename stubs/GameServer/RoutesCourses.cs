@@ -172,12 +172,12 @@ namespace GameServer
             return Ok("nouse", 0);
         }
 
-        /// <summary>Provinces for id 0, else the cities of that province.</summary>
+        /// <summary>The provinces for id 1 (the client's root region), else the cities of that province.</summary>
         JsonData GetCityInfo(Req r)
         {
             string[][] cities =
             {
-                new[] { "110000", "北京市", "0" }, new[] { "440000", "广东省", "0" }, new[] { "330000", "浙江省", "0" },
+                new[] { "110000", "北京市", "1" }, new[] { "440000", "广东省", "1" }, new[] { "330000", "浙江省", "1" },
                 new[] { "110100", "北京市", "110000" }, new[] { "440100", "广州市", "440000" }, new[] { "440300", "深圳市", "440000" },
                 new[] { "330100", "杭州市", "330000" }, new[] { "330200", "宁波市", "330000" }
             };

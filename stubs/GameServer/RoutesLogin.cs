@@ -31,7 +31,8 @@ namespace GameServer
             Auth("/user/addDevice", r => Ok("useless", 0));
             Auth("/v1/user/delAccount", DelAccount);
             Auth("/user/modifyInfo", ModifyInfo);
-            Auth("/user/getQiniuUpToken", r => Ok("upToken", "local-upload-token", "bucket", "local", "domain", Url("/res/")));
+            Auth("/user/getQiniuUpToken", r => Ok("upToken", UploadToken, "bucket", "local", "domain", Url("/res")));
+            Open("/qiniu/upload", Upload);
             Auth("/coding/userProfile2", UserProfile2);
         }
 
@@ -217,6 +218,23 @@ namespace GameServer
         {
             m_State.Remove(r.User);
             return Ok();
+        }
+
+        const string UploadToken = "local-upload-token";
+
+        /// <summary>The avatar upload (the cloud storage's part): the file, base64 in "file", is served at /res/KEY from then on.</summary>
+        JsonData Upload(Req r)
+        {
+            if (r.Str("token") != UploadToken)
+            {
+                return Fail(CodeRefused, "upload token invalid");
+            }
+            if (r.Str("key") == "" || r.Str("key").Contains("/"))
+            {
+                return Fail(CodeRefused, "bad key");
+            }
+            m_State.Uploads[r.Str("key")] = Convert.FromBase64String(r.Str("file"));
+            return Ok("key", r.Str("key"));
         }
 
         JsonData ModifyInfo(Req r)

@@ -211,10 +211,7 @@ namespace GameServer
             int[] life = LifeProducts.FirstOrDefault(p => p[0] == productId);
             if (life != null)
             {
-                if (byCoins)
-                {
-                    return Fail(CodeRefused, "只能用学习卡兑换");
-                }
+                // Lives are priced in learning cards whatever exchangeType the client sends (its life rows send 2).
                 if (a.Cards < life[1])
                 {
                     return Fail(CodeNotEnough, "学习卡不足");

@@ -207,7 +207,7 @@ namespace GameServer
     }
 
     /// <summary>
-    /// Everything the server keeps. Seeds: the student account 10001 / 123456 (with three works of
+    /// Everything the server keeps. Seeds: the student account 100010001 / 123456 (with three works of
     /// its own), two chapters of four levels, two courses (stage L1 and L2) and a holiday lesson,
     /// five leaderboard players with six published community works.
     /// </summary>
@@ -226,6 +226,8 @@ namespace GameServer
         public readonly List<Work> Works = new List<Work>();
         public readonly List<Bot> Bots = new List<Bot>();
 
+        /// <summary>Uploaded files (avatars) by key, served at /res/KEY.</summary>
+        public readonly Dictionary<string, byte[]> Uploads = new Dictionary<string, byte[]>();
         public readonly HashSet<int> CoursesBought = new HashSet<int>();
         public readonly HashSet<int> VideosBought = new HashSet<int>();
         public bool JoinCodeWeb;
@@ -253,7 +255,7 @@ namespace GameServer
                 Bots.Add(new Bot { Id = 20001 + i, Name = names[i], Ability = 60 + i * 70, Stars = 3 + i * 3, ThroughCount = 2 + i * 2 });
             }
             Account student = NewAccount();
-            student.StudentNo = "10001";
+            student.StudentNo = "100010001";
             student.Password = "123456";
             student.UserName = "小明";
 

@@ -1,6 +1,13 @@
 // The start (stubs/Player): does Unity's part and no more. It loads the boot scene (or --scene NAME), runs the frame
 // loop on the simulated clock, and turns typed commands (standard input, or --script FILE) into input:
 //   click PATH | type PATH TEXT | drag FROM TO | key NAME | wait SECONDS | screen | quit      (# starts a comment)
+//   pause on|off    the app goes to the background / comes back (OnApplicationPause to the running scripts)
+//   native JSON     a message from the native host app (NativeHost.Send)
+//   page PATH hybird://method/NAME?ARGS   a call from the web page in the window at PATH (its hybird:// bridge)
+//   choose PATH INDEX                     picks option INDEX of the dropdown at PATH
+//   key A+B                               taps keys together (key LeftControl+Q)
+//   gui LABEL                             clicks the immediate-mode GUI button with this label (OnGUI scripts)
+//   pick FILE|cancel                      the next photo picked from the device's library is this image file
 // PATH is an object's path from its root ("UIWindowRoot/Win(Clone)/BtnOk") or any tail of it ("BtnOk").
 using System;
 using System.Collections.Concurrent;
@@ -38,24 +45,25 @@ namespace Player
 
             SceneManager.SceneBuilder = Scenes.Lay;
             SceneManager.LoadNow(scene);
-            Run(script == null);
+            Run(s_Commands, script == null);
             return 0;
         }
 
-        static void Run(bool interactive)
+        /// <summary>Runs frames and the commands as they come, until the commands end (after the last one's wait) or the game quits.</summary>
+        public static void Run(BlockingCollection<string> commands, bool interactive)
         {
-            float waitUntil = 0f;
+            float waitUntil = Time.unscaledTime;
             while (!Application.QuitRequested)
             {
                 if (Time.unscaledTime >= waitUntil)
                 {
                     string line;
-                    if (s_Commands.TryTake(out line))
+                    if (commands.TryTake(out line))
                     {
                         waitUntil = Time.unscaledTime + Execute(line.Trim());
                         continue;
                     }
-                    if (s_Commands.IsCompleted) break;
+                    if (commands.IsCompleted) break;
                 }
                 Engine.Step();
                 // Real time passes too, so that the server's replies arrive while the frames run.
@@ -64,7 +72,7 @@ namespace Player
         }
 
         /// <summary>Carries out one command; returns the simulated seconds to run before the next one.</summary>
-        static float Execute(string line)
+        public static float Execute(string line)
         {
             if (line.Length == 0 || line.StartsWith("#")) return 0f;
             var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -84,18 +92,36 @@ namespace Player
                         Report(EventSystem.Drag(Find(parts[1]), Find(parts[2])), "nothing took the drop on " + parts[2]);
                         return 0.5f;
                     case "key":
-                        Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+                        foreach (var key in parts[1].Split('+')) Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+                        return 0.2f;
+                    case "gui":
+                        UnityEngine.StandIn.GUIDriver.Click(line.Substring(verb.Length).Trim());
+                        return 0.2f;
+                    case "pick":
+                        PickImage(line.Substring(verb.Length).Trim());
                         return 0.2f;
                     case "wait":
                         return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
                     case "screen":
                         ScreenPrinter.Print(Console.Out);
                         return 0f;
+                    case "page":
+                        Report(Page(Find(parts[1]), parts.Length > 2 ? parts[2] : ""), "no web page window at " + parts[1]);
+                        return 0.5f;
+                    case "choose":
+                        Report(EventSystem.ChooseOption(Find(parts[1]), int.Parse(parts[2])), "no such option of a dropdown at " + parts[1]);
+                        return 0.5f;
+                    case "pause":
+                        Broadcast("OnApplicationPause", parts[1] == "on");
+                        return 0.2f;
+                    case "native":
+                        NativeHost.Send(line.Substring(verb.Length).Trim());
+                        return 0.2f;
                     case "quit":
                         Application.Quit();
                         return 0f;
                     default:
-                        Console.WriteLine("unknown command: " + verb + " (click, type, drag, key, wait, screen, quit)");
+                        Console.WriteLine("unknown command: " + verb + " (click, type, drag, key, wait, screen, page, choose, pause, native, gui, pick, quit)");
                         return 0f;
                 }
             }
@@ -104,6 +130,54 @@ namespace Player
                 Console.WriteLine("command failed: " + e.Message);
                 return 0f;
             }
+        }
+
+        /// <summary>
+        /// A call from the web page to its window, as the page's hybird:// bridge delivers it: the window's
+        /// HyBirdCallBack gets {"url":URL}.
+        /// </summary>
+        static bool Page(GameObject go, string url)
+        {
+            foreach (var component in go.GetComponentsInParent<MonoBehaviour>())
+            {
+                var method = component.GetType().GetMethod("HyBirdCallBack", new[] { typeof(string) });
+                if (method == null) continue;
+                try
+                {
+                    method.Invoke(component, new object[] { "{\"url\":\"" + url.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}" });
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw e.InnerException;
+                }
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>Sends an application message to every running script, as Unity does (OnApplicationPause(bool) …).</summary>
+        static void Broadcast(string message, object arg)
+        {
+            foreach (var script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            {
+                if (!script.isActiveAndEnabled) continue;
+                for (var type = script.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    var method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { arg.GetType() }, null);
+                    if (method == null) continue;
+                    try { method.Invoke(script, new[] { arg }); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                    break;
+                }
+            }
+        }
+
+        /// <summary>The photo library stand-in of the game (Client.NativePlugin.MediaLibrary) hands out this file next.</summary>
+        static void PickImage(string file)
+        {
+            var library = Scenes.FindType("Client.NativePlugin.MediaLibrary");
+            if (library == null) throw new InvalidOperationException("the game has no photo library");
+            library.GetProperty("PickFile").SetValue(null, file == "cancel" ? null : Path.GetFullPath(file), null);
         }
 
         static void Report(bool done, string failure)

@@ -36,7 +36,9 @@ namespace Player
                     Add(MainCamera(), "Client.Game.CodingCameraControl");
                     break;
                 case "Login":
+                    // Log-out loads it behind the loading window; its root brings the start window back.
                     MainCamera();
+                    Root("ClientLogin", "Client.ClientLogin");
                     break;
                 case "MapEditor":
                 case "_MapEditorScene":

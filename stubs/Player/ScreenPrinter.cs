@@ -1,5 +1,5 @@
 // Part of the start (stubs/Player): prints what the screen shows: the active UI objects with their texts, input
-// fields, toggles and buttons, under each root.
+// fields, toggles and buttons, under each root; a web page window's browser shows its URL, a video player its video.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -41,6 +41,7 @@ namespace Player
                 string line = Describe(go);
                 if (line != null) output.WriteLine(PathOf(go) + "  " + line);
             }
+            foreach (var control in UnityEngine.StandIn.GUIDriver.Drawn) output.WriteLine("[gui] " + control);
             output.WriteLine("== end ==");
         }
 
@@ -53,6 +54,11 @@ namespace Player
             var text = go.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && go.GetComponentInParent<InputField>() == null)
                 return "\"" + text.text.Replace("\n", "\\n") + "\"";
+            var browser = go.GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>();
+            if (browser != null) return "[browser] " + browser.Url;
+            var video = go.GetComponent<RenderHeads.Media.AVProVideo.MediaPlayer>();
+            if (video != null && !string.IsNullOrEmpty(video.m_VideoPath))
+                return "[video " + (video.Control.IsPlaying() ? "playing" : "paused") + "] " + video.m_VideoPath;
             var selectable = go.GetComponent<Selectable>();
             if (selectable != null) return "[" + (selectable.IsInteractable() ? "button" : "disabled") + "]";
             var clickable = go.GetComponent<UnityEngine.EventSystems.IPointerClickHandler>();

@@ -310,7 +310,9 @@ namespace SuperScrollView
             {
                 return;
             }
-            if (mNeedFill)
+            // As the real list does every frame while its viewport has room: items the callback had none for yet are
+            // asked for again.
+            if (mNeedFill || mItemList.Count < mItemTotalCount)
             {
                 mNeedFill = false;
                 FillItems();

@@ -129,6 +129,10 @@ namespace UnityEngine.StandIn
                 else Guard(() => m.Invoke(item.owner, null));
             }
             foreach (var b in s_Behaviours.ToArray()) if (b.m_Running && b.m_Started) Call(b, "LateUpdate");
+            GUIDriver.Pass(Input.KeysDownThisFrame(), Input.HeldModifiers(), message =>
+            {
+                foreach (var b in s_Behaviours.ToArray()) if (b.m_Running && b.m_Started) Call(b, message);
+            });
             RunCoroutines(true);
             foreach (var d in s_Destroys.ToArray())
             {

@@ -282,9 +282,12 @@ namespace UnityEngine
                 if (b != null) b.OnDestroyed(wasActive);
                 c.m_Destroyed = true;
             }
+            var parent = m_Transform.parent;
             m_Transform.DetachFromParent();
             s_Roots.Remove(this);
             base.DestroyNow();
+            // As Unity: the parent hears that a child went.
+            if (parent != null) parent.SendHierarchyMessage("OnTransformChildrenChanged");
         }
 
         internal static void UnloadScene()

@@ -61,6 +61,7 @@ namespace UnityEngine
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             bool wasActive = gameObject.activeInHierarchy;
+            var oldParent = m_Parent;
             DetachFromParent();
             if (p == null) GameObject.Roots.Add(gameObject);
             else
@@ -76,6 +77,21 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             if (wasActive != gameObject.activeInHierarchy) gameObject.OnHierarchyActiveChanged(!wasActive);
+            // As Unity: the old and the new parent hear that their children changed, the object that its parent did.
+            if (oldParent != null) oldParent.SendHierarchyMessage("OnTransformChildrenChanged");
+            if (m_Parent != null) m_Parent.SendHierarchyMessage("OnTransformChildrenChanged");
+            SendHierarchyMessage("OnTransformParentChanged");
+        }
+
+        /// <summary>Calls a hierarchy message on the active and enabled MonoBehaviours of this object.</summary>
+        internal void SendHierarchyMessage(string message)
+        {
+            if (gameObject.m_Destroyed) return;
+            foreach (var c in gameObject.m_Components.ToArray())
+            {
+                var b = c as MonoBehaviour;
+                if (b != null && !b.m_Destroyed && b.isActiveAndEnabled) StandIn.Engine.Call(b, message);
+            }
         }
 
         static float Div(float a, float b) { return b == 0 ? a : a / b; }

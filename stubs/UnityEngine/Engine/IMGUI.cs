@@ -1,6 +1,9 @@
-// Stand-in for Unity's immediate-mode GUI (UnityEngine: GUI, GUILayout, GUIStyle, GUISkin, Event), headless: the
-// engine never calls OnGUI, so controls draw nothing, buttons report no click and fields return their input.
+// Stand-in for Unity's immediate-mode GUI (UnityEngine: GUI, GUILayout, GUIStyle, GUISkin, Event), headless: once a
+// frame, after LateUpdate, the engine calls OnGUI on the running scripts: first a KeyDown event for each key that went
+// down that frame (with the held modifier keys), then one pass that records what is drawn (StandIn.GUIDriver.Drawn).
+// Nothing is shown; a button reports a click in the pass after GUIDriver.Click named its label; fields return their input.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -59,8 +62,8 @@ namespace UnityEngine
         public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public static Color backgroundColor { get; set; } = new Color(1f, 1f, 1f, 1f);
 
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool RepeatButton(Rect position, string text) { return false; }
+        public static bool Button(Rect position, string text) { return StandIn.GUIDriver.Button(text); }
+        public static bool RepeatButton(Rect position, string text) { return StandIn.GUIDriver.Button(text); }
     }
 
     public static class GUILayout
@@ -72,10 +75,75 @@ namespace UnityEngine
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static void Label(string text, params GUILayoutOption[] options) { StandIn.GUIDriver.Record("label", text); }
+        public static bool Button(string text, params GUILayoutOption[] options) { return StandIn.GUIDriver.Button(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
+        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
+        {
+            StandIn.GUIDriver.Record("window", text);
+            func(id);
+            return screenRect;
+        }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>Stand-in helper: the headless driver's side of the immediate-mode GUI.</summary>
+    public static class GUIDriver
+    {
+        static readonly List<string> s_Clicks = new List<string>();
+        static readonly List<string> s_Drawing = new List<string>();
+        static List<string> s_Drawn = new List<string>();
+        static bool s_Recording;
+
+        /// <summary>The controls the last pass drew, as "button TEXT", "label TEXT" or "window TEXT".</summary>
+        public static IList<string> Drawn { get { return s_Drawn.AsReadOnly(); } }
+
+        /// <summary>Stand-in helper: the next pass that draws a button with this label gets a click from it (once).</summary>
+        public static void Click(string label)
+        {
+            lock (s_Clicks) s_Clicks.Add(label);
+        }
+
+        internal static bool Button(string text)
+        {
+            Record("button", text);
+            if (!s_Recording) return false;
+            lock (s_Clicks)
+            {
+                if (!s_Clicks.Remove(text)) return false;
+            }
+            return true;
+        }
+
+        internal static void Record(string kind, string text)
+        {
+            if (s_Recording) s_Drawing.Add(kind + " " + text);
+        }
+
+        /// <summary>One frame's GUI: the key events, then the drawing pass, each calling OnGUI on every running script.</summary>
+        internal static void Pass(IEnumerable<KeyCode> keysDown, EventModifiers modifiers, Action<string> callOnGui)
+        {
+            foreach (var key in keysDown)
+            {
+                Event.current = new Event { type = EventType.KeyDown, keyCode = key, modifiers = modifiers };
+                callOnGui("OnGUI");
+            }
+            s_Drawing.Clear();
+            s_Recording = true;
+            Event.current = new Event { type = EventType.Repaint, modifiers = modifiers };
+            try
+            {
+                callOnGui("OnGUI");
+            }
+            finally
+            {
+                s_Recording = false;
+                Event.current = null;
+                s_Drawn = new List<string>(s_Drawing);
+            }
+        }
     }
 }

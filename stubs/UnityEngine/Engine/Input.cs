@@ -124,6 +124,25 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 
+        /// <summary>Stand-in: the keys (not mouse buttons) that went down this frame, for the GUI's key events.</summary>
+        internal static List<KeyCode> KeysDownThisFrame()
+        {
+            var keys = new List<KeyCode>();
+            foreach (var key in s_Down) if (key < KeyCode.Mouse0 || key > KeyCode.Mouse6) keys.Add(key);
+            return keys;
+        }
+
+        /// <summary>Stand-in: the modifier keys held now, as the GUI's events carry them.</summary>
+        internal static EventModifiers HeldModifiers()
+        {
+            var m = EventModifiers.None;
+            if (s_Held.Contains(KeyCode.LeftShift) || s_Held.Contains(KeyCode.RightShift)) m |= EventModifiers.Shift;
+            if (s_Held.Contains(KeyCode.LeftControl) || s_Held.Contains(KeyCode.RightControl)) m |= EventModifiers.Control;
+            if (s_Held.Contains(KeyCode.LeftAlt) || s_Held.Contains(KeyCode.RightAlt)) m |= EventModifiers.Alt;
+            if (s_Held.Contains(KeyCode.LeftCommand) || s_Held.Contains(KeyCode.RightCommand)) m |= EventModifiers.Command;
+            return m;
+        }
+
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         public static bool anyKey { get { return s_Held.Count > 0; } }

@@ -19,7 +19,9 @@ namespace UnityEngine.UI
     {
         static readonly Regex s_RichTag = new Regex(@"</?(b|i|size|color|material|quad)\b[^>]*>", RegexOptions.Compiled);
 
-        [SerializeField] Font m_Font;
+        // A Text made in the editor (as in every view) has Unity's built-in Arial font.
+        [SerializeField] Font m_Font = s_BuiltinFont;
+        static readonly Font s_BuiltinFont = new Font("Arial");
         [SerializeField] int m_FontSize = 14;
         [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] bool m_BestFit;
