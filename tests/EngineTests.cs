@@ -32,7 +32,7 @@ namespace Tests
             new GameObject("UIWindowRoot", typeof(RectTransform), typeof(Canvas), typeof(Client.UI.WindowRoot));
             var path = "Prefabs/UI/Common/UINetLoaderPanel";
             Client.UI.UIManager.ShowWindow(path);
-            var spinner = Client.UI.UIManager.Singleton.GetWindow(path).transform.Find("loading").gameObject;
+            var spinner = ((Client.UINetLoaderPanel)Client.UI.UIManager.Singleton.GetWindow(path)).loading;
             Time.timeScale = 0.5f;
             Engine.RunSeconds(1.9f);
             Assert.False(spinner.activeSelf);
