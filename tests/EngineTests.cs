@@ -12,6 +12,7 @@ namespace Tests
         [Fact]
         public void FixedStepsFollowTheSimulatedClockAndTimeScale()
         {
+            Time.timeScale = 1f;
             var deck = new GameObject("deck").AddComponent<VisionNpcDeck>();
             int calls = 0;
             deck.Init(() => calls++);

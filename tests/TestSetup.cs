@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace System.Runtime.CompilerServices
@@ -14,6 +16,26 @@ namespace Tests
     {
         /// <summary>The game's saved data (PlayerPrefs, downloads) goes to a fresh temp folder for each test run.</summary>
         public static readonly string PersistentPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>
+        /// A fresh game for the next test: the engine's scenes and timers are ended, and the game's singletons
+        /// (TSingleton, SingletonMono) and message bus start anew.
+        /// </summary>
+        public static void ResetGame()
+        {
+            UnityEngine.StandIn.Engine.Reset();
+            Client.Messaging.Bus.MessageBusManager.ClearSubscriptionService();
+            foreach (var type in typeof(Client.TSingleton<>).Assembly.GetTypes())
+            {
+                for (var t = type.BaseType; t != null; t = t.BaseType)
+                {
+                    if (!t.IsGenericType || t.ContainsGenericParameters) continue;
+                    var definition = t.GetGenericTypeDefinition();
+                    if (definition != typeof(Client.TSingleton<>) && definition != typeof(Client.SingletonMono<>)) continue;
+                    t.GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
+        }
 
         [ModuleInitializer]
         internal static void Init()

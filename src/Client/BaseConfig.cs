@@ -37,6 +37,11 @@ namespace Client
             {
                 SecurityParser parser = new SecurityParser();
                 parser.LoadXml(FileUtils.ReadAllText(pathConfig));
+                // A table with no rows has no children at all.
+                if (parser.ToXml().Children == null)
+                {
+                    return;
+                }
                 foreach (SecurityElement node in parser.ToXml().Children)
                 {
                     TData data = new TData();

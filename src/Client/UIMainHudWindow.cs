@@ -110,9 +110,9 @@ namespace Client
             }
 
             // The bottom-right group is shown only if one of its buttons is active.
-            // isActiveAndEnabled also reads false while the group itself is inactive, so in that
-            // case the group stays hidden.
-            if (mInvitationBtn.isActiveAndEnabled || mActivityBtn.isActiveAndEnabled)
+            // The buttons' own active flags are read: during Init their isActiveAndEnabled is still
+            // false (they are not enabled yet), which always hid the group.
+            if (mInvitationBtn.gameObject.activeSelf || mActivityBtn.gameObject.activeSelf)
             {
                 mRBRect.gameObject.SetActive(true);
             }

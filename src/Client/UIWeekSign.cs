@@ -63,6 +63,8 @@ namespace Client
         {
             base.ToBack();
             RemoveUIClickListener(getBtn,OnGetReward);
+            // As the other log-in popups do, closing hands on to the next queued one.
+            TSingleton<PromptManager>.Singleton.DoNext();
         }
         public void OnGetReward()
         {

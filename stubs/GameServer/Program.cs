@@ -483,6 +483,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>This week's sign-in days already claimed by the account, the last one yesterday (today's is the next).</summary>
+        public void SetSignedDays(string phoneOrStudentNo, int days)
+        {
+            lock (m_Lock)
+            {
+                Account account = m_State.ByKey(phoneOrStudentNo) ?? m_State.ByMobile(phoneOrStudentNo);
+                account.SignDays = days;
+                account.SignDate = DateTime.Today.AddDays(-1);
+            }
+        }
+
+        /// <summary>When the account's next life grows back, in seconds from now.</summary>
+        public void SetNextLifeIn(string phoneOrStudentNo, double seconds)
+        {
+            lock (m_Lock)
+            {
+                Account account = m_State.ByKey(phoneOrStudentNo) ?? m_State.ByMobile(phoneOrStudentNo);
+                account.NextLifeAt = DateTime.Now.AddSeconds(seconds);
+            }
+        }
+
         /// <summary>Sets the lives, coins and learning cards of the account of a phone or student number.</summary>
         public void SetCounters(string phoneOrStudentNo, int lives, int coins, int cards)
         {

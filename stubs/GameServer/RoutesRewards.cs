@@ -26,8 +26,8 @@ namespace GameServer
             Auth("/order/exchangeProduct", ExchangeProduct);
         }
 
-        /// <summary>Life products: productId, learning cards, lives, discount.</summary>
-        static readonly int[][] LifeProducts = { new[] { 201, 1, 1, 0 }, new[] { 202, 3, 5, 1 } };
+        /// <summary>Life products: productId, learning cards, lives, discount in percent (80 is 20% off; 0 none).</summary>
+        static readonly int[][] LifeProducts = { new[] { 201, 1, 1, 0 }, new[] { 202, 3, 5, 80 } };
         const int AllMapsProduct = 301;
         const int OneMapProduct = 302;
 

@@ -355,7 +355,7 @@ namespace GameServer
             return work;
         }
 
-        /// <summary>A new account with its first-day data: one gift pack, two invited friends, and praise and comment notices.</summary>
+        /// <summary>A new account with its first-day data: one gift pack, two invited friends, and praise (two unread, more than two pages in all) and comment notices.</summary>
         public Account NewAccount()
         {
             Account account = new Account { Id = m_NextId++ };
@@ -368,7 +368,7 @@ namespace GameServer
             account.Invites.Add(new Invite { Id = account.Id * 10 + 1, StudentId = 20001, UserName = "乐乐" });
             account.Invites.Add(new Invite { Id = account.Id * 10 + 2, StudentId = 20002, UserName = "豆豆" });
             int stamp = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-            for (int i = 1; i <= 12; i++)
+            for (int i = 1; i <= 24; i++)
             {
                 account.Praises.Add(new Praise
                 {

@@ -8,6 +8,7 @@
 //   key A+B                               taps keys together (key LeftControl+Q)
 //   gui LABEL                             clicks the immediate-mode GUI button with this label (OnGUI scripts)
 //   pick FILE|cancel                      the next photo picked from the device's library is this image file
+//   mouse down|up|rdown|rup|move [PATH [DX DY]]   the mouse over an object, pressed or released (seen next frame)
 // PATH is an object's path from its root ("UIWindowRoot/Win(Clone)/BtnOk") or any tail of it ("BtnOk").
 using System;
 using System.Collections.Concurrent;
@@ -31,7 +32,7 @@ namespace Player
             string scene = Scenes.Boot, script = null;
             for (int i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+                if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i] == "MapEditor" ? Scenes.MapEditor : args[i];
                 else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
             }
             foreach (var name in new[] { "Assembly-CSharp", "Plugins" }) Assembly.Load(name);
@@ -100,6 +101,9 @@ namespace Player
                     case "pick":
                         PickImage(line.Substring(verb.Length).Trim());
                         return 0.2f;
+                    case "mouse":
+                        Mouse(parts[1], line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(2).ToArray());
+                        return 0.2f;
                     case "wait":
                         return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
                     case "screen":
@@ -121,7 +125,7 @@ namespace Player
                         Application.Quit();
                         return 0f;
                     default:
-                        Console.WriteLine("unknown command: " + verb + " (click, type, drag, key, wait, screen, page, choose, pause, native, gui, pick, quit)");
+                        Console.WriteLine("unknown command: " + verb + " (click, type, drag, key, mouse, wait, screen, page, choose, pause, native, gui, pick, quit)");
                         return 0f;
                 }
             }
@@ -178,6 +182,25 @@ namespace Player
             var library = Scenes.FindType("Client.NativePlugin.MediaLibrary");
             if (library == null) throw new InvalidOperationException("the game has no photo library");
             library.GetProperty("PickFile").SetValue(null, file == "cancel" ? null : Path.GetFullPath(file), null);
+        }
+
+        /// <summary>
+        /// The mouse over an object (a UI object, or a scene object through the main camera), moved by DX DY pixels:
+        /// mouse down|up|rdown|rup|move [PATH [DX DY]]. Scripts see it from the next frame on.
+        /// </summary>
+        static void Mouse(string action, string[] args)
+        {
+            if (args.Length > 0)
+            {
+                var go = Find(args[0]);
+                Vector3 at = go.transform is RectTransform ? (Vector3)EventSystem.ScreenPosition(go) : Camera.main.WorldToScreenPoint(go.transform.position);
+                if (args.Length > 2) at += new Vector3(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture));
+                Input.SetMousePosition(at);
+            }
+            if (action == "down") Input.PressMouse(0);
+            else if (action == "up") Input.ReleaseMouse(0);
+            else if (action == "rdown") Input.PressMouse(1);
+            else if (action == "rup") Input.ReleaseMouse(1);
         }
 
         static void Report(bool done, string failure)

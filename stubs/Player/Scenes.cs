@@ -11,6 +11,9 @@ namespace Player
         /// <summary>The first scene of the build: ClientInit boots the game and loads "Start".</summary>
         public const string Boot = "Splash";
 
+        /// <summary>The map editor's scene; the game's roles check this name.</summary>
+        public const string MapEditor = "_MapEditorScene";
+
         public static void Lay(string scene)
         {
             switch (scene)
@@ -40,11 +43,14 @@ namespace Player
                     MainCamera();
                     Root("ClientLogin", "Client.ClientLogin");
                     break;
-                case "MapEditor":
-                case "_MapEditorScene":
-                    Add(MainCamera(), "MapEditor.MECameraControl");
+                case MapEditor:
+                    // MEDataMgr adds the camera's MECameraControl itself.
+                    MainCamera();
                     UiRoot("Canvas", null);
-                    Root("MapContainer", "MapEditor.MapContainer");
+                    var container = Root("MapContainer", "MapEditor.MapContainer");
+                    var fields = container.GetComponent("MapContainer").GetType();
+                    fields.GetField("friendIdPrefab").SetValue(container.GetComponent("MapContainer"), Resources.Load<GameObject>("Prefabs/MapEditor/FriendId"));
+                    fields.GetField("outlineMaterials").SetValue(container.GetComponent("MapContainer"), new[] { new Material(Shader.Find("Sprites/Default")), new Material(Shader.Find("Sprites/Default")) });
                     Root("EventSystem", "UnityEngine.EventSystems.EventSystem");
                     Root("MainEntrance", "MapEditor.MainEntrance");
                     break;

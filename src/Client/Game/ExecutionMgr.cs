@@ -60,6 +60,10 @@ namespace Client.Game
                 LogManager.LogError("Execute lineCount <= 0 lineCount=" + lineCount);
                 return;
             }
+            // A new run: the game over of an earlier one (the last level's window may tick once
+            // more after Clear) is not this run's.
+            m_IsGameOver = false;
+            m_ExecuteAction = false;
             m_ErrCode = m_MainFunc.Execute();
         }
 

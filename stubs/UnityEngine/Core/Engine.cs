@@ -166,6 +166,21 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>
+        /// Ends the running game as quitting the player would: destroys every object of the scenes (those kept with
+        /// DontDestroyOnLoad too), drops pending coroutines, Invokes and posted work, and sets timeScale back to 1.
+        /// </summary>
+        public static void Reset()
+        {
+            foreach (var root in GameObject.Roots.ToArray()) root.DestroyNow();
+            s_Invokes.Clear();
+            s_Destroys.Clear();
+            s_Coroutines.Clear();
+            s_Behaviours.Clear();
+            lock (s_BeforeFrame) s_BeforeFrame.Clear();
+            Time.timeScale = 1f;
+        }
+
         /// <summary>Runs frames until the simulated clock has moved by the given unscaled seconds.</summary>
         public static void RunSeconds(float seconds)
         {

@@ -275,13 +275,14 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             bool wasActive = activeInHierarchy;
-            foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
+            // As Unity: the object's OnDisable/OnDestroy come before its children's, which are still there meanwhile.
             foreach (var c in m_Components.ToArray())
             {
                 var b = c as Behaviour;
-                if (b != null) b.OnDestroyed(wasActive);
-                c.m_Destroyed = true;
+                if (b != null && !b.m_Destroyed) b.OnDestroyed(wasActive);
             }
+            foreach (var child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
+            foreach (var c in m_Components.ToArray()) c.m_Destroyed = true;
             var parent = m_Transform.parent;
             m_Transform.DetachFromParent();
             s_Roots.Remove(this);

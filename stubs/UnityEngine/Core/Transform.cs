@@ -158,7 +158,7 @@ namespace UnityEngine
 
         public Transform FindChild(string path) { return Find(path); }
 
-        public Vector3 localPosition
+        public virtual Vector3 localPosition
         {
             get { return m_LocalPosition; }
             set { m_LocalPosition = value; hasChanged = true; }
@@ -184,7 +184,7 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return m_Parent != null ? m_Parent.TransformPoint(m_LocalPosition) : m_LocalPosition; }
+            get { return m_Parent != null ? m_Parent.TransformPoint(localPosition) : localPosition; }
             set { localPosition = m_Parent != null ? m_Parent.InverseTransformPoint(value) : value; }
         }
 
@@ -271,7 +271,14 @@ namespace UnityEngine
         {
             base.CopyFrom(other);
             var rt = other as RectTransform;
-            if (rt == null) return;
+            if (rt == null)
+            {
+                m_AnchoredPosition = other.localPosition;
+                m_LocalZ = other.localPosition.z;
+                return;
+            }
+            m_AnchoredPosition = rt.m_AnchoredPosition;
+            m_LocalZ = rt.m_LocalZ;
             anchorMin = rt.anchorMin;
             anchorMax = rt.anchorMax;
             pivot = rt.pivot;
@@ -311,17 +318,33 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchoredPosition
+        // As in Unity, the position is kept relative to the anchors, so it follows the parent's size.
+        Vector2 m_AnchoredPosition;
+        float m_LocalZ;
+
+        public override Vector3 localPosition
         {
             get
             {
                 var r = AnchorReference;
-                return new Vector2(localPosition.x - r.x, localPosition.y - r.y);
+                return new Vector3(m_AnchoredPosition.x + r.x, m_AnchoredPosition.y + r.y, m_LocalZ);
             }
             set
             {
                 var r = AnchorReference;
-                localPosition = new Vector3(value.x + r.x, value.y + r.y, localPosition.z);
+                m_AnchoredPosition = new Vector2(value.x - r.x, value.y - r.y);
+                m_LocalZ = value.z;
+                hasChanged = true;
+            }
+        }
+
+        public Vector2 anchoredPosition
+        {
+            get { return m_AnchoredPosition; }
+            set
+            {
+                m_AnchoredPosition = value;
+                hasChanged = true;
             }
         }
 

@@ -41,7 +41,9 @@ namespace UnityEngine.StandIn
 
         public void Start(Action done)
         {
-            ThreadPool.QueueUserWorkItem(_ =>
+            // A thread of its own: Mono's WebRequest waits on thread-pool work, so transfers that each held a pool
+            // thread while waiting (a window loading a score of pictures) could starve the pool and stall every request.
+            new Thread(() =>
             {
                 try
                 {
@@ -52,7 +54,7 @@ namespace UnityEngine.StandIn
                     Fail(e.Message);
                 }
                 done();
-            });
+            }) { IsBackground = true, Name = "HttpTransfer" }.Start();
         }
 
         public void Abort()

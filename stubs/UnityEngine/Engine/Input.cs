@@ -74,8 +74,9 @@ namespace UnityEngine
         internal static void MirrorPointer(Vector2 position, bool pressed)
         {
             s_MousePosition = position;
-            if (pressed) Press(KeyCode.Mouse0);
-            else Release(KeyCode.Mouse0);
+            // Held at once for the handlers; the Down/Up edge is seen by the next frame's scripts.
+            if (pressed && s_Held.Add(KeyCode.Mouse0)) Queue(() => s_Down.Add(KeyCode.Mouse0));
+            else if (!pressed && s_Held.Remove(KeyCode.Mouse0)) Queue(() => s_Up.Add(KeyCode.Mouse0));
         }
 
         /// <summary>Stand-in for the headless driver: moves the mouse from the next frame on.</summary>

@@ -23,11 +23,13 @@
 //   true, false              bools
 //   "text"                   strings (\" \\ \n \t inside)
 //   Name, A|B                enum members (or their number)
-//   (1, 0.5), (x, y, z, w)   vectors, colours (r, g, b[, a]), rects (x, y, w, h), quaternions; #RRGGBB[AA] colours
+//   (1, 0.5), (x, y, z, w)   vectors, colours (r, g, b[, a]), rects (x, y, w, h), quaternions, RectOffsets
+//                            (left, right, top, bottom); #RRGGBB[AA] colours
 //   @PATH, @PATH:TYPE        an object of this file: "." is the root, "A/B" a descendant of the root; for a
 //                            component member the component of the member's type (or of TYPE) on that object
 //   [v1, v2, ...]            arrays and lists of any of these
 //   null
+//   blank                    a blank placeholder Sprite, Texture or Material (missing art)
 // NAME and PATH may be quoted when they hold spaces.
 //
 // Example:
@@ -387,6 +389,15 @@ namespace UnityEngine.StandIn
 
         // ---- Values -----------------------------------------------------------------------------------------------
 
+        // Missing art: a blank 100x100 placeholder.
+        static object BlankAsset(Type type, int line)
+        {
+            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(100, 100);
+            if (type == typeof(Material)) return new Material(Shader.Find("Sprites/Default"));
+            throw new ViewException(line, "no blank " + type.Name);
+        }
+
         static object ReadValue(ObjectNode root, string text, Type type, int line)
         {
             text = text.Trim();
@@ -410,6 +421,7 @@ namespace UnityEngine.StandIn
                 foreach (var item in items) list.Add(item);
                 return list;
             }
+            if (text == "blank") return BlankAsset(type, line);
             if (typeof(Object).IsAssignableFrom(type)) return ReadReference(root, text, type, line);
             if (type == typeof(string))
             {
@@ -446,7 +458,8 @@ namespace UnityEngine.StandIn
                 }
             }
             if (type == typeof(Color) && text.StartsWith("#")) return ReadHexColor(text, line);
-            if (type.IsValueType && text.StartsWith("(") && text.EndsWith(")"))
+            // Value types, and plain classes made of numbers (RectOffset: left, right, top, bottom).
+            if (text.StartsWith("(") && text.EndsWith(")"))
             {
                 var numbers = SplitList(text.Substring(1, text.Length - 2), line).Select(n =>
                 {
@@ -557,12 +570,16 @@ namespace UnityEngine.StandIn
             if (!s_GameAssemblyLoaded)
             {
                 s_GameAssemblyLoaded = true;
-                try
+                // The plugin stand-ins too: a view may name their components before the game has touched them.
+                foreach (var assemblyName in new[] { "Assembly-CSharp", "Plugins" })
                 {
-                    Assembly.Load("Assembly-CSharp");
-                }
-                catch (IOException)
-                {
+                    try
+                    {
+                        Assembly.Load(assemblyName);
+                    }
+                    catch (IOException)
+                    {
+                    }
                 }
             }
             var assemblies = AppDomain.CurrentDomain.GetAssemblies();
