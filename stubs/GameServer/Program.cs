@@ -341,6 +341,7 @@ namespace GameServer
         {
             string path = context.Request.Url.AbsolutePath;
             Log?.WriteLine("GET " + path);
+            if (ServeMethodFile(context, path)) return;
             if (path.StartsWith("/h5/"))
             {
                 Reply(context.Response, 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes("<html><body></body></html>"));

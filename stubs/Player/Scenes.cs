@@ -14,6 +14,9 @@ namespace Player
         /// <summary>The map editor's scene; the game's roles check this name.</summary>
         public const string MapEditor = "_MapEditorScene";
 
+        /// <summary>The native host app's scene (--scene Prepare): GamePrepare downloads the hot-fix method, then loads "Start".</summary>
+        public const string Prepare = "Prepare";
+
         public static void Lay(string scene)
         {
             switch (scene)
@@ -37,6 +40,11 @@ namespace Player
                     break;
                 case "Coding":
                     Add(MainCamera(), "Client.Game.CodingCameraControl");
+                    break;
+                case Prepare:
+                    // The host app's shell scene: the native host sends ForceInit (Player command: native JSON) to GamePrepare.
+                    MainCamera();
+                    Root("GamePrepare", "GamePrepare");
                     break;
                 case "Login":
                     // Log-out loads it behind the loading window; its root brings the start window back.
