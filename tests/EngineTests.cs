@@ -9,6 +9,11 @@ namespace Tests
     // Scripts of the game that lean on the engine's clock and input.
     public class EngineTests
     {
+        public EngineTests()
+        {
+            TestSetup.ResetGame();
+        }
+
         [Fact]
         public void FixedStepsFollowTheSimulatedClockAndTimeScale()
         {

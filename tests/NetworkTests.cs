@@ -15,6 +15,7 @@ namespace Tests
 
         public NetworkTests()
         {
+            TestSetup.ResetGame();
             m_Server.Start(0);
             DataManager.Singleton.Init();
             var config = GameConfig.Singleton;
