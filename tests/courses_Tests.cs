@@ -40,8 +40,6 @@ namespace Tests
 
         public CoursesTests()
         {
-            if (Environment.GetEnvironmentVariable("COURSES_LOG") != null)
-                Application.logMessageReceived += (c, st, t) => System.IO.File.AppendAllText(Environment.GetEnvironmentVariable("COURSES_LOG"), t + ": " + c + "\n" + (t == LogType.Log || t == LogType.Warning ? "" : st + "\n"));
             m_EventSystem = new GameObject("EventSystem", typeof(EventSystem));
             m_Root = new GameObject("UIWindowRoot", typeof(RectTransform), typeof(Canvas), typeof(WindowRoot));
             WindowRoot.s_Current.InitRoot();
@@ -57,11 +55,7 @@ namespace Tests
             bool started = false;
             VersionUpdateView.CheckUpdateVersion(() => started = true);
             Pump(() => started);
-            var login = new StudentNoLoginReq("100010001", "123456");
-            bool loggedIn = false;
-            login.callback = sender => loggedIn = true;
-            NLoader.Send(login);
-            Pump(() => loggedIn);
+            var login = Send(new StudentNoLoginReq("100010001", "123456"));
             DataManager.Singleton.SetPlayerData(login.receiver.weixinLoginData, PLAYERLOGINTYPE.MP_LOGIN);
         }
 
@@ -172,13 +166,6 @@ namespace Tests
             return null;
         }
 
-        static string PathOf(Transform t)
-        {
-            string path = t.name;
-            for (var p = t.parent; p != null && p != WindowRoot.s_Current.transform; p = p.parent) path = p.name + "/" + path;
-            return path;
-        }
-
         static string Text(string path)
         {
             return Find(path).GetComponent<Text>().text;
@@ -232,7 +219,9 @@ namespace Tests
             Page("hybird://method/closeH5");
             Assert.False(Shown(WebPath));
 
+            // Closing asks the server again whether the course is bought: it is not.
             Click("AlertPurchaseCourse/Panel/CloseButton");
+            Pump(() => Sent("/course/getCourseList") == 2 && Sent("/course/getLessonList") == 2);
             Settle();
             Click(Lesson1);
             Assert.True(Shown(PurchasePath));

@@ -320,10 +320,9 @@ namespace Tests
             Assert.Equal(4, ReadLevel(OutputFile).objects.Single(o => o.objectId == Stone).y);
             Click(Window + "MsgBox/BtnOk");
 
-            // An empty map, then the file imported from the list.
-            TSingleton<MEDataMgr>.Singleton.ClearMap();
-            Engine.RunFrames(2);
-            Assert.Empty(Pieces(Booker));
+            // A change left unsaved, then the file imported from the list: the map is the file's again.
+            DragPiece(Pieces(Stone).Single(), 0, -100);
+            Assert.Equal(3, Pieces(Stone).Single().mapGridData.y);
             Click(Window + "Menu/BtnImport");
             Click(Window + "ImportPanel/Files/File_" + m_Name + ".Json");
             Click(Window + "ImportPanel/BtnOk");

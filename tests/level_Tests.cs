@@ -1,0 +1,499 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Client;
+using Client.Framework;
+using Client.Game;
+using Client.Game.Code;
+using Client.Game.Role;
+using Client.Messaging.Bus;
+using Client.UI;
+using LitJson;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // The core job (J07, J08, J10, J11): the chapter map, the level list and start panel, the coding window with its
+    // palette and blocks, running a program on a shipped level, and the result windows, through the game's own
+    // windows, views, level data and requests against an in-process stand-in server (student 100010001 logged in),
+    // with the game's main loop (ClientManager) ticking every frame as ClientApp ticks it. Then the rules the jobs
+    // rest on, through the game's interpreter on a loaded level.
+    public class LevelTests : IDisposable
+    {
+        const string MainMapPath = "Prefabs/UI/Main/UIMainMapWindow";
+        const string LevelListPath = "Prefabs/UI/Main/UILevelListWindow";
+        const string StartPanelPath = "Prefabs/UI/Main/UILevelsStartPanel";
+        const string CodingPath = "Prefabs/UI/Game/UICodingWindow";
+        const string SuccPath = "Prefabs/UI/Game/UICodingSuccWindow";
+        const string FailPath = "Prefabs/UI/Game/UICodingFailWindow";
+        const string MapTipPath = "Prefabs/UI/Game/UIMapTipWindow";
+        const string Program = "UICodingWindow/CodingPanel/CanvasGroup/EditFuncPanel(Clone)/ScrollView/ExecuteScrollContentView";
+        const string Palette = "UICodingWindow/CmdTypePanel/SelectPanel/Scroll/Viewport/Content";
+        const string Levels = "UILevelListWindow/Scroll/Viewport/Content/Scenes1(Clone)/";
+
+        readonly GameServer.Server m_Server = new GameServer.Server();
+        readonly GameObject m_Root;
+        readonly ClientManager m_Client;
+        readonly TextWriter m_Output;
+        readonly StreamWriter m_Log;
+
+        public LevelTests()
+        {
+            TestSetup.ResetGame();
+            SceneManager.SceneBuilder = Player.Scenes.Lay;
+            m_Output = UnityEngine.Debug.Output;
+            if (Environment.GetEnvironmentVariable("LEVEL_LOG") != null)
+            {
+                m_Log = new StreamWriter(Environment.GetEnvironmentVariable("LEVEL_LOG"), true) { AutoFlush = true };
+                UnityEngine.Debug.Output = TextWriter.Synchronized(m_Log);
+            }
+            new GameObject("EventSystem", typeof(EventSystem));
+            m_Root = new GameObject("UIWindowRoot", typeof(RectTransform), typeof(Canvas), typeof(WindowRoot));
+            WindowRoot.s_Current.InitRoot();
+            m_Server.Start(0);
+            TextConfig.Singleton.Init();
+            DataManager.Singleton.Init();
+            m_Client = new ClientManager(m_Root);
+            Engine.BeforeFrame += Tick;
+            var config = GameConfig.Singleton;
+            config.ServerInterFaceBaseURL = config.CodeBoxInterfaceBaseUrl = config.CodeBox2InterfaceBaseUrl = config.AppleInnerBaseUrl = m_Server.BaseUrl;
+            Global.IsDeliverIOS = false;
+            Time.timeScale = 1f;
+
+            bool started = false;
+            VersionUpdateView.CheckUpdateVersion(() => started = true);
+            Pump(() => started);
+            var login = new StudentNoLoginReq("100010001", "123456");
+            bool loggedIn = false;
+            login.callback = sender => loggedIn = true;
+            NLoader.Send(login);
+            Pump(() => loggedIn);
+            DataManager.Singleton.SetPlayerData(login.receiver.weixinLoginData, PLAYERLOGINTYPE.MP_LOGIN);
+            bool opened = false;
+            CommonNetRequest.Singleton.REQOpenApp(ok => opened = true);
+            Pump(() => opened);
+        }
+
+        public void Dispose()
+        {
+            // The last result window's two seconds pass, so that it gives input back, before the game goes.
+            Engine.RunSeconds(2.5f);
+            Engine.BeforeFrame -= Tick;
+            m_Server.Stop();
+            TestSetup.ResetGame();
+            UnityEngine.Debug.Output = m_Output;
+            if (m_Log != null) m_Log.Dispose();
+        }
+
+        /// <summary>The game's main loop, once a frame, as ClientApp runs it.</summary>
+        void Tick()
+        {
+            m_Client.MainLoop((long)(Time.deltaTime * 1000));
+        }
+
+        /// <summary>Runs frames (with real time for the server's replies) until the condition holds.</summary>
+        static void Pump(Func<bool> until, double seconds = 20)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!until() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
+            {
+                Engine.Step();
+                Thread.Sleep(1);
+            }
+            Assert.True(until(), "timed out");
+        }
+
+        static void Settle(double seconds = 0.5)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed < TimeSpan.FromSeconds(seconds))
+            {
+                Engine.Step();
+                Thread.Sleep(1);
+            }
+        }
+
+        static bool Shown(string path)
+        {
+            return TSingleton<UIManager>.Singleton.GetWindowActive(path);
+        }
+
+        static Transform Find(string path)
+        {
+            return WindowRoot.s_Current.transform.Find(path);
+        }
+
+        static void Click(string path)
+        {
+            var target = Find(path);
+            Assert.True(target != null, "no object at " + path);
+            Assert.True(EventSystem.Click(target.gameObject), "nothing took the click on " + path);
+        }
+
+        static string Text(string path)
+        {
+            return Find(path).GetComponent<Text>().text;
+        }
+
+        static bool Active(string path)
+        {
+            var target = Find(path);
+            return target != null && target.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>Waits until the coding window of the loaded level can be edited, its tip clicked away.</summary>
+        static void WaitForEditing(int section, int level)
+        {
+            Pump(() => Find(Program) != null && Shown(CodingPath) && PlayerMgr.Singleton.primary != null
+                && MapMgr.Singleton.section == section && MapMgr.Singleton.level == level);
+            // The level's tip (maptip.xml) closes on clicks; then the game starts.
+            Pump(() =>
+            {
+                if (Shown(MapTipPath))
+                {
+                    EventSystem.Click(Find("UIMapTipWindow").gameObject);
+                }
+                return !Shown(MapTipPath) && Find(Program).gameObject.activeInHierarchy && !Shown("Prefabs/UI/Common/UILoadingWindow");
+            });
+            Settle(0.3);
+        }
+
+        /// <summary>Loads the chapters (MyScenesReq) as the main map does before any level list.</summary>
+        static void LoadChapters()
+        {
+            bool loaded = false;
+            CommonNetRequest.Singleton.RequestToMainMap(() => loaded = true, false);
+            Pump(() => loaded);
+        }
+
+        /// <summary>
+        /// Enters a level as the start panel's Start does (map_level_btn_click to the chapter's level list), and waits
+        /// until the player can edit.
+        /// </summary>
+        static void EnterLevel(int section, int level)
+        {
+            LoadChapters();
+            CommonNetRequest.Singleton.RequestToLevel(section, null, true);
+            Pump(() => Shown(LevelListPath));
+            MessageBusManager.AddMessage<int>("map_level_btn_click", level);
+            WaitForEditing(section, level);
+        }
+
+        /// <summary>Opens a block type of the palette, as the player taps it.</summary>
+        static void ChooseType(string item)
+        {
+            Click("UICodingWindow/CmdTypePanel/TypeScroll/Viewport/Content/" + item);
+            Settle(0.1);
+        }
+
+        /// <summary>A plain click on a palette block appends it to the program.</summary>
+        static void Append(string block)
+        {
+            var item = Find(Palette + "/" + block + "(Clone)");
+            Assert.True(item != null, "no palette block " + block);
+            Assert.True(EventSystem.Click(item.gameObject));
+            Settle(0.2);
+        }
+
+        static List<UICodeState> Statements()
+        {
+            var list = new List<UICodeState>();
+            var content = Find(Program);
+            for (int i = 0; i < content.childCount; i++)
+            {
+                var cmd = content.GetChild(i).GetComponent<UICodeState>();
+                if (cmd != null) list.Add(cmd);
+            }
+            return list;
+        }
+
+        /// <summary>Builds "move N" from the palette, the count set with the count picker, and runs it.</summary>
+        static void RunMove(int cells)
+        {
+            ChooseType("TypeItem");
+            Append("CmdMove");
+            var move = Statements()[0];
+            EventSystem.Click(move.transform.Find("Number/IntVal").gameObject);
+            Settle(0.1);
+            Click("UISelectCountWindow/Frame/PopFrame/Item_" + cells);
+            Settle(0.1);
+            Assert.Equal(cells.ToString(), move.transform.Find("Number/IntVal/val").GetComponent<Text>().text);
+            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
+        }
+
+        // ---- J07, J08 ---------------------------------------------------------------------------------------------
+
+        [Fact]
+        public void J07TheMainMapShowsTheServersChaptersAndOpensTheFirst()
+        {
+            // As the hub's adventure item does once the intro has played.
+            CommonNetRequest.Singleton.RequestToMainMap(null);
+            Pump(() => Shown(MainMapPath));
+            Settle(0.3);
+            Assert.Equal("0/12", Text("UIMainMapWindow/Chapter1/Stars"));
+            Assert.Equal("0", Text("UIMainMapWindow/LBottGroup/StarsBtn/Text"));
+            Assert.True(Active("UIMainMapWindow/Chapter1/Unlock"));
+            // Chapter 2 needs stars first: locked, under a cloud, and its click opens nothing.
+            Assert.True(Active("UIMainMapWindow/Chapter2/Lock") && Active("UIMainMapWindow/Chapter2/Cloud"));
+            Assert.False(Active("UIMainMapWindow/Chapter2/Unlock"));
+            Click("UIMainMapWindow/Chapter2");
+            Settle(1);
+            Assert.False(Shown(LevelListPath));
+
+            Click("UIMainMapWindow/Chapter1");
+            Pump(() => Shown(LevelListPath));
+            Assert.Equal(1, DataManager.Singleton.playerData.selectedSection);
+            Assert.Equal("04", Text(Levels + "LevelBtn(4)/Number"));
+        }
+
+        [Fact]
+        public void J08TheLevelListOpensTheStartPanelOfAnOpenLevelOnlyAndItsStartEntersTheLevel()
+        {
+            LoadChapters();
+            CommonNetRequest.Singleton.RequestToLevel(1, null, true);
+            Pump(() => Shown(LevelListPath));
+            Settle(2);
+            if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
+            // Level 2 is neither passed nor the next to play: a lock toast, no start panel.
+            Click(Levels + "LevelBtn(2)");
+            Settle(0.5);
+            Assert.False(Shown(StartPanelPath) && Text("UILevelsStartPanel/Panel/Title") == "魔法森林 第2关");
+            Assert.NotEqual(2, DataManager.Singleton.playerData.selectedLevel);
+            if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
+
+            Click(Levels + "LevelBtn(1)");
+            Pump(() => Shown(StartPanelPath));
+            Assert.Equal("魔法森林 第1关", Text("UILevelsStartPanel/Panel/Title"));
+            Assert.Equal("x10", Text("UILevelsStartPanel/Panel/Coin"));
+            Assert.Equal("想一想：最少需要几步？", Text("UILevelsStartPanel/Panel/Tips"));
+            Click("UILevelsStartPanel/Panel/StartBtn");
+            WaitForEditing(1, 1);
+            Assert.Equal("1-1", Text("UICodingWindow/CodingPanel/Functions/Level"));
+        }
+
+        // ---- J10, J11 ---------------------------------------------------------------------------------------------
+
+        [Fact]
+        public void J10J11AProgramThatReachesTheTargetShowsTheServersStars()
+        {
+            EnterLevel(1, 1);
+            RunMove(4);
+            Pump(() => Shown(SuccPath), 30);
+            Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
+            Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
+            Pump(() => Active("UICodingSuccWindow/Success/animation/a_xingxing3"));
+        }
+
+        [Fact]
+        public void J10J11AProgramThatHitsTheStoneShowsTheFailureAndTheServerTakesALife()
+        {
+            EnterLevel(1, 2);
+            int lives = GameData.growthNumData.LifeCount;
+            RunMove(3);
+            Pump(() => Shown(FailPath), 30);
+            Pump(() => Find("UICodingFailWindow/Fail").gameObject.activeSelf);
+            // textinfo.xml's text, its spaces made non-breaking by TextConfig.
+            Assert.Equal("Something\u00a0is\u00a0in\u00a0the\u00a0way.", Text("UICodingFailWindow/Fail/Message"));
+            Pump(() => GameData.growthNumData.LifeCount == lives - 1);
+            Assert.Equal((lives - 1).ToString(), Text("UICodingFailWindow/Fail/Life/Count"));
+        }
+
+        [Fact]
+        public void J11NextLevelLeadsToTheNextLevelWhoseRunEndsToo()
+        {
+            // The first level's game over must not stay over: the next level's run ends with its own result.
+            EnterLevel(1, 1);
+            RunMove(4);
+            Pump(() => Shown(SuccPath), 30);
+            Pump(() => Active("UICodingSuccWindow/Success/Wind/NextBtn"));
+            Settle(1);
+            Click("UICodingSuccWindow/Success/Wind/NextBtn");
+            Pump(() => Shown(LevelListPath) && !Shown("Prefabs/UI/Common/UILoadingWindow"));
+            Assert.Equal(2, DataManager.Singleton.playerData.selectedLevel);
+            Pump(() => Active(Levels + "LevelBtn(2)"));
+            Click(Levels + "LevelBtn(2)");
+            Pump(() => Shown(StartPanelPath));
+            Click("UILevelsStartPanel/Panel/StartBtn");
+            WaitForEditing(1, 2);
+            RunMove(3);
+            Pump(() => Shown(FailPath), 30);
+        }
+
+        // ---- The rules, through the interpreter -------------------------------------------------------------------
+
+        const string Booker = "\"player\":10001";
+
+        static string Move(int cells) { return "{\"id\":1101,\"full_name\":\"Client.Game.Code.BehaviorMove\",\"param\":{" + Booker + ",\"number\":" + cells + "}}"; }
+        static string MoveBy(string variable) { return "{\"id\":1101,\"full_name\":\"Client.Game.Code.BehaviorMove\",\"param\":{" + Booker + ",\"number\":" + Variable(variable) + "}}"; }
+        static string Turn(int quarters) { return "{\"id\":1102,\"full_name\":\"Client.Game.Code.BehaviorTurn\",\"param\":{" + Booker + ",\"number\":" + quarters + "}}"; }
+        static string Attack() { return "{\"id\":1103,\"full_name\":\"Client.Game.Code.BehaviorAttack\",\"param\":{" + Booker + "}}"; }
+        static string Push() { return "{\"id\":1104,\"full_name\":\"Client.Game.Code.BehaviorPush\",\"param\":{" + Booker + "}}"; }
+        static string Variable(string name) { return "{\"id\":1301,\"full_name\":\"Client.Game.Code.IntValVariable\",\"param\":{\"val_name\":\"" + name + "\"}}"; }
+        static string InitVar(string name, int value) { return "{\"id\":1302,\"full_name\":\"Client.Game.Code.SentenceInitVar\",\"param\":{\"variate\":" + Variable(name) + ",\"number\":" + value + "}}"; }
+        /// <summary>Whether the actor with this table id is next to the booker on a side relative to its facing (1 ahead, 2 right, 3 behind, 4 left).</summary>
+        static string Sees(int objectId, int side) { return "{\"id\":1501,\"full_name\":\"Client.Game.Code.ConditionEqualDirect\",\"param\":{" + Booker + ",\"number\":" + objectId + ",\"direct\":" + side + "}}"; }
+        static string Not(string condition) { return "{\"id\":1502,\"full_name\":\"Client.Game.Code.ConditionNot\",\"param\":{\"condition\":" + condition + "}}"; }
+        static string If(string condition, params string[] body) { return "{\"id\":1201,\"full_name\":\"Client.Game.Code.SentenceIf\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"condition\":" + condition + "}}"; }
+        static string Repeat(int times, params string[] body) { return "{\"id\":1202,\"full_name\":\"Client.Game.Code.SentenceWhile\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"number\":" + times + "}}"; }
+        static string RepeatBy(string variable, params string[] body) { return "{\"id\":1202,\"full_name\":\"Client.Game.Code.SentenceWhile\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"number\":" + Variable(variable) + "}}"; }
+        /// <summary>The block runs until the condition holds.</summary>
+        static string Until(string condition, params string[] body) { return "{\"id\":0,\"full_name\":\"Client.Game.Code.SentenceWhileC\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"condition\":" + condition + "}}"; }
+        static string Forever(params string[] body) { return "{\"id\":1203,\"full_name\":\"Client.Game.Code.SentenceWhileI\",\"param\":{\"subs\":[" + string.Join(",", body) + "]}}"; }
+        static string Main(params string[] body) { return "{\"id\":0,\"full_name\":\"Client.Game.Code.CodeFunc\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"func_name\":\"main\"}}"; }
+
+        static CodeFunc Deserialize(string program)
+        {
+            var data = new CmdSerializeData();
+            data.Parse(JsonMapper.ToObject(program));
+            var main = Expression.DeserializeObject<CodeFunc>(data);
+            Assert.NotNull(main);
+            return main;
+        }
+
+        /// <summary>
+        /// Runs a main function on the loaded level as the coding window runs its blocks (map and program restored,
+        /// the program saved to ExecutionMgr, the map prepared, then one UpdateExecute a frame) until the game over
+        /// message; returns its result and where the booker ended.
+        /// </summary>
+        static ErrorCode Run(string program, out Vector2 at)
+        {
+            MapHelper.Restore();
+            ExecutionMgr.Singleton.ClearCode();
+            ExecutionMgr.Singleton.Restore();
+            Settle(0.2);
+            ErrorCode? result = null;
+            var over = MessageBusManager.Subscribe<ErrorCode>("coding_game_over");
+            over.OnMessageReceived += (key, code) => { if (result == null) result = code; };
+            try
+            {
+                ExecutionMgr.Singleton.AddFunc(Deserialize(program));
+                MapHelper.Prepare();
+                ExecutionMgr.Singleton.Execute();
+                var clock = Stopwatch.StartNew();
+                while (result == null && clock.Elapsed < TimeSpan.FromSeconds(20))
+                {
+                    Engine.Step();
+                    ExecutionMgr.Singleton.UpdateExecute();
+                }
+            }
+            finally
+            {
+                MessageBusManager.UnsubscribeFromAllKeys(over);
+            }
+            Assert.True(result != null, "the program did not end");
+            var booker = PlayerMgr.Singleton.primary;
+            at = new Vector2(booker.mapRectData.x, booker.mapRectData.y);
+            return result.Value;
+        }
+
+        static ErrorCode Run(string program)
+        {
+            Vector2 at;
+            return Run(program, out at);
+        }
+
+        [Fact]
+        public void StatementsAndConditionsSteerTheBooker()
+        {
+            // Level 1-1: the booker at (0, 1) facing right, the terminal at (4, 1), a stone at (2, 2).
+            EnterLevel(1, 1);
+            Vector2 at;
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Repeat(4, Move(1))), out at));
+            Assert.Equal(new Vector2(4, 1), at);
+            // Too few steps: main ends short of the target.
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(Repeat(3, Move(1))), out at));
+            Assert.Equal(new Vector2(3, 1), at);
+            // Walks until the terminal is right ahead, then one more step.
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Until(Sees(30003, 1), Move(1)), Move(1))));
+            // An if runs its body only when its condition holds: no terminal ahead at the start, a stone on the left
+            // only after two steps.
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(If(Sees(30003, 1), Move(4)))));
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(If(Not(Sees(30003, 1)), Move(4)))));
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Move(2), If(Sees(41001, 4), Move(2)))));
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(Move(1), If(Sees(41001, 4), Move(3)))));
+            // Turning right from facing right faces down: a step goes to y 0.
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(Turn(1), Move(1)), out at));
+            Assert.Equal(new Vector2(0, 0), at);
+            // A loop that never ends on its own ends at the target.
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Forever(Move(1)))));
+        }
+
+        [Fact]
+        public void ObstaclesTheMapsEdgeAndPushesAndAttacksOnNothingFail()
+        {
+            // Level 1-1 (stone at (2, 2)): off the map, into the stone, a push and an attack with nothing ahead.
+            EnterLevel(1, 1);
+            Vector2 at;
+            Assert.Equal(ErrorCode.OutOfRange, Run(Main(Turn(2), Move(1)), out at));
+            Assert.Equal(new Vector2(0, 1), at);
+            Assert.Equal(ErrorCode.Obstacles, Run(Main(Move(2), Turn(-1), Move(1)), out at));
+            Assert.Equal(new Vector2(2, 1), at);
+            Assert.Equal(ErrorCode.PushError, Run(Main(Push())));
+            Assert.Equal(ErrorCode.AttackError, Run(Main(Attack())));
+        }
+
+        [Fact]
+        public void APushMovesTheBoxThatBlocksAWalk()
+        {
+            // Level 1-3: the box at (1, 1) between the booker and the terminal; pushed twice it stands at (3, 1).
+            EnterLevel(1, 3);
+            Vector2 at;
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(Push(), Push()), out at));
+            Assert.Equal(new Vector2(2, 1), at);
+            // Walking into the box is running into an obstacle.
+            Assert.Equal(ErrorCode.Obstacles, Run(Main(Move(1))));
+        }
+
+        [Fact]
+        public void AnAttackedMonsterNoLongerBlocksTheWay()
+        {
+            // Level 1-4: the snow monster at (2, 1) between the booker and the terminal.
+            EnterLevel(1, 4);
+            Assert.Equal(ErrorCode.Obstacles, Run(Main(Move(4))));
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Move(1), Attack(), Move(3))));
+        }
+
+        [Fact]
+        public void AVariableMustBeSetBeforeItIsUsed()
+        {
+            EnterLevel(1, 1);
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(InitVar("a", 4), MoveBy("a"))));
+            Assert.Equal(ErrorCode.UndefineVar, Run(Main(MoveBy("a"))));
+            Assert.Equal(ErrorCode.UndefineVar, Run(Main(InitVar("a", 1), RepeatBy("b", Move(1)))));
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(InitVar("b", 2), RepeatBy("b", Move(2)))));
+        }
+
+        [Fact]
+        public void AProgramSurvivesItsSerializationRoundTrip()
+        {
+            // The program as AddThroughReq uploads it and a level's commandInit holds it (the interpreter's writer),
+            // read back into blocks of the coding window and saved again from those blocks, is the same program.
+            EnterLevel(1, 4);
+            string program = Main(InitVar("a", 1), Repeat(2, Turn(1), Turn(-1)), If(Not(Sees(20701, 1)), MoveBy("a")), Attack(), Forever(Move(1)));
+            string written = CodeSerialize.Serialize(new List<CodeFunc> { Deserialize(program) });
+            Assert.Equal(written, CodeSerialize.Serialize(new List<CodeFunc> { Deserialize(JsonMapper.ToObject(written)[0].ToJson()) }));
+            List<CmdSerializeData> cmds = null;
+            MJson.ParseArray(JsonMapper.ToObject(written), ref cmds);
+            MessageBusManager.AddMessage("coding_initcmd", cmds);
+            Settle(0.5);
+            Assert.Equal(5, Statements().Count);
+            // Run from the blocks, it does what it says (one step, the monster cleared, on to the terminal), and
+            // what the coding window handed the interpreter, which AddThroughReq uploads, is the program as written.
+            ErrorCode? result = null;
+            var over = MessageBusManager.Subscribe<ErrorCode>("coding_game_over");
+            over.OnMessageReceived += (key, code) => result = code;
+            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
+            Pump(() => result != null, 30);
+            MessageBusManager.UnsubscribeFromAllKeys(over);
+            Assert.Equal(ErrorCode.ArriveTarget, result);
+            Assert.Equal(written, ExecutionMgr.Singleton.Serialize());
+        }
+    }
+}
