@@ -40,6 +40,7 @@ namespace Tests
 
         public CoursesTests()
         {
+            TestSetup.ResetGame();
             m_EventSystem = new GameObject("EventSystem", typeof(EventSystem));
             m_Root = new GameObject("UIWindowRoot", typeof(RectTransform), typeof(Canvas), typeof(WindowRoot));
             WindowRoot.s_Current.InitRoot();

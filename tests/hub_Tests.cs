@@ -51,6 +51,7 @@ namespace Tests
 
         public hub_Tests()
         {
+            TestSetup.ResetGame();
             Application.logMessageReceived += OnLog;
             // The server runs in this process: its handlers and the game's HTTP transfers (the notice list fetches a
             // picture per row) share the thread pool, which must not run dry.

@@ -35,6 +35,7 @@ namespace Tests
 
         public StartTests()
         {
+            TestSetup.ResetGame();
             foreach (var name in new[] { "Assembly-CSharp", "Plugins" }) Assembly.Load(name);
             Fresh();
             m_Server.Log = TextWriter.Synchronized(m_Requests);

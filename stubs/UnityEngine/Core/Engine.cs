@@ -178,6 +178,7 @@ namespace UnityEngine.StandIn
             s_Coroutines.Clear();
             s_Behaviours.Clear();
             lock (s_BeforeFrame) s_BeforeFrame.Clear();
+            s_FixedTime = 0f;
             Time.timeScale = 1f;
         }
 
