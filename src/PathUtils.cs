@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -59,41 +58,7 @@ public static class PathUtils
     /// <returns>合并后的路径</returns>
     public static string CombinePath(params string[] paths)
     {
-        if (paths.Length == 0)
-        {
-            return string.Empty;
-        }
-        string text = paths[0].Replace("\\", "/");
-        StringBuilder stringBuilder = new StringBuilder();
-        string text2 = "/";
-        if (!text.EndsWith(text2))
-        {
-            text += text2;
-        }
-        stringBuilder.Append(text);
-        for (int i = 1; i < paths.Length; i++)
-        {
-            string text3 = paths[i].Replace("\\", "/");
-            if (text3.StartsWith("/"))
-            {
-                text3 = text3.Substring(1);
-            }
-            // Middle parts end in exactly one slash; the last part is left as it is so a file
-            // name gets no trailing slash.
-            if (i != paths.Length - 1)
-            {
-                if (text3.EndsWith("/"))
-                {
-                    text3 = text3.Substring(0, text3.Length - 1) + text2;
-                }
-                else
-                {
-                    text3 += text2;
-                }
-            }
-            stringBuilder.Append(text3);
-        }
-        return stringBuilder.ToString();
+        return Client.GameConfig.CombinePath(paths);
     }
 
     /// <summary>
