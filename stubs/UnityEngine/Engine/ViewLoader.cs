@@ -223,7 +223,20 @@ namespace UnityEngine.StandIn
         /// <summary>Splits at spaces outside quotes, parentheses and brackets.</summary>
         static List<string> Split(string text, int line)
         {
-            var words = new List<string>();
+            return SplitOutside(text, line, char.IsWhiteSpace).Where(word => word.Length > 0).ToList();
+        }
+
+        /// <summary>Splits at commas outside quotes, parentheses and brackets.</summary>
+        static List<string> SplitList(string text, int line)
+        {
+            var items = SplitOutside(text, line, c => c == ',').Select(item => item.Trim()).ToList();
+            return items.Count == 1 && items[0].Length == 0 ? new List<string>() : items;
+        }
+
+        /// <summary>Every piece between separators that stand outside quotes, parentheses and brackets.</summary>
+        static List<string> SplitOutside(string text, int line, Func<char, bool> isSeparator)
+        {
+            var pieces = new List<string>();
             var sb = new StringBuilder();
             int depth = 0;
             bool quoted = false;
@@ -240,17 +253,17 @@ namespace UnityEngine.StandIn
                 if (c == '"') quoted = true;
                 else if (c == '(' || c == '[') depth++;
                 else if (c == ')' || c == ']') depth--;
-                else if (char.IsWhiteSpace(c) && depth == 0)
+                else if (depth == 0 && isSeparator(c))
                 {
-                    if (sb.Length > 0) words.Add(sb.ToString());
+                    pieces.Add(sb.ToString());
                     sb.Length = 0;
                     continue;
                 }
                 sb.Append(c);
             }
             if (quoted || depth != 0) throw new ViewException(line, "unbalanced quotes or brackets");
-            if (sb.Length > 0) words.Add(sb.ToString());
-            return words;
+            pieces.Add(sb.ToString());
+            return pieces;
         }
 
         static string Unquote(string word)
@@ -524,40 +537,6 @@ namespace UnityEngine.StandIn
                 throw new ViewException(line, text + " is no #RRGGBB or #RRGGBBAA colour");
             if (hex.Length == 6) value = (value << 8) | 0xFF;
             return new Color((value >> 24 & 0xFF) / 255f, (value >> 16 & 0xFF) / 255f, (value >> 8 & 0xFF) / 255f, (value & 0xFF) / 255f);
-        }
-
-        /// <summary>Splits at commas outside quotes, parentheses and brackets.</summary>
-        static List<string> SplitList(string text, int line)
-        {
-            var items = new List<string>();
-            var sb = new StringBuilder();
-            int depth = 0;
-            bool quoted = false;
-            for (int i = 0; i < text.Length; i++)
-            {
-                char c = text[i];
-                if (quoted)
-                {
-                    sb.Append(c);
-                    if (c == '\\' && i + 1 < text.Length) sb.Append(text[++i]);
-                    else if (c == '"') quoted = false;
-                    continue;
-                }
-                if (c == '"') quoted = true;
-                else if (c == '(' || c == '[') depth++;
-                else if (c == ')' || c == ']') depth--;
-                else if (c == ',' && depth == 0)
-                {
-                    items.Add(sb.ToString().Trim());
-                    sb.Length = 0;
-                    continue;
-                }
-                sb.Append(c);
-            }
-            if (quoted || depth != 0) throw new ViewException(line, "unbalanced quotes or brackets");
-            var last = sb.ToString().Trim();
-            if (last.Length > 0 || items.Count > 0) items.Add(last);
-            return items;
         }
 
         // ---- Types ------------------------------------------------------------------------------------------------
