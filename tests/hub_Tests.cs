@@ -290,9 +290,9 @@ namespace Tests
         public void J12_ALevelWithNoVideoShowsTheToast()
         {
             LogIn();
-            EnterChapter(2);
+            EnterChapter(1);
 
-            Assert.False(CommonNetRequest.Singleton.REQWebTutorial(2, 2, "Prefabs/UI/Game/UICodingWindow"));
+            Assert.False(CommonNetRequest.Singleton.REQWebTutorial(1, 3, "Prefabs/UI/Game/UICodingWindow"));
 
             Assert.True(Toasted("此关卡暂时没有教程"));
             Assert.False(Shown(ExchangePath));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Client;
 using Client.Framework;
@@ -324,6 +325,30 @@ namespace Tests
             WaitForEditing(1, 2);
             RunMove(3);
             Pump(() => Shown(FailPath), 30);
+        }
+
+        [Fact]
+        public void J10TurnsChosenInTheirIconPickerLeadAroundTheStone()
+        {
+            // Level 1-2: the booker at (0, 0) facing right, a stone at (2, 0), the terminal at (4, 0).
+            EnterLevel(1, 2);
+            ChooseType("TypeItem");
+            foreach (string block in new[] { "CmdTurn", "CmdMove", "CmdTurn", "CmdMove", "CmdTurn", "CmdMove" }) Append(block);
+            var program = Statements();
+            foreach (int i in new[] { 2, 4 })
+            {
+                EventSystem.Click(program[i].transform.Find("Number").gameObject);
+                Settle(0.1);
+                Click("UISelectCountIconWindow/Frame/PopFrame/Item_Right");
+                Settle(0.1);
+            }
+            EventSystem.Click(program[3].transform.Find("Number/IntVal").gameObject);
+            Settle(0.1);
+            Click("UISelectCountWindow/Frame/PopFrame/Item_4");
+            Settle(0.1);
+            Assert.Equal(new[] { "-1", "1" }, new[] { 0, 2 }.Select(i => program[i].transform.Find("Number/val").GetComponent<Text>().text));
+            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
+            Pump(() => Shown(SuccPath), 30);
         }
 
         // ---- The rules, through the interpreter -------------------------------------------------------------------

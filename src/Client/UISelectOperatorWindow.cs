@@ -65,7 +65,8 @@ namespace Client
                     continue;
                 }
                 int param = paramNumbers[i];
-                var text = item.GetComponentInChildren<Text>();
+                // The window is still hidden here (base.Show shows it after ShowParam).
+                var text = item.GetComponentInChildren<Text>(true);
                 var image = item.GetComponent<Image>();
                 if (text != null)
                 {

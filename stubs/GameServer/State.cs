@@ -267,8 +267,8 @@ namespace GameServer
             AddChapter(2, "冰雪山谷", "在雪山里找到出路", 18, new[] { 4, 5, 6, 6 });
             // Level 3 of chapter 1 is a special level that opens with stars, coins, cards or a friend's help.
             Chapters[0].Levels[2].OpenStars = 6;
-            // Level 2 of chapter 2 has no tutorial video.
-            Chapters[1].Levels[1].HasVideo = false;
+            // ...and it has no tutorial video.
+            Chapters[0].Levels[2].HasVideo = false;
 
             DateTime today = DateTime.Today;
             Course c1 = AddCourse(1, "编程启蒙", "L1", 1);

@@ -9,7 +9,8 @@
 //   gui LABEL                             clicks the immediate-mode GUI button with this label (OnGUI scripts)
 //   pick FILE|cancel                      the next photo picked from the device's library is this image file
 //   mouse down|up|rdown|rup|move [PATH [DX DY]]   the mouse over an object, pressed or released (seen next frame)
-// PATH is an object's path from its root ("UIWindowRoot/Win(Clone)/BtnOk") or any tail of it ("BtnOk").
+// PATH is an object's path from its root ("UIWindowRoot/Win(Clone)/BtnOk") or any tail of it ("BtnOk"); a PATH#N
+// picks the N-th match in the tree's order, where blocks of one kind share a name ("CmdMove(Clone)/Number#2").
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -208,13 +209,16 @@ namespace Player
             if (!done) Console.WriteLine(failure);
         }
 
-        /// <summary>An active object by its path from a root, else the first active one whose path ends with it.</summary>
+        /// <summary>An active object by its path from a root, else the first (or PATH#N: N-th) active one whose path ends with it.</summary>
         public static GameObject Find(string path)
         {
-            var go = GameObject.Find(path);
+            int mark = path.LastIndexOf('#'), nth = 1;
+            if (mark > 0 && int.TryParse(path.Substring(mark + 1), out nth)) path = path.Substring(0, mark);
+            else nth = 1;
+            var go = nth == 1 ? GameObject.Find(path) : null;
             if (go != null) return go;
             string tail = "/" + path.Trim('/');
-            go = ScreenPrinter.ActiveObjects().FirstOrDefault(o => ("/" + ScreenPrinter.PathOf(o)).EndsWith(tail));
+            go = ScreenPrinter.ActiveObjects().Where(o => ("/" + ScreenPrinter.PathOf(o)).EndsWith(tail)).Skip(nth - 1).FirstOrDefault();
             if (go == null) throw new ArgumentException("no active object at " + path);
             return go;
         }
