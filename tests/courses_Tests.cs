@@ -446,7 +446,8 @@ namespace Tests
             Click(AllWorks + "ItemPrefab3/BtnPanel/downBtn");
             Pump(() => Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle3/Label/textNum") == "[0]");
             Assert.Equal("[2]", Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle2/Label/textNum"));
-            Pump(() => Find(AllWorks + "ItemPrefab3").gameObject.activeSelf);
+            // The card shows again with the reloaded work: withdrawn, so Publish is back.
+            Pump(() => Find(AllWorks + "ItemPrefab3").gameObject.activeSelf && Find(AllWorks + "ItemPrefab3/BtnPanel/publishBtn").gameObject.activeSelf);
 
             Click(AllWorks + "ItemPrefab3/BtnPanel/deleteBtn");
             Assert.True(Shown(DialogPath));
