@@ -45,10 +45,11 @@ namespace Client
             {
                 return;
             }
-            // Items from the last showing are destroyed before ShowParam builds new ones.
+            // Items from the last showing are destroyed before ShowParam builds new ones, in the
+            // shown window, where the items' labels are found.
             Clear();
-            ShowParam();
             base.Show();
+            ShowParam();
         }
 
         protected override void OnHide()

@@ -62,8 +62,7 @@ namespace Client
                     continue;
                 }
                 int param = paramNumbers[i];
-                // The window is still hidden here (base.Show shows it after ShowParam).
-                var text = item.GetComponentInChildren<Text>(true);
+                var text = item.GetComponentInChildren<Text>();
                 var image = item.GetComponent<Image>();
                 if (text != null)
                 {
