@@ -212,7 +212,7 @@ namespace Player
         /// <summary>An active object by its path from a root, else the first (or PATH#N: N-th) active one whose path ends with it.</summary>
         public static GameObject Find(string path)
         {
-            int mark = path.LastIndexOf('#'), nth = 1;
+            int mark = path.LastIndexOf('#'), nth;
             if (mark > 0 && int.TryParse(path.Substring(mark + 1), out nth)) path = path.Substring(0, mark);
             else nth = 1;
             var go = nth == 1 ? GameObject.Find(path) : null;
