@@ -219,11 +219,6 @@ public class SocketClient
 			mConnected = 0;
 			LogUtils.LogException(e);
 		}
-		finally
-		{
-			//终止该线程使用的等待句柄持有的所有资源
-			asyncresult.AsyncWaitHandle.Close();
-		}
 	}
 
 	/// <summary>
