@@ -767,14 +767,17 @@ namespace Tests
             Assert.Equal(23, NoticeRows().Count);
             Assert.Contains("POST /littleApp/getPraiseList pageNum=2", requests.ToString());
 
+            // The unread counts, as a tab switch asks for them: the comment (on numImg1), no more praise (numImg2 hidden).
+            // Asked here, before the comment tab's own list marks the comment read, which races the count it sends.
+            Find("UIMessageNoticePanel").GetComponent<UIMessageNoticePanel>().REQGetNewMsgNum();
+            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
+            Assert.Equal("1", TextAt("UIMessageNoticePanel/Animation/bg/group/numImg1/NumText"));
+            Assert.False(Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf);
+
             // The teacher's comments: one unread, the gap, two read.
             Click("UIMessageNoticePanel/Animation/bg/group/Toggle2");
             Assert.True(Until(() => NoticeRows().Count == 4));
             Assert.Equal(new[] { "王老师", "--", "李老师", "王老师" }, NoticeRows());
-            // The unread counts asked for as the tab opened: the comment (on numImg1), no more praise (numImg2 hidden).
-            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
-            Assert.Equal("1", TextAt("UIMessageNoticePanel/Animation/bg/group/numImg1/NumText"));
-            Assert.False(Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf);
             Click("UIMessageNoticePanel/Animation/bg/closeBtn");
             Assert.False(Shown(MessagePath));
             NoErrors();
