@@ -25,6 +25,8 @@ namespace Tests
         {
             UnityEngine.StandIn.Engine.Reset();
             Client.Messaging.Bus.MessageBusManager.ClearSubscriptionService();
+            // NLoader's pool of HTTP workers is static: one that an ended test left busy is not the next test's.
+            ((System.Collections.IList)typeof(Client.Framework.NLoader).GetField("requests", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             foreach (var type in typeof(Client.TSingleton<>).Assembly.GetTypes())
             {
                 for (var t = type.BaseType; t != null; t = t.BaseType)
@@ -41,6 +43,9 @@ namespace Tests
         internal static void Init()
         {
             Environment.SetEnvironmentVariable("GAME_PERSISTENT_PATH", PersistentPath);
+            // The stand-in servers run in this process: their handlers and the game's HTTP transfers (a list fetches a
+            // picture per row) share the thread pool with every test class running beside them, so it must not run dry.
+            System.Threading.ThreadPool.SetMinThreads(Math.Max(64, Environment.ProcessorCount), 64);
         }
     }
 }

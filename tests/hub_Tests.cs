@@ -53,9 +53,6 @@ namespace Tests
         {
             TestSetup.ResetGame();
             Application.logMessageReceived += OnLog;
-            // The server runs in this process: its handlers and the game's HTTP transfers (the notice list fetches a
-            // picture per row) share the thread pool, which must not run dry.
-            ThreadPool.SetMinThreads(Math.Max(64, Environment.ProcessorCount), 64);
             m_Server.Start(0);
             Time.timeScale = 1f;
             m_EventSystem = new GameObject("EventSystem", typeof(EventSystem));
