@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
-using System.Threading;
 using Client;
 using Client.Framework;
-using UnityEngine.StandIn;
 using Xunit;
 
 namespace Tests
@@ -35,13 +32,7 @@ namespace Tests
             req.dealRecevieCode = false;
             req.callback = sender => done = true;
             NLoader.Send(req);
-            var clock = Stopwatch.StartNew();
-            while (!done && clock.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-            Assert.True(done, req.api + " got no reply");
+            Assert.True(TestSetup.Until(() => done), req.api + " got no reply");
             return req;
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace System.Runtime.CompilerServices
 {
@@ -37,6 +38,31 @@ namespace Tests
                     t.GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs frames, with real time passing for the server's replies, until the condition holds; false when the
+        /// seconds are up first.
+        /// </summary>
+        public static bool Until(Func<bool> condition, double seconds = 10)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                {
+                    return false;
+                }
+                UnityEngine.StandIn.Engine.Step();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        /// <summary>Runs frames for a while of real time, so that replies that are due have come.</summary>
+        public static void Settle(double seconds = 0.5)
+        {
+            Until(() => false, seconds);
         }
 
         [ModuleInitializer]

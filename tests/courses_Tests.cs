@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using Client;
 using Client.Framework;
 using Client.UI;
@@ -11,6 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.TestSetup;
 using ZenFulcrum.EmbeddedBrowser;
 
 namespace Tests
@@ -64,12 +63,7 @@ namespace Tests
         {
             // Requests still on their way (a video's later sections, pictures) finish here, not in the next test.
             var requests = (System.Collections.IList)typeof(NLoader).GetField("requests", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            var clock = Stopwatch.StartNew();
-            while (requests.Cast<NHttp>().Any(r => r.state != NHttp.REQUEST_STATE.FREE) && clock.Elapsed < TimeSpan.FromSeconds(10))
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
+            Until(() => requests.Cast<NHttp>().All(r => r.state == NHttp.REQUEST_STATE.FREE));
             Settle(0.1);
             UnityEngine.Object.DestroyImmediate(m_Root);
             UnityEngine.Object.DestroyImmediate(m_EventSystem);
@@ -80,24 +74,7 @@ namespace Tests
         /// <summary>Runs frames (with real time for the server's replies) until the condition holds.</summary>
         static void Pump(Func<bool> until, double seconds = 10)
         {
-            var clock = Stopwatch.StartNew();
-            while (!until() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-            Assert.True(until(), "timed out");
-        }
-
-        /// <summary>Runs frames for a while of real time, so that replies that are due have come.</summary>
-        static void Settle(double seconds = 0.5)
-        {
-            var clock = Stopwatch.StartNew();
-            while (clock.Elapsed < TimeSpan.FromSeconds(seconds))
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
+            Assert.True(Until(until, seconds), "timed out");
         }
 
         /// <summary>Sends a request of the game's own and waits for its reply.</summary>

@@ -17,6 +17,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.TestSetup;
 
 namespace Tests
 {
@@ -102,33 +103,6 @@ namespace Tests
         }
 
         #region Helpers
-
-        /// <summary>Runs frames (with real time passing, for the server's replies) until the condition holds.</summary>
-        static bool Until(Func<bool> condition, double seconds = 10)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (clock.Elapsed.TotalSeconds > seconds)
-                {
-                    return false;
-                }
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-            return true;
-        }
-
-        /// <summary>Runs frames for a while of real time, so that requests sent meanwhile are answered.</summary>
-        static void Settle(double seconds = 0.5)
-        {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < seconds)
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-        }
 
         static T Send<T>(T req) where T : NHSender
         {

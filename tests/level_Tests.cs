@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Client;
 using Client.Framework;
 using Client.Game;
@@ -18,6 +17,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.TestSetup;
 
 namespace Tests
 {
@@ -102,23 +102,7 @@ namespace Tests
         /// <summary>Runs frames (with real time for the server's replies) until the condition holds.</summary>
         static void Pump(Func<bool> until, double seconds = 20)
         {
-            var clock = Stopwatch.StartNew();
-            while (!until() && clock.Elapsed < TimeSpan.FromSeconds(seconds))
-            {
-                Engine.Step();
-                Thread.Sleep(1);
-            }
-            Assert.True(until(), "timed out");
-        }
-
-        static void Settle(double seconds = 0.5)
-        {
-            var clock = Stopwatch.StartNew();
-            while (clock.Elapsed < TimeSpan.FromSeconds(seconds))
-            {
-                Engine.Step();
-                Thread.Sleep(1);
-            }
+            Assert.True(TestSetup.Until(until, seconds), "timed out");
         }
 
         static bool Shown(string path)

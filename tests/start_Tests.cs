@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Client;
 using Client.UI;
 using Player;
@@ -49,12 +47,7 @@ namespace Tests
         {
             Quit();
             // Requests still on their way get their replies before the server goes.
-            var clock = Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < 300)
-            {
-                Engine.Step();
-                Thread.Sleep(5);
-            }
+            TestSetup.Settle(0.3);
             Fresh();
             SceneManager.SceneBuilder = null;
             m_Server.Stop();
@@ -104,13 +97,7 @@ namespace Tests
         /// <summary>Runs frames (real time passing, for the server's replies) until the condition holds.</summary>
         static void Until(Func<bool> condition, string what)
         {
-            var clock = Stopwatch.StartNew();
-            while (!condition() && clock.Elapsed < TimeSpan.FromSeconds(20))
-            {
-                Engine.Step();
-                Thread.Sleep(2);
-            }
-            Assert.True(condition(), "timed out waiting for " + what);
+            Assert.True(TestSetup.Until(condition, 20), "timed out waiting for " + what);
         }
 
         static bool Active(string path)
