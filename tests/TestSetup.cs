@@ -65,6 +65,25 @@ namespace Tests
             Until(() => false, seconds);
         }
 
+        /// <summary>Whether the window of this resource path is open and shown.</summary>
+        public static bool Shown(string path)
+        {
+            return Client.TSingleton<Client.UI.UIManager>.Singleton.GetWindowActive(path);
+        }
+
+        public static UnityEngine.Transform Find(string path)
+        {
+            return Client.UI.WindowRoot.s_Current.transform.Find(path);
+        }
+
+        /// <summary>A click on the object at this path under the window root, which something must take.</summary>
+        public static void Click(string path)
+        {
+            var target = Find(path);
+            Xunit.Assert.True(target != null, "no object at " + path);
+            Xunit.Assert.True(UnityEngine.EventSystems.EventSystem.Click(target.gameObject), "nothing took the click on " + path);
+        }
+
         [ModuleInitializer]
         internal static void Init()
         {

@@ -112,23 +112,6 @@ namespace Tests
             return TSingleton<UIManager>.Singleton.GetWindow(path);
         }
 
-        static bool Shown(string path)
-        {
-            return TSingleton<UIManager>.Singleton.GetWindowActive(path);
-        }
-
-        static Transform Find(string path)
-        {
-            return WindowRoot.s_Current.transform.Find(path);
-        }
-
-        static void Click(string path)
-        {
-            var target = Find(path);
-            Assert.True(target != null, "no object at " + path);
-            Assert.True(EventSystem.Click(target.gameObject), "nothing took the click on " + path);
-        }
-
         /// <summary>The shown item of a list (LoopListView2 or LoopStaggeredGridView) for a data index.</summary>
         static Transform Item(string contentPath, int index)
         {

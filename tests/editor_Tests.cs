@@ -146,6 +146,16 @@ namespace Tests
             Place(3, MEConfig.ID_TERMINAL_POINT);
         }
 
+        /// <summary>The move command allowed in the commands panel, then a move block written in the coding window.</summary>
+        static void WriteMove()
+        {
+            Click(Window + "Menu/BtnCommands");
+            Click(Window + "CommandsPanel/Cmds/Cmd_1101");
+            Click(Window + "CommandsPanel/BtnClose");
+            Click(Palette + "TypeScroll/Viewport/Content/TypeItem_1");
+            Click(Palette + "SelectPanel/Scroll/Viewport/Content/CmdMove(Clone)");
+        }
+
         void SaveAs()
         {
             Click(Window + "Menu/BtnSave");
@@ -290,11 +300,7 @@ namespace Tests
         public void J29ThePresetProgramIsWrittenInTheGamesCodingWindowAndSaved()
         {
             LayLevel();
-            Click(Window + "Menu/BtnCommands");
-            Click(Window + "CommandsPanel/Cmds/Cmd_1101");
-            Click(Window + "CommandsPanel/BtnClose");
-            Click(Palette + "TypeScroll/Viewport/Content/TypeItem_1");
-            Click(Palette + "SelectPanel/Scroll/Viewport/Content/CmdMove(Clone)");
+            WriteMove();
             Assert.Equal("move", Text(Program + "CmdMove(Clone)/Label"));
 
             SaveAs();
@@ -419,11 +425,7 @@ namespace Tests
         public void ALevelSavedByTheEditorLoadsAndItsPresetProgramReachesTheTerminal()
         {
             LayLevel();
-            Click(Window + "Menu/BtnCommands");
-            Click(Window + "CommandsPanel/Cmds/Cmd_1101");
-            Click(Window + "CommandsPanel/BtnClose");
-            Click(Palette + "TypeScroll/Viewport/Content/TypeItem_1");
-            Click(Palette + "SelectPanel/Scroll/Viewport/Content/CmdMove(Clone)");
+            WriteMove();
             SaveAs();
 
             // The game: the file as a level of its own (section 90, level 1), loaded by MapMgr as a level is loaded.

@@ -145,11 +145,6 @@ namespace Tests
             return UIManager.Singleton.GetWindow(path);
         }
 
-        static bool Shown(string path)
-        {
-            return UIManager.Singleton.GetWindowActive(path);
-        }
-
         static GameObject Find(string path)
         {
             Transform t = WindowRoot.s_Current.transform.Find(path);

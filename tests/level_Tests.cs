@@ -105,23 +105,6 @@ namespace Tests
             Assert.True(TestSetup.Until(until, seconds), "timed out");
         }
 
-        static bool Shown(string path)
-        {
-            return TSingleton<UIManager>.Singleton.GetWindowActive(path);
-        }
-
-        static Transform Find(string path)
-        {
-            return WindowRoot.s_Current.transform.Find(path);
-        }
-
-        static void Click(string path)
-        {
-            var target = Find(path);
-            Assert.True(target != null, "no object at " + path);
-            Assert.True(EventSystem.Click(target.gameObject), "nothing took the click on " + path);
-        }
-
         static string Text(string path)
         {
             return Find(path).GetComponent<Text>().text;
