@@ -35,6 +35,7 @@ namespace Tests
         const string SuccPath = "Prefabs/UI/Game/UICodingSuccWindow";
         const string FailPath = "Prefabs/UI/Game/UICodingFailWindow";
         const string MapTipPath = "Prefabs/UI/Game/UIMapTipWindow";
+        const string GuidePath = "Prefabs/UI/Game/UIGuideWindow";
         const string Program = "UICodingWindow/CodingPanel/CanvasGroup/EditFuncPanel(Clone)/ScrollView/ExecuteScrollContentView";
         const string Palette = "UICodingWindow/CmdTypePanel/SelectPanel/Scroll/Viewport/Content";
         const string Levels = "UILevelListWindow/Scroll/Viewport/Content/Scenes1(Clone)/";
@@ -116,21 +117,40 @@ namespace Tests
             return target != null && target.gameObject.activeInHierarchy;
         }
 
-        /// <summary>Waits until the coding window of the loaded level can be edited, its tip clicked away.</summary>
-        static void WaitForEditing(int section, int level)
+        /// <summary>
+        /// Waits until the coding window of the loaded level can be edited: its tip (maptip.xml) clicked away once the
+        /// camera has shown the map, and its guide (guide.xml) skipped unless the test follows it. Returns the tip texts seen.
+        /// </summary>
+        static List<string> WaitForEditing(int section, int level, bool skipGuide = true)
         {
+            var tips = new List<string>();
             Pump(() => Find(Program) != null && Shown(CodingPath) && PlayerMgr.Singleton.primary != null
                 && MapMgr.Singleton.section == section && MapMgr.Singleton.level == level);
-            // The level's tip (maptip.xml) closes on clicks; then the game starts.
-            Pump(() =>
+            if (MaptipConfig.Singleton.GetDataBySectionAndLevel(section, level) != null)
             {
-                if (Shown(MapTipPath))
+                Pump(() => Shown(MapTipPath));
+                // A click ends the typing, the next one goes on to the chained tip, and after the last the game starts.
+                Pump(() =>
                 {
-                    EventSystem.Click(Find("UIMapTipWindow").gameObject);
+                    if (Shown(MapTipPath))
+                    {
+                        tips.Add(Text("UIMapTipWindow/Panel/Text"));
+                        EventSystem.Click(Find("UIMapTipWindow").gameObject);
+                    }
+                    return !Shown(MapTipPath);
+                });
+            }
+            if (GuideConfig.Singleton.IsInGuide())
+            {
+                Pump(() => Shown(GuidePath));
+                if (skipGuide)
+                {
+                    Click("UIGuideWindow/SkipBtn");
                 }
-                return !Shown(MapTipPath) && Find(Program).gameObject.activeInHierarchy && !Shown("Prefabs/UI/Common/UILoadingWindow");
-            });
+            }
+            Pump(() => Find(Program).gameObject.activeInHierarchy && !Shown("Prefabs/UI/Common/UILoadingWindow"));
             Settle(0.3);
+            return tips;
         }
 
         /// <summary>Loads the chapters (MyScenesReq) as the main map does before any level list.</summary>
@@ -145,13 +165,13 @@ namespace Tests
         /// Enters a level as the start panel's Start does (map_level_btn_click to the chapter's level list), and waits
         /// until the player can edit.
         /// </summary>
-        static void EnterLevel(int section, int level)
+        static List<string> EnterLevel(int section, int level, bool skipGuide = true)
         {
             LoadChapters();
             CommonNetRequest.Singleton.RequestToLevel(section, null, true);
             Pump(() => Shown(LevelListPath));
             MessageBusManager.AddMessage<int>("map_level_btn_click", level);
-            WaitForEditing(section, level);
+            return WaitForEditing(section, level, skipGuide);
         }
 
         /// <summary>Opens a block type of the palette, as the player taps it.</summary>
@@ -187,13 +207,19 @@ namespace Tests
         {
             ChooseType("TypeItem");
             Append("CmdMove");
+            SetMoveCount(cells);
+            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
+        }
+
+        /// <summary>Sets the count of the program's first statement, a move, with the count picker.</summary>
+        static void SetMoveCount(int cells)
+        {
             var move = Statements()[0];
             EventSystem.Click(move.transform.Find("Number/IntVal").gameObject);
             Settle(0.1);
             Click("UISelectCountWindow/Frame/PopFrame/Item_" + cells);
             Settle(0.1);
             Assert.Equal(cells.ToString(), move.transform.Find("Number/IntVal/val").GetComponent<Text>().text);
-            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
         }
 
         // ---- J07, J08 ---------------------------------------------------------------------------------------------
@@ -207,6 +233,15 @@ namespace Tests
             Settle(0.3);
             Assert.Equal("0/12", Text("UIMainMapWindow/Chapter1/Stars"));
             Assert.Equal("0", Text("UIMainMapWindow/LBottGroup/StarsBtn/Text"));
+            // The rules are the server's, a bullet a line; the stars window shows the rate the server gives.
+            Click("UIMainMapWindow/RBottGroup/HGroup/RuleBtn");
+            Assert.StartsWith("●每关最多可得3颗星", Text("RuleTipsPanel/Panel/Text"));
+            Click("RuleTipsPanel/Panel/CloseBtn");
+            Assert.False(Shown("Prefabs/UI/Main/RuleTipsPanel"));
+            Click("UIMainMapWindow/LBottGroup/StarsBtn");
+            Pump(() => Shown("Prefabs/UI/Main/StarTipsPanel"));
+            Assert.Equal("0%", Text("StarTipsPanel/Panel/Text"));
+            Click("StarTipsPanel/Panel/CloseBtn");
             Assert.True(Active("UIMainMapWindow/Chapter1/Unlock"));
             // Chapter 2 needs stars first: locked, under a cloud, and its click opens nothing.
             Assert.True(Active("UIMainMapWindow/Chapter2/Lock") && Active("UIMainMapWindow/Chapter2/Cloud"));
@@ -249,10 +284,25 @@ namespace Tests
         // ---- J10, J11 ---------------------------------------------------------------------------------------------
 
         [Fact]
-        public void J10J11AProgramThatReachesTheTargetShowsTheServersStars()
+        public void J10J11TheFirstLevelsGuideLeadsToAProgramThatReachesTheTargetAndTheServersStars()
         {
-            EnterLevel(1, 1);
-            RunMove(4);
+            // The level's tip and the one chained to it, then the guide.
+            List<string> tips = EnterLevel(1, 1, false);
+            MapTipData tip = MaptipConfig.Singleton.GetDataBySectionAndLevel(1, 1);
+            Assert.Contains(tip.text, tips);
+            Assert.Contains(MaptipConfig.Singleton.GetData(tip.next).text, tips);
+            // The guide (guide.xml): the program area explained, a click on the mask; the palette opened through the
+            // guide's copy of its tab; the move block dragged into the program; the run started through the copy.
+            Assert.Equal(1, Find("UIGuideWindow/TargetParent").childCount);
+            Click("UIGuideWindow");
+            Pump(() => Find("UIGuideWindow/TargetParent/TypeItem") != null);
+            Click("UIGuideWindow/TargetParent/TypeItem");
+            Pump(() => Find(Palette + "/CmdMove(Clone)") != null && Find("UIGuideWindow/TargetParent").childCount == 0);
+            Assert.True(EventSystem.Drag(Find(Palette + "/CmdMove(Clone)").gameObject, Find(Program).gameObject));
+            Pump(() => Find("UIGuideWindow/TargetParent/StartToggle") != null);
+            SetMoveCount(4);
+            Click("UIGuideWindow/TargetParent/StartToggle");
+            Assert.False(Shown(GuidePath));
             Pump(() => Shown(SuccPath), 30);
             Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
             Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
