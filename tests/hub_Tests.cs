@@ -714,6 +714,8 @@ namespace Tests
             LogIn();
             Assert.Equal(3, Send(new GetNewMsgNumReq()).receiver.data.praiseNum + Send(new GetNewMsgNumReq()).receiver.data.commentNum);
             UIManager.Singleton.ShowWindow<UIMessageNoticePanel>(MessagePath);
+            // The first open asks for the unread counts: the comment's badge shows.
+            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
 
             // Two unread praises, the gap, then the first page of the ones read before.
             Assert.True(Until(() => NoticeRows().Count == 13));
@@ -736,9 +738,8 @@ namespace Tests
             // The unread counts, as a tab switch asks for them: the comment (on numImg1), no more praise (numImg2 hidden).
             // Asked here, before the comment tab's own list marks the comment read, which races the count it sends.
             Find("UIMessageNoticePanel").GetComponent<UIMessageNoticePanel>().REQGetNewMsgNum();
-            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
+            Assert.True(Until(() => !Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf));
             Assert.Equal("1", TextAt("UIMessageNoticePanel/Animation/bg/group/numImg1/NumText"));
-            Assert.False(Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf);
 
             // The teacher's comments: one unread, the gap, two read.
             Click("UIMessageNoticePanel/Animation/bg/group/Toggle2");

@@ -116,8 +116,8 @@ namespace Client
             mbgText = parent.Find("bg/NumText").GetComponent<Text>();
             mNumTxt1GO.gameObject.SetActive(false);
             mNumTxt2GO.gameObject.SetActive(false);
-            // Turning this toggle on fires OnGoodToggleChanged, which starts the first load for
-            // the likes tab.
+            // The view's toggle is already on, so this fires nothing: Show asks for the unread
+            // counts and loads the first page, once.
             mGoodToggle.isOn = true;
         }
 
@@ -158,6 +158,8 @@ namespace Client
 
             mbg.SetActive(false);
             mbgText.gameObject.SetActive(false);
+
+            REQGetNewMsgNum();
 
             mPraiseListDatas.Clear();
             mCommentMsgListDatas.Clear();
