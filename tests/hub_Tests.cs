@@ -32,7 +32,6 @@ namespace Tests
         const string FriendHelpPath = "Prefabs/UI/Main/UIFriendHelpPanel";
         const string ExchangePath = "Prefabs/UI/Main/UITutorialExchangePanel";
         const string PlayVideoPath = "Prefabs/UI/Main/UIPlayVideoPanel";
-        const string WebTutorialPath = "Prefabs/UI/Main/WebTutorialPanel";
         const string WeekSignPath = "Prefabs/UI/Main/SignIn/UIWeekSignInPanel";
         const string UserPrizePath = "Prefabs/UI/Main/UIUserPrizePanel";
         const string RewardPath = "Prefabs/UI/Main/RewardPanel";
@@ -280,7 +279,9 @@ namespace Tests
             Settle();
             Click("UITutorialExchangePanel/Panel/CoinBuyButton");
 
-            Assert.True(Until(() => Shown(WebTutorialPath)));
+            Assert.True(Until(() => Shown(PlayVideoPath)));
+            Assert.EndsWith("/res/video/map102.mp4", Window(PlayVideoPath).GetComponentInChildren<MediaPlayer>().m_VideoPath);
+            Assert.False(Shown("Prefabs/UI/Common/UILoadingWindow"));
             Assert.False(Shown(ExchangePath));
             Assert.True(Toasted("教程兑换成功"));
             Assert.Equal(50, GameData.growthNumData.GoldCoins);

@@ -193,7 +193,7 @@ namespace Client
                     ToBack();
                     System.Action callback = () =>
                     {
-                        UIManager.ShowWindow("Prefabs/UI/Main/WebTutorialPanel", (object)this.m_mapListData);
+                        UIManager.ShowWindow("Prefabs/UI/Main/UIPlayVideoPanel", new VideoData { Url = this.m_mapListData.Videourl });
                     };
                     UIManager.ShowWindow("Prefabs/UI/Common/UILoadingWindow", (object)callback);
 
