@@ -229,12 +229,12 @@ namespace Tests
             Pump(() => Shown(LevelListPath));
             Settle(2);
             if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
-            // Level 2 is neither passed nor the next to play: a lock toast, no start panel.
+            // Level 2 is neither passed nor the next to play: a lock toast and a shake, whose end opens no start panel
+            // (not even level 1's, whose unlock played on the same animation).
             Click(Levels + "LevelBtn(2)");
-            Settle(0.5);
-            Assert.False(Shown(StartPanelPath) && Text("UILevelsStartPanel/Panel/Title") == "魔法森林 第2关");
+            Engine.RunSeconds(2f);
+            Assert.False(Shown(StartPanelPath));
             Assert.NotEqual(2, DataManager.Singleton.playerData.selectedLevel);
-            if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
 
             Click(Levels + "LevelBtn(1)");
             Pump(() => Shown(StartPanelPath));

@@ -186,13 +186,12 @@ namespace Client
             var unLockImg = m_unLockGo.GetComponent<SkeletonGraphic>();
             unLockImg.AnimationState.ClearTracks();
             unLockImg.AnimationState.SetAnimation(0, "kaisuo", false);
-            // Removing a fresh anonymous delegate does not detach earlier handlers, so Complete
-            // handlers can add up over repeated plays.
-            unLockImg.AnimationState.Complete -= delegate (Spine.TrackEntry trackEntry)
+            // The unlock object is shared by the buttons, so the handler detaches itself and each
+            // animation's end runs only its own.
+            Spine.AnimationState.TrackEntryDelegate onComplete = null;
+            onComplete = delegate (Spine.TrackEntry trackEntry)
             {
-            };
-            unLockImg.AnimationState.Complete += delegate (Spine.TrackEntry trackEntry)
-            {
+                unLockImg.AnimationState.Complete -= onComplete;
                 ToolsFunctions.SetActive(m_unLockGo, false);
                 ToolsFunctions.SetActive(bgImg.gameObject, true);
 
@@ -214,6 +213,7 @@ namespace Client
 
 
             };
+            unLockImg.AnimationState.Complete += onComplete;
         }
 
         public void OnBtnTipsClick()
@@ -237,14 +237,14 @@ namespace Client
                 var unLockImg = m_unLockGo.GetComponent<SkeletonGraphic>();
                 unLockImg.AnimationState.ClearTracks();
                 unLockImg.AnimationState.SetAnimation(0, "huangdong", false);
-                unLockImg.AnimationState.Complete -= delegate (Spine.TrackEntry trackEntry)
+                Spine.AnimationState.TrackEntryDelegate onComplete = null;
+                onComplete = delegate (Spine.TrackEntry trackEntry)
                 {
-                };
-                unLockImg.AnimationState.Complete += delegate (Spine.TrackEntry trackEntry)
-                {
+                    unLockImg.AnimationState.Complete -= onComplete;
                     ToolsFunctions.SetActive(m_unLockGo, false);
                     ToolsFunctions.SetActive(bgImg.gameObject, true);
                 };
+                unLockImg.AnimationState.Complete += onComplete;
             }
         }
 
