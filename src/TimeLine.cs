@@ -76,12 +76,13 @@ public class TimeLine
     }
 
     /// <summary>
-    /// Counts again from 0; a paused timeline stays paused.
+    /// Counts again from 0 and runs.
     /// </summary>
     public void Reset()
     {
         m_Time = 0f;
         m_CurrentDate = 0;
+        m_IsPause = false;
         m_IsFinished = false;
     }
 

@@ -257,6 +257,14 @@ namespace Tests
             Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
             Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
             Pump(() => Active("UICodingSuccWindow/Success/animation/a_xingxing3"));
+
+            // Retry: the level's clock, paused while the program ran, counts again from 00:00.
+            Pump(() => Active("UICodingSuccWindow/Success/Wind/ReStartBtn"));
+            Click("UICodingSuccWindow/Success/Wind/ReStartBtn");
+            Engine.RunSeconds(1.5f);
+            Assert.Equal("00:01", Text("UICodingWindow/CodingPanel/Functions/Time"));
+            Engine.RunSeconds(1f);
+            Assert.Equal("00:02", Text("UICodingWindow/CodingPanel/Functions/Time"));
         }
 
         [Fact]
