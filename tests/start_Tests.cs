@@ -27,6 +27,7 @@ namespace Tests
         const string AccountPath = "Prefabs/UI/Login/UIUserAccountLoginWindow";
         const string LoadingPath = "Prefabs/UI/Common/UILoadingWindow";
         const string HubPath = "Prefabs/UI/Main/UIMainHudWindow";
+        const string RemindPath = "Prefabs/UI/Main/UICommonRemindPanel";
 
         readonly GameServer.Server m_Server = new GameServer.Server();
         readonly StringWriter m_Requests = new StringWriter();
@@ -278,6 +279,24 @@ namespace Tests
             Assert.Equal(2, Sent("/user/userSign"));
             Assert.Equal("Begin", SceneManager.GetActiveScene().name);
             Until(() => Active("Prefabs/UI/Main/SignIn/UIWeekSignInPanel") || Active("Prefabs/UI/Main/UIUserPrizePanel"), "the first start-of-day popup");
+        }
+
+        [Fact]
+        public void J21_TheAfterClassReminderInTheHubGoesOnToItsMiniProgram()
+        {
+            LogInByPhone("13800000007");
+            // The start-of-day popups come one by one; the reminder follows the others.
+            Until(() =>
+            {
+                if (!Active(RemindPath)) Play("key Escape", "wait 1.5");
+                return Active(RemindPath);
+            }, "the reminder");
+            var exceptions = new List<string>();
+            Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(condition); };
+            Application.logMessageReceived += onLog;
+            Play("click UICommonRemindPanel/parents/GoButtonEx");
+            Application.logMessageReceived -= onLog;
+            Assert.Empty(exceptions);
         }
 
         [Fact]

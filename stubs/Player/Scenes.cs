@@ -27,10 +27,11 @@ namespace Player
                     break;
                 case "Start":
                     new GameObject("aniRoot").transform.SetParent(MainCamera().transform, false);
-                    Root("ClientApp", "Client.ClientApp");
+                    var app = Root("ClientApp", "Client.ClientApp");
                     UiRoot("UIWindowRoot", "Client.UI.WindowRoot");
                     Root("EventSystem", "UnityEngine.EventSystems.EventSystem");
-                    Root("ShareSDK", "cn.sharesdk.unity3d.ShareSDK");
+                    // Under ClientApp, which keeps itself across scenes: the hub, the levels and the works share from it.
+                    Root("ShareSDK", "cn.sharesdk.unity3d.ShareSDK").transform.SetParent(app.transform, false);
                     break;
                 case "Begin":
                     new GameObject("aniRoot").transform.SetParent(MainCamera().transform, false);
