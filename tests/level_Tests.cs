@@ -264,12 +264,12 @@ namespace Tests
             Pump(() => Shown(LevelListPath));
             Settle(2);
             if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
-            // Level 2 is neither passed nor the next to play: a lock toast, no start panel.
+            // Level 2 is neither passed nor the next to play: a lock toast and a shake, whose end opens no start panel
+            // (not even level 1's, whose unlock played on the same animation).
             Click(Levels + "LevelBtn(2)");
-            Settle(0.5);
-            Assert.False(Shown(StartPanelPath) && Text("UILevelsStartPanel/Panel/Title") == "魔法森林 第2关");
+            Engine.RunSeconds(2f);
+            Assert.False(Shown(StartPanelPath));
             Assert.NotEqual(2, DataManager.Singleton.playerData.selectedLevel);
-            if (Shown(StartPanelPath)) Click("UILevelsStartPanel/Panel/CloseBtn");
 
             Click(Levels + "LevelBtn(1)");
             Pump(() => Shown(StartPanelPath));
@@ -307,6 +307,14 @@ namespace Tests
             Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
             Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
             Pump(() => Active("UICodingSuccWindow/Success/animation/a_xingxing3"));
+
+            // Retry: the level's clock, paused while the program ran, counts again from 00:00.
+            Pump(() => Active("UICodingSuccWindow/Success/Wind/ReStartBtn"));
+            Click("UICodingSuccWindow/Success/Wind/ReStartBtn");
+            Engine.RunSeconds(1.5f);
+            Assert.Equal("00:01", Text("UICodingWindow/CodingPanel/Functions/Time"));
+            Engine.RunSeconds(1f);
+            Assert.Equal("00:02", Text("UICodingWindow/CodingPanel/Functions/Time"));
         }
 
         [Fact]
