@@ -28,7 +28,7 @@ namespace Tests
         const string Window = "Canvas/MEMainWindow(Clone)/";
         const string Palette = Window + "Coding/UICodingWindow/CmdTypePanel/";
         const string Program = Window + "Coding/UICodingWindow/CodingPanel/CanvasGroup/EditFuncPanel(Clone)/ScrollView/ExecuteScrollContentView/";
-        const int Booker = 10001, Stone = 41001;
+        const int Booker = 10001, Stone = 41001, Box = 20101, SnowMonster = 20701;
         const int PlaySection = 90;
 
         readonly string m_Name = "editor-test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -137,12 +137,14 @@ namespace Tests
             Click(Window + "NewMapPanel/BtnCreate");
         }
 
-        /// <summary>The booker at (5,4) facing up, a stone at (3,5) and the terminal at (5,5), as a designer lays them.</summary>
+        /// <summary>The booker at (5,4) facing up, a stone at (3,5), a snow monster at (7,5) and the terminal at (5,5), as a
+        /// designer lays them.</summary>
         static void LayLevel()
         {
             NewMap();
             DragPiece(Place(1, Booker), 0, -100);
             DragPiece(Place(4, Stone), -200, 0);
+            DragPiece(Place(2, SnowMonster), 200, 0);
             Place(3, MEConfig.ID_TERMINAL_POINT);
         }
 
@@ -237,13 +239,13 @@ namespace Tests
             Assert.Equal(new Vector3(2.5f, 3.5f), (Vector3)(Vector2)booker.transform.localPosition);
             Assert.Equal(1f, booker.transform.localScale.x);
 
-            MapElement stone = Place(4, Stone);
-            RightClick(Point(stone));
+            MapElement monster = Place(2, SnowMonster);
+            RightClick(Point(monster));
             Assert.True(Shown(Window + "ShortCut"));
-            Assert.Equal("41001 stone (5,5)", Text(Window + "ShortCut/Title"));
+            Assert.Equal("20701 snowmonster (5,5)", Text(Window + "ShortCut/Title"));
             Click(Window + "ShortCut/BtnDelete");
             Assert.False(Shown(Window + "ShortCut"));
-            Assert.Empty(Pieces(Stone));
+            Assert.Empty(Pieces(SnowMonster));
             Assert.Equal(new[] { Booker }, Data.mapData.objects.Select(o => o.objectId));
             // A left click on the empty map closes a shortcut menu left open.
             RightClick(Point(booker));
@@ -262,12 +264,16 @@ namespace Tests
             NewMap();
             Place(1, Booker);
             Place(3, MEConfig.ID_TERMINAL_POINT);
+            Place(2, Box);
             Click(Window + "Menu/BtnParams");
-            // The booker is listed among the players; the terminal (a trigger, not an NPC of 20000-30000) is not.
+            // The booker is listed among the players, the box among the NPCs; the terminal (a trigger, not an NPC of
+            // 20000-30000) is not.
             Assert.Equal("10001 BookerPlayer", Text(Window + "ParamsPanel/Players/Player_10001/Label"));
             Assert.False(Shown(Window + "ParamsPanel/Npcs/Npc_30003"));
             Click(Window + "ParamsPanel/Players/Player_10001");
+            Click(Window + "ParamsPanel/Npcs/Npc_20101");
             Assert.Equal(new[] { Booker }, Data.mapData.paramPlayerInit);
+            Assert.Equal(new[] { Box }, Data.mapData.paramNpcInit);
             Click(Window + "ParamsPanel/BtnClose");
 
             Click(Window + "Menu/BtnCommands");
@@ -317,7 +323,7 @@ namespace Tests
             Assert.Equal(MEConfig.MSG_SAVE_SUCCESS, Text(Window + "MsgBox/Content"));
             Assert.Equal(m_Name + ".Json", Text(Window + "Menu/FileName"));
             MapData saved = ReadLevel(OutputFile);
-            Assert.Equal(new[] { "10001 (5,4)", "41001 (3,5)", "30003 (5,5)" }, saved.objects.Select(o => o.objectId + " (" + o.x + "," + o.y + ")"));
+            Assert.Equal(new[] { "10001 (5,4)", "41001 (3,5)", "20701 (7,5)", "30003 (5,5)" }, saved.objects.Select(o => o.objectId + " (" + o.x + "," + o.y + ")"));
             Click(Window + "MsgBox/BtnOk");
             // Saving again goes to the same file, without the dialog.
             DragPiece(Pieces(Stone).Single(), 0, -100);
@@ -439,6 +445,8 @@ namespace Tests
             Assert.Equal(new Vector2(5, 4), new Vector2(booker.mapRectData.x, booker.mapRectData.y));
             Assert.Equal(DirectionType.Up, booker.direction);
             Assert.Contains(Stone, MapMgr.Singleton.mapGrids[3, 5].actors.Select(a => a.actorInfo.id));
+            Npc monster = NpcMgr.Singleton.actors.Values.Single(npc => npc.actorInfo.id == SnowMonster);
+            Assert.Equal(new Vector2(7, 5), new Vector2(monster.mapRectData.x, monster.mapRectData.y));
 
             // The preset program (move 1) as the coding window hands it to the interpreter.
             CmdSerializeData preset = MapMgr.Singleton.mapData.commandInit.Single();
