@@ -28,7 +28,7 @@ namespace Tests
         const string Window = "Canvas/MEMainWindow(Clone)/";
         const string Palette = Window + "Coding/UICodingWindow/CmdTypePanel/";
         const string Program = Window + "Coding/UICodingWindow/CodingPanel/CanvasGroup/EditFuncPanel(Clone)/ScrollView/ExecuteScrollContentView/";
-        const int Booker = 10001, Stone = 41001, Box = 20101, SnowMonster = 20701;
+        const int Booker = 10001, Stone = 41001, Box = 20101, SnowMonster = 20701, Spider = 20801;
         const int PlaySection = 90;
 
         readonly string m_Name = "editor-test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -137,14 +137,14 @@ namespace Tests
             Click(Window + "NewMapPanel/BtnCreate");
         }
 
-        /// <summary>The booker at (5,4) facing up, a stone at (3,5), a snow monster at (7,5) and the terminal at (5,5), as a
-        /// designer lays them.</summary>
+        /// <summary>The booker at (5,4) facing up, a stone at (3,5), a spider at (7,5) and the terminal at (5,5), as a designer
+        /// lays them.</summary>
         static void LayLevel()
         {
             NewMap();
             DragPiece(Place(1, Booker), 0, -100);
             DragPiece(Place(4, Stone), -200, 0);
-            DragPiece(Place(2, SnowMonster), 200, 0);
+            DragPiece(Place(2, Spider), 200, 0);
             Place(3, MEConfig.ID_TERMINAL_POINT);
         }
 
@@ -323,7 +323,7 @@ namespace Tests
             Assert.Equal(MEConfig.MSG_SAVE_SUCCESS, Text(Window + "MsgBox/Content"));
             Assert.Equal(m_Name + ".Json", Text(Window + "Menu/FileName"));
             MapData saved = ReadLevel(OutputFile);
-            Assert.Equal(new[] { "10001 (5,4)", "41001 (3,5)", "20701 (7,5)", "30003 (5,5)" }, saved.objects.Select(o => o.objectId + " (" + o.x + "," + o.y + ")"));
+            Assert.Equal(new[] { "10001 (5,4)", "41001 (3,5)", "20801 (7,5)", "30003 (5,5)" }, saved.objects.Select(o => o.objectId + " (" + o.x + "," + o.y + ")"));
             Click(Window + "MsgBox/BtnOk");
             // Saving again goes to the same file, without the dialog.
             DragPiece(Pieces(Stone).Single(), 0, -100);
@@ -445,8 +445,8 @@ namespace Tests
             Assert.Equal(new Vector2(5, 4), new Vector2(booker.mapRectData.x, booker.mapRectData.y));
             Assert.Equal(DirectionType.Up, booker.direction);
             Assert.Contains(Stone, MapMgr.Singleton.mapGrids[3, 5].actors.Select(a => a.actorInfo.id));
-            Npc monster = NpcMgr.Singleton.actors.Values.Single(npc => npc.actorInfo.id == SnowMonster);
-            Assert.Equal(new Vector2(7, 5), new Vector2(monster.mapRectData.x, monster.mapRectData.y));
+            Npc spider = NpcMgr.Singleton.actors.Values.Single(npc => npc.actorInfo.id == Spider);
+            Assert.Equal(new Vector2(7, 5), new Vector2(spider.mapRectData.x, spider.mapRectData.y));
 
             // The preset program (move 1) as the coding window hands it to the interpreter.
             CmdSerializeData preset = MapMgr.Singleton.mapData.commandInit.Single();
