@@ -226,6 +226,16 @@ namespace Tests
             Assert.Same(PlayerMgr.Singleton.primary.mapGridData, booker.mapGridData);
             Assert.Contains(Stone, Data.mapGrids[5, 5].actors.Select(a => a.actorInfo.id));
             Assert.Equal(MEConfig.ID_TERMINAL_POINT, NpcMgr.Singleton.actors.Values.Single().actorInfo.id);
+            // Every piece of every category has a view and is laid as one that can be picked.
+            for (int category = 1; category <= 10; category++)
+            {
+                Click(Window + "Palette/Categories/Category" + category);
+                foreach (int id in Data.GetActorInfoList(category).Select(info => info.id))
+                {
+                    Click(Window + "Palette/Elements/Element_" + id);
+                    Assert.True(Pieces(id).Any(piece => piece.GetComponent<BoxCollider>() != null), "no piece to pick for " + id);
+                }
+            }
         }
 
         [Fact]
