@@ -495,11 +495,11 @@ namespace Tests
             Assert.Equal(28, top.praiseCount);
 
             Click(MoreCards + "ItemPrefab0(Clone)/Zan");
-            Pump(() => Text(MoreCards + "ItemPrefab0(Clone)/Zan/goodText") == "Like29");
+            Pump(() => Text(MoreCards + "ItemPrefab0(Clone)/Zan/goodText") == "赞29");
             Assert.Equal(29, Send(new GetWorkInfoReq(top.workId)).receiver.data.praiseCount);
 
             Click(MoreCards + "ItemPrefab0(Clone)/Zan");
-            Pump(() => Text(MoreCards + "ItemPrefab0(Clone)/Zan/goodText") == "Like28");
+            Pump(() => Text(MoreCards + "ItemPrefab0(Clone)/Zan/goodText") == "赞28");
             Assert.Equal(28, Send(new GetWorkInfoReq(top.workId)).receiver.data.praiseCount);
         }
 

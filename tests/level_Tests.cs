@@ -267,8 +267,8 @@ namespace Tests
             RunMove(3);
             Pump(() => Shown(FailPath), 30);
             Pump(() => Find("UICodingFailWindow/Fail").gameObject.activeSelf);
-            // textinfo.xml's text, its spaces made non-breaking by TextConfig.
-            Assert.Equal("Something\u00a0is\u00a0in\u00a0the\u00a0way.", Text("UICodingFailWindow/Fail/Message"));
+            // textinfo.xml's text for an obstacle.
+            Assert.Equal("前面有东西挡住了路", Text("UICodingFailWindow/Fail/Message"));
             Pump(() => GameData.growthNumData.LifeCount == lives - 1);
             Assert.Equal((lives - 1).ToString(), Text("UICodingFailWindow/Fail/Life/Count"));
         }
@@ -306,7 +306,7 @@ namespace Tests
             {
                 EventSystem.Click(program[i].transform.Find("Number").gameObject);
                 Settle(0.1);
-                Click("UISelectCountIconWindow/Frame/PopFrame/Item_Right");
+                Click("UISelectCountIconWindow/Frame/PopFrame/Item_向右");
                 Settle(0.1);
             }
             EventSystem.Click(program[3].transform.Find("Number/IntVal").gameObject);

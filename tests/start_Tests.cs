@@ -305,6 +305,7 @@ namespace Tests
             Assert.Equal(0, Sent("/v1/user/delAccount"));
 
             Play("wait 15", "click CoolDownBtn");
+            Until(() => Toasts().Contains("账号已注销"), "the deleted-account toast");
             Until(() => Active(BeginPath), "the start window");
             Assert.Equal(1, Sent("/v1/user/delAccount"));
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
