@@ -30,7 +30,7 @@ namespace Tests
             Assert.Equal("5秒后重发", TextConfig.GetString(TEXT_TYPE.TEXT_INFO_LAST_TIME, 5));
             Assert.Equal("第3天", TextConfig.GetString(1051 + 3));
             TextConfig.Dialog quit = TextConfig.GetDialog(DIALOG_TYPE.QUIT_GAME);
-            Assert.Equal("Quit the game?", quit.content.Replace('\u00a0', ' '));
+            Assert.Equal("确定要退出游戏吗？", quit.content);
             Assert.Equal(3, quit.buttonType);
         }
 
