@@ -301,7 +301,7 @@ namespace Tests
         {
             LayLevel();
             WriteMove();
-            Assert.Equal("move", Text(Program + "CmdMove(Clone)/Label"));
+            Assert.Equal("前进", Text(Program + "CmdMove(Clone)/Label"));
 
             SaveAs();
             CmdSerializeData main = ReadLevel(OutputFile).commandInit.Single();
