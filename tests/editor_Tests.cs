@@ -317,7 +317,7 @@ namespace Tests
         {
             LayLevel();
             WriteMove();
-            Assert.Equal("move", Text(Program + "CmdMove(Clone)/Label"));
+            Assert.Equal("前进", Text(Program + "CmdMove(Clone)/Label"));
 
             SaveAs();
             CmdSerializeData main = ReadLevel(OutputFile).commandInit.Single();
