@@ -191,12 +191,12 @@ namespace Client.Game.Role
         }
 
         /// <summary>
-        /// m_BloodSprite is built by InitBloodView only when the HP child exists and starting blood
-        /// is above zero (the spider has none).
+        /// Assumes InitBloodView built m_BloodSprite, which only happens when the HP child exists
+        /// and starting blood is above zero.
         /// </summary>
         protected void ResetBloodView()
         {
-            if (IS_RAND_BLOOD || m_BloodSprite == null) return;
+            if (IS_RAND_BLOOD) return;
 
             for (int i = 0; i < m_BloodSprite.Count; i++)
 			{
