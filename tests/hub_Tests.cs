@@ -844,9 +844,10 @@ namespace Tests
                 Engine.Step();
                 Assert.Contains("button OpenSetting", GUIDriver.Drawn);
 
-                // FillCode posts the level's right answer to the coding window as its program.
-                const string answer = "[{\"id\":1101,\"full_name\":\"Client.Game.Code.BehaviorMove\",\"param\":{\"player\":0,\"number\":4}}]";
-                GameData.mapData.AddMapLevel(1, new List<MapListData> { new MapListData { Mapid = 101, Scenesid = 1, Mapno = 1, Rightanswer = answer } });
+                // FillCode posts the level's right answer, as the server sends it with the level list, to the coding
+                // window as its program.
+                LogIn();
+                EnterChapter(1);
                 MapMgr.Singleton.section = 1;
                 MapMgr.Singleton.level = 1;
                 List<Client.Game.Code.CmdSerializeData> filled = null;
@@ -863,8 +864,8 @@ namespace Tests
                 Engine.Step();
 
                 Assert.NotNull(filled);
-                Assert.Equal(1101, filled.Single().id);
-                Assert.Equal("Client.Game.Code.BehaviorMove", filled.Single().fullName);
+                Assert.Equal("Client.Game.Code.CodeFunc", filled.Single().fullName);
+                Assert.Contains("Client.Game.Code.BehaviorMove", filled.Single().param);
             }
             finally
             {

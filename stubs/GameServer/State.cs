@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LitJson;
 
 namespace GameServer
 {
@@ -84,6 +85,7 @@ namespace GameServer
         public bool Free;
         public int VideoPrice;
         public int CoinPrice;
+        /// <summary>The level's right program, as the coding window writes and reads it (a main function of blocks).</summary>
         public string RightAnswer = "";
         public int PassCount;
     }
@@ -263,8 +265,20 @@ namespace GameServer
             guest.UserName = "游客";
             guest.Token = TouristToken;
 
-            AddChapter(1, "魔法森林", "帮助小书虫穿过森林", 6, new[] { 3, 4, 5, 5 });
-            AddChapter(2, "冰雪山谷", "在雪山里找到出路", 18, new[] { 4, 5, 6, 6 });
+            AddChapter(1, "魔法森林", "帮助小书虫穿过森林", 6, new[] { 3, 4, 5, 5 }, new[]
+            {
+                Main(Move(4)),
+                Main(Turn(-1), Move(1), Turn(1), Move(4), Turn(1), Move(1)),
+                Main(Turn(1), Move(1), Turn(-1), Move(4), Turn(-1), Move(1)),
+                Main(Move(1), Act(1103, "BehaviorAttack"), Move(3))
+            });
+            AddChapter(2, "冰雪山谷", "在雪山里找到出路", 18, new[] { 4, 5, 6, 6 }, new[]
+            {
+                Main(Block(1302, "SentenceInitVar", "variate", Variable("a"), "number", Number(5)), Act(1101, "BehaviorMove", "number", Variable("a"))),
+                Main(Turn(-1), Block(1202, "SentenceWhile", "subs", J.Arr(new[] { Move(1) }), "number", Number(4))),
+                Main(Turn(-1), Move(1), Turn(1), Move(5), Turn(1), Move(1)),
+                Main(Move(2), Act(1103, "BehaviorAttack"), Move(3))
+            });
             // Level 3 of chapter 1 is a special level that opens with stars, coins, cards or a friend's help.
             Chapters[0].Levels[2].OpenStars = 6;
             // ...and it has no tutorial video.
@@ -307,7 +321,29 @@ namespace GameServer
             AddWork(student, "还没想好", 0, 0);
         }
 
-        void AddChapter(int id, string name, string description, int needStars, int[] bestRows)
+        /// <summary>One block of a level's right program, as the coding window writes it: id, full_name and param.</summary>
+        static JsonData Block(int id, string name, params object[] param)
+        {
+            return J.Obj("id", id, "full_name", "Client.Game.Code." + name, "param", J.Obj(param));
+        }
+
+        /// <summary>A block the booker (actor 10001) does.</summary>
+        static JsonData Act(int id, string name, params object[] param)
+        {
+            return Block(id, name, new object[] { "player", 10001 }.Concat(param).ToArray());
+        }
+
+        static JsonData Number(int value) { return Block(0, "IntVal", "val", value); }
+        static JsonData Move(int cells) { return Act(1101, "BehaviorMove", "number", Number(cells)); }
+        static JsonData Turn(int quarters) { return Act(1102, "BehaviorTurn", "number", Number(quarters)); }
+        static JsonData Variable(string name) { return Block(1301, "IntValVariable", "val_name", name); }
+
+        static string Main(params JsonData[] body)
+        {
+            return J.Arr(new[] { Block(0, "CodeFunc", "subs", J.Arr(body), "func_name", "main") }).ToJson();
+        }
+
+        void AddChapter(int id, string name, string description, int needStars, int[] bestRows, string[] answers)
         {
             Chapter chapter = new Chapter { Id = id, Name = name, Description = description, NeedStars = needStars };
             for (int i = 0; i < bestRows.Length; i++)
@@ -316,7 +352,7 @@ namespace GameServer
                 {
                     Id = id * 100 + i + 1, Section = id, No = i + 1, Title = name + " 第" + (i + 1) + "关",
                     Tips = "想一想：最少需要几步？", BestRows = bestRows[i], Coins = 10 + i * 5, Difficulty = 1 + i / 2,
-                    HasVideo = true, Free = i == 0, VideoPrice = 1, CoinPrice = 50
+                    HasVideo = true, Free = i == 0, VideoPrice = 1, CoinPrice = 50, RightAnswer = answers[i]
                 });
             }
             Chapters.Add(chapter);
