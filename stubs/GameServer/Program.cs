@@ -2,8 +2,10 @@
 // game's jobs send (shared/server-api.md), in the shapes their receivers read, and keeps what a job
 // changes in memory.
 //
-// Start:   mono stubs/GameServer/bin/Debug/net48/GameServer.exe [PORT]
+// Start:   mono stubs/GameServer/bin/Debug/net48/GameServer.exe [PORT [VERSION [force]]]
 //          PORT: the first argument, else env GAME_SERVER_PORT, else 18080 (game.xml uses 18080).
+//          VERSION: the newest version /base/getVersion offers (1.0.1 or 101, as the game numbers it; by
+//          default the client's own, so no update is offered); "force" after it makes it a forced update.
 // In tests: var server = new GameServer.Server(); server.Start(0); /* picks a free port: server.Port */ ... server.Stop();
 //
 // Rules:   every POST answers 200 with a JSON object; code 99999 is success, any other code comes
@@ -40,13 +42,18 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int port = DefaultPort;
+            int latest = -1;
             string setting = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-            if (!string.IsNullOrEmpty(setting) && !int.TryParse(setting, out port))
+            if ((!string.IsNullOrEmpty(setting) && !int.TryParse(setting, out port)) || (args.Length > 1 && !int.TryParse(args[1].Replace(".", ""), out latest)))
             {
-                Console.Error.WriteLine("usage: GameServer.exe [PORT]");
+                Console.Error.WriteLine("usage: GameServer.exe [PORT [VERSION [force]]]");
                 return 2;
             }
             Server server = new Server();
+            if (latest >= 0)
+            {
+                server.SetLatestVersion(latest, args.Length > 2 && args[2] == "force");
+            }
             server.Log = Console.Out;
             server.Start(port);
             Console.WriteLine("Game server stand-in listening on " + server.BaseUrl + "/");

@@ -26,7 +26,7 @@ namespace GameServer
                 "bianChengAPIH5LoadingUrl", Url("/h5/loading"), "switchInfo", J.Obj("codeMatchSwitch", m_State.CodeMatchSwitch));
         }
 
-        /// <summary>Versionnum is the client's own version unless a test set a newer one, so no update is offered by default.</summary>
+        /// <summary>Versionnum is the client's own version unless a test or the start's VERSION argument set a newer one, so no update is offered by default.</summary>
         JsonData GetVersion(Req r)
         {
             int version = m_State.LatestVersion >= 0 ? m_State.LatestVersion : r.Int("version");
