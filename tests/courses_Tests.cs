@@ -225,7 +225,9 @@ namespace Tests
         [Fact]
         public void J22AReachedStarPrizeGoesToTheAddressWindowWhichRefusesAnEmptyNameOrPhone()
         {
-            // The homework of every section of course 1 is done: six stars.
+            // The homework of a course not bought earns no star; bought, every section's homework of course 1 is done: six stars.
+            Assert.False(Send(new UpdateWorkReq(8011, "", "", "", "", "", 1, 0, 0)).recevieSuccess);
+            m_Server.SetCourseBought(1, true);
             foreach (int workId in new[] { 8011, 8012, 8021, 8022, 8031, 8032 })
             {
                 Assert.True(Send(new UpdateWorkReq(workId, "", "", "", "", "", 1, 0, 0)).recevieSuccess);

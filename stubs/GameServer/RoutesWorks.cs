@@ -230,8 +230,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Saves a work from the H5 IDE: a section's homework marks that section done (a course star);
-        /// an own work becomes finished with the given name, brief, image and showState; workId 0 makes a new work.
+        /// Saves a work from the H5 IDE: a section's homework marks that section done (a course star), refused for a
+        /// course not bought; an own work becomes finished with the given name, brief, image and showState; workId 0
+        /// makes a new work.
         /// </summary>
         JsonData UpdateWork(Req r)
         {
@@ -240,6 +241,11 @@ namespace GameServer
             CourseSection section = m_State.Courses.SelectMany(c => c.Lessons).SelectMany(l => l.Sections).FirstOrDefault(s => s.WorkId == workId);
             if (section != null)
             {
+                m_State.FindSection(section.Id, out Lesson lesson);
+                if (!m_State.CourseBought(lesson.CourseId))
+                {
+                    return Fail(CodeNotBought, "您还未开通此课程，请联系班主任开通");
+                }
                 a.DoneSections.Add(section.Id);
                 return Ok("nouse", 0);
             }
