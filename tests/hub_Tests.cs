@@ -616,7 +616,9 @@ namespace Tests
             ShowEditor();
             string name = DataManager.Singleton.playerData.UserName;
 
-            EventSystem.Type(Find("UIInfoEditorPanel/Panel/MobileInput"), "12345");
+            // Eleven digits, but not 1[3-9]: the server refuses the edit, the new name with it.
+            EventSystem.Type(Find("UIInfoEditorPanel/Panel/NameInput"), "小红");
+            EventSystem.Type(Find("UIInfoEditorPanel/Panel/MobileInput"), "12345678901");
             Click("UIInfoEditorPanel/Panel/SureButton");
             Settle();
 

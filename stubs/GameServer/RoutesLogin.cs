@@ -2,6 +2,7 @@
 // password, the WeChat QR and bind paths, registration, profile, account deletion).
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using LitJson;
 
 namespace GameServer
@@ -36,9 +37,10 @@ namespace GameServer
             Auth("/coding/userProfile2", UserProfile2);
         }
 
+        /// <summary>The game's own phone rule: 1, then 3-9, then nine digits.</summary>
         static bool ValidPhone(string mobile)
         {
-            return mobile.Length == 11 && mobile[0] == '1' && mobile.All(char.IsDigit);
+            return Regex.IsMatch(mobile, @"^1[3-9]\d{9}$");
         }
 
         /// <summary>The WeixinLoginData shape; token is the account's session token.</summary>
@@ -240,6 +242,10 @@ namespace GameServer
         JsonData ModifyInfo(Req r)
         {
             Account a = r.User;
+            if (r.Str("parentMobile") != "" && !ValidPhone(r.Str("parentMobile")))
+            {
+                return Fail(CodeBadPhone, "请输入正确的手机号");
+            }
             if (r.Str("userName") != "")
             {
                 a.UserName = r.Str("userName");
@@ -258,10 +264,6 @@ namespace GameServer
             }
             if (r.Str("parentMobile") != "")
             {
-                if (!ValidPhone(r.Str("parentMobile")))
-                {
-                    return Fail(CodeBadPhone, "请输入正确的手机号");
-                }
                 a.ParentMobile = r.Str("parentMobile");
             }
             foreach (Work work in m_State.Works.Where(w => w.OwnerId == a.Id))
