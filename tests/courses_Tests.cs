@@ -352,7 +352,7 @@ namespace Tests
             Assert.EndsWith("StreamingAssets//build/index.html", GameData.ConfigData.BianChengApiH5IdeUrl);
 
             Page("hybird://method/setWorkInfoToPublish?worksType=2&workId=" + draft);
-            Pump(() => Shown(ReleasePath) && Find("DIYWorkReleaseSettingPanel/Panel/WorkNameInput").GetComponent<InputField>().text == "自由创作");
+            Pump(() => Shown(ReleasePath) && Find("DIYWorkReleaseSettingPanel/Panel/WorkNameInput").GetComponent<InputField>().text == "还没想好");
             Type("DIYWorkReleaseSettingPanel/Panel/WorkNameInput", "飞向月球");
             Click("DIYWorkReleaseSettingPanel/Panel/ReleaseButton");
             Pump(() => !Shown(ReleasePath) && Shown(WebPath));
@@ -363,6 +363,13 @@ namespace Tests
             Assert.Equal(1, work.isPublish);
             Page("hybird://method/closeH5");
             Assert.False(Shown(WebPath));
+
+            // Published, it is no longer a draft: the entrance opened again opens the IDE for a new work straight away.
+            Click("UICodeEntrancePanel/parents/BackBtn");
+            OpenEntrance();
+            Pump(() => Global.FreeStyleWorkID == 0);
+            Click("UICodeEntrancePanel/parents/Layout/FreeStyleBtn");
+            Assert.StartsWith(GameData.ConfigData.BianChengApiH5IdeUrl + "?worksType=2&token=", BrowserUrl());
         }
 
         const string CreatePanel = "DIYClassinCreateWorksWindow/mRoot/DIYCreateWorksPanel/parents/";
@@ -400,22 +407,22 @@ namespace Tests
         {
             OpenCreatedWorks();
             Assert.Equal("[1]", Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle3/Label/textNum"));
-            // Newest first: the free-style draft the course entrance made, then the three works of the account.
-            Assert.Equal("我的第一个作品", Text(AllWorks + "ItemPrefab3/courseNameText"));
+            // Newest first: the three works of the account.
+            Assert.Equal("我的第一个作品", Text(AllWorks + "ItemPrefab2/courseNameText"));
 
-            Click(AllWorks + "ItemPrefab3/BtnPanel/deleteBtn");
+            Click(AllWorks + "ItemPrefab2/BtnPanel/deleteBtn");
             Assert.Contains("下架后再删除", Toasts());
-            Click(AllWorks + "ItemPrefab3/BtnPanel/downBtn");
+            Click(AllWorks + "ItemPrefab2/BtnPanel/downBtn");
             Pump(() => Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle3/Label/textNum") == "[0]");
             Assert.Equal("[2]", Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle2/Label/textNum"));
             // The card shows again with the reloaded work: withdrawn, so Publish is back.
-            Pump(() => Find(AllWorks + "ItemPrefab3").gameObject.activeSelf && Find(AllWorks + "ItemPrefab3/BtnPanel/publishBtn").gameObject.activeSelf);
+            Pump(() => Find(AllWorks + "ItemPrefab2").gameObject.activeSelf && Find(AllWorks + "ItemPrefab2/BtnPanel/publishBtn").gameObject.activeSelf);
 
-            Click(AllWorks + "ItemPrefab3/BtnPanel/deleteBtn");
+            Click(AllWorks + "ItemPrefab2/BtnPanel/deleteBtn");
             Assert.True(Shown(DialogPath));
             Click("DIYDialogBox/A_Container/Layout/ComfirmButton");
-            Pump(() => Find(AllWorks + "ItemPrefab3").gameObject.activeSelf == false);
-            Assert.Equal(3, Send(new GetWorkStateCountReq(DataManager.Singleton.playerData.UserToken)).receiver.data.totalCount);
+            Pump(() => Find(AllWorks + "ItemPrefab2").gameObject.activeSelf == false);
+            Assert.Equal(2, Send(new GetWorkStateCountReq(DataManager.Singleton.playerData.UserToken)).receiver.data.totalCount);
         }
 
         [Fact]
@@ -448,13 +455,13 @@ namespace Tests
 
             var content = Find(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content");
             var rows = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i)).Where(t => t.gameObject.activeSelf && t.name.StartsWith("AllltemPrefab0")).ToList();
-            // Thirteen works (nine new ones, the free-style draft, three of the account): the ten newest, in rows of four.
-            Assert.Equal(13, Send(new GetWorkStateCountReq(DataManager.Singleton.playerData.UserToken)).receiver.data.totalCount);
+            // Twelve works (nine new ones, three of the account): the ten newest, in rows of four.
+            Assert.Equal(12, Send(new GetWorkStateCountReq(DataManager.Singleton.playerData.UserToken)).receiver.data.totalCount);
             Assert.Equal(3, rows.Count);
-            Assert.Equal("自由创作", Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 0).Find("ItemPrefab0/courseNameText").GetComponent<Text>().text);
-            Assert.Equal("作品8", Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 0).Find("ItemPrefab1/courseNameText").GetComponent<Text>().text);
+            Assert.Equal("作品8", Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 0).Find("ItemPrefab0/courseNameText").GetComponent<Text>().text);
+            Assert.Equal("作品7", Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 0).Find("ItemPrefab1/courseNameText").GetComponent<Text>().text);
             var last = Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 2);
-            Assert.Equal("作品0", last.Find("ItemPrefab1/courseNameText").GetComponent<Text>().text);
+            Assert.Equal("还没想好", last.Find("ItemPrefab1/courseNameText").GetComponent<Text>().text);
             Assert.False(last.Find("ItemPrefab2").gameObject.activeSelf);
         }
 

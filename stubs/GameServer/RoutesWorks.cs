@@ -215,18 +215,11 @@ namespace GameServer
             return Ok("data", WorkList(r.User, MyWorks(r.User), (page - 1) * 10, 10, false));
         }
 
-        /// <summary>The player's free-style draft, made on first use.</summary>
+        /// <summary>The player's newest draft of that works type (2 free style), or workId 0 when there is none.</summary>
         JsonData GetFreeWorkDraft(Req r)
         {
-            Account a = r.User;
-            Work draft = MyWorks(a).FirstOrDefault(w => w.Id == a.FreeDraftId && w.Status != 1);
-            if (draft == null)
-            {
-                draft = m_State.AddWork(a, "自由创作", 0, 0);
-                draft.WorksType = r.Int("worksType");
-                a.FreeDraftId = draft.Id;
-            }
-            return Ok("data", J.Obj("workId", draft.Id));
+            Work draft = MyWorks(r.User).FirstOrDefault(w => w.Status != 1 && w.WorksType == r.Int("worksType"));
+            return Ok("data", J.Obj("workId", draft != null ? draft.Id : 0));
         }
 
         /// <summary>

@@ -44,7 +44,6 @@ namespace GameServer
         public HashSet<int> PraisedWorks = new HashSet<int>();
         public HashSet<int> DoneSections = new HashSet<int>();
         public HashSet<int> AcceptedCoursePrizes = new HashSet<int>();
-        public int FreeDraftId;
     }
 
     /// <summary>The best result of one account on one level.</summary>
