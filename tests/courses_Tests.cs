@@ -485,9 +485,24 @@ namespace Tests
             Assert.Equal("28赞", Text(Collection + "WCRankPanel/Rank/ItemPrefab0/Zan/goodText"));
             Assert.Equal(" 我的第一个作... ", Text(Collection + "WCNewProPanel/NewPro/ItemPrefab0/TNameHor/courseNameText"));
 
+            // "Change a batch" brings other recommended works.
+            Func<string> recommended = () => string.Join(",", new[] { 0, 1, 2 }.Select(i => Text(Collection + "WCRecommendedPanel/Recommend/ItemPrefab" + i + "/TNameHor/courseNameText")));
+            string first = recommended();
+            for (int i = 0; i < 5 && recommended() == first; i++)
+            {
+                Click(Collection + "WCRecommendedPanel/Title/Image");
+                Settle(0.5);
+            }
+            Assert.NotEqual(first, recommended());
+
             Click(Collection + "WCNewProPanel/NewPro/ItemPrefab0/courseBg");
             Assert.True(Shown(WebPath));
             Assert.StartsWith(GameData.ConfigData.BianChengApiH5WorkPreviewUrl + "?workId=", BrowserUrl());
+
+            // A banner opens its page with the token added to its address.
+            Page("hybird://method/closeH5");
+            Click(Collection + "WCBannerPanel/Viewport/Content/ItemPrefab0(Clone)/icon");
+            Assert.Equal(m_Server.BaseUrl + "/h5/banner1?token=" + DataManager.Singleton.playerData.UserToken, BrowserUrl());
         }
 
         [Fact]

@@ -12,8 +12,8 @@ namespace GameServer
         void AddWorkRoutes()
         {
             Auth("/advertPut/getRecommendList", r => Ok("data", new[] { 1, 2, 3 }.Select(i => J.Obj(
-                "id", i, "image", Url("/res/banner" + i + ".png"), "title", "精选作品" + i, "url", Url("/h5/preview?banner=" + i)))));
-            Auth("/display/getPopWork", r => Ok("data", WorkList(r.User, ByPraise(), 0, Count(r.Int("num")), false)));
+                "id", i, "image", Url("/res/banner" + i + ".png"), "title", "精选作品" + i, "url", Url("/h5/banner" + i)))));
+            Auth("/display/getPopWork", r => Ok("data", WorkList(r.User, r.Int("isRandom") == 1 ? Published().OrderBy(w => m_Random.Next()) : ByPraise(), 0, Count(r.Int("num")), false)));
             Auth("/display/getNewRank", r => Ok("data", WorkList(r.User, ByTime(), r.Int("lastRow"), Count(r.Int("num")), false)));
             Auth("/display/getPraiseRank", r => Ok("data", WorkList(r.User, ByPraise(), r.Int("lastRow"), Count(r.Int("num")), true)));
             Auth("/coding/getWorksMore", GetWorksMore);
@@ -29,6 +29,9 @@ namespace GameServer
             Auth("/homework/getHomework", GetHomework);
             Auth("/display/getHomeworkList", GetHomeworkList);
         }
+
+        /// <summary>Picks the recommended works that isRandom asks for.</summary>
+        readonly Random m_Random = new Random();
 
         static int Count(int num)
         {
