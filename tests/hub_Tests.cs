@@ -671,16 +671,20 @@ namespace Tests
             const string rows = "UIRankLevelPanel/Panel/List/Viewport/Content";
             Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7);
             Assert.Equal(7, Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            // The week: what was earned this week.
             Assert.Equal("1", Find(rows).transform.GetChild(1).Find("rank").GetComponent<Text>().text);
-            Assert.Equal("朵朵", Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text);
-            Assert.Equal("340", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
+            Assert.Equal("乐乐", Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text);
+            Assert.Equal("40", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
             Assert.True(Find("UIRankLevelPanel/Panel/MyRank").activeSelf);
             Assert.Equal(DataManager.Singleton.playerData.UserName, TextAt("UIRankLevelPanel/Panel/MyRank/name"));
             Assert.Matches(@"^\d{4}-\d\d-\d\d-\d{4}-\d\d-\d\d$", TextAt("UIRankLevelPanel/Panel/TimeText"));
 
             Click("UIRankLevelPanel/Panel/WeekToggle");
             Assert.False(Find("UIRankLevelPanel/Panel/TimeText").activeSelf);
-            Assert.True(Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7));
+            // All time: all of it.
+            Assert.True(Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7
+                && Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text == "朵朵"));
+            Assert.Equal("340", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
             Click("UIRankLevelPanel/Panel/CloseButton");
             Assert.False(Shown(RankPath));
             NoErrors();

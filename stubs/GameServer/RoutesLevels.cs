@@ -20,7 +20,7 @@ namespace GameServer
             Auth("/user/unLockMap", UnLockMap);
             Auth("/user/beatAllRate", r => Ok("rate", BeatAllRate(r.User)));
             Auth("/user/myAlibityRank", MyAlibityRank);
-            Auth("/user/allRank", r => Ok("data", RankList(), "myRank", MyRank(r.User)));
+            Auth("/user/allRank", r => Ok("data", RankList(false), "myRank", MyRank(r.User, false)));
             Auth("/user/weekRank", WeekRank);
         }
 
@@ -138,6 +138,12 @@ namespace GameServer
                 level.PassCount++;
             }
             a.Ability += add;
+            if (a.WeekOf != State.Monday())
+            {
+                a.WeekOf = State.Monday();
+                a.WeekAbility = 0;
+            }
+            a.WeekAbility += add;
             a.Coins += addCoin;
             best.Star = Math.Max(best.Star, star);
             best.CodeRows = best.CodeRows == 0 ? rows : Math.Min(best.CodeRows, rows);
@@ -200,35 +206,36 @@ namespace GameServer
             return others.Count == 0 ? 100 : others.Count(s => s < mine) * 100 / others.Count;
         }
 
-        /// <summary>Everyone on the leaderboard (the made-up players and every account), by ability.</summary>
-        List<KeyValuePair<int, JsonData>> Ranked()
+        /// <summary>Everyone on the leaderboard (the made-up players and every account), by ability: all of it, or what was earned this week.</summary>
+        List<KeyValuePair<int, JsonData>> Ranked(bool week)
         {
-            var rows = m_State.Bots.Select(b => new { b.Id, b.Name, Head = "", b.ThroughCount, b.Ability })
+            var rows = m_State.Bots.Select(b => new { b.Id, b.Name, Head = "", b.ThroughCount, b.Ability, Value = week ? b.WeekAbility : b.Ability })
                 .Concat(m_State.Accounts.Where(x => x.Token != m_State.TouristToken).Select(x => new
                 {
-                    x.Id, Name = x.UserName, Head = x.HeadPhoto, ThroughCount = x.Results.Values.Count(v => v.Star > 0), x.Ability
+                    x.Id, Name = x.UserName, Head = x.HeadPhoto, ThroughCount = x.Results.Values.Count(v => v.Star > 0), x.Ability,
+                    Value = !week ? x.Ability : x.WeekOf == State.Monday() ? x.WeekAbility : 0
                 }))
-                .OrderByDescending(x => x.Ability).ThenBy(x => x.Id).ToList();
+                .OrderByDescending(x => x.Value).ThenBy(x => x.Id).ToList();
             return rows.Select((x, i) => new KeyValuePair<int, JsonData>(x.Id, J.Obj(
                 "Rank", i + 1, "StudentId", x.Id, "UserName", x.Name, "HeadPhoto", x.Head, "ThroughCount", x.ThroughCount,
-                "AbilityValue", x.Ability, "AbilityLevel", State.AbilityLevel(x.Ability)))).ToList();
+                "AbilityValue", x.Value, "AbilityLevel", State.AbilityLevel(x.Ability)))).ToList();
         }
 
-        List<JsonData> RankList()
+        List<JsonData> RankList(bool week)
         {
-            return Ranked().Select(x => x.Value).ToList();
+            return Ranked(week).Select(x => x.Value).ToList();
         }
 
-        JsonData MyRank(Account a)
+        JsonData MyRank(Account a, bool week)
         {
-            return Ranked().Where(x => x.Key == a.Id).Select(x => x.Value).FirstOrDefault() ?? J.Obj("Rank", 0, "StudentId", a.Id, "UserName", a.UserName);
+            return Ranked(week).Where(x => x.Key == a.Id).Select(x => x.Value).FirstOrDefault() ?? J.Obj("Rank", 0, "StudentId", a.Id, "UserName", a.UserName);
         }
 
         JsonData MyAlibityRank(Req r)
         {
             Account a = r.User;
             int level = State.AbilityLevel(a.Ability);
-            JsonData mine = MyRank(a);
+            JsonData mine = MyRank(a, false);
             return Ok(
                 "abilityLevel", level, "abilityName", State.AbilityNames[level - 1], "nextAbilityValue", level * 100,
                 "rank", (int)mine["Rank"], "abilityValue", a.Ability,
@@ -238,8 +245,8 @@ namespace GameServer
 
         JsonData WeekRank(Req r)
         {
-            DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
-            return Ok("data", RankList(), "myRank", MyRank(r.User), "startTime", monday.ToString("yyyy-MM-dd"), "endTime", monday.AddDays(6).ToString("yyyy-MM-dd"));
+            DateTime monday = State.Monday();
+            return Ok("data", RankList(true), "myRank", MyRank(r.User, true), "startTime", monday.ToString("yyyy-MM-dd"), "endTime", monday.AddDays(6).ToString("yyyy-MM-dd"));
         }
     }
 }

@@ -26,6 +26,9 @@ namespace GameServer
         public int Coins = 100;
         public int Cards = 2;
         public int Ability;
+        /// <summary>The ability earned in the week that starts on WeekOf (a Monday).</summary>
+        public int WeekAbility;
+        public DateTime WeekOf = DateTime.MinValue;
         public string GuideProgress = "0";
         public Dictionary<int, LevelResult> Results = new Dictionary<int, LevelResult>();
         public HashSet<int> UnlockedMaps = new HashSet<int>();
@@ -203,6 +206,8 @@ namespace GameServer
         public int Id;
         public string Name;
         public int Ability;
+        /// <summary>The ability earned this week.</summary>
+        public int WeekAbility;
         public int Stars;
         public int ThroughCount;
     }
@@ -253,7 +258,7 @@ namespace GameServer
             string[] names = { "乐乐", "豆豆", "果果", "天天", "朵朵" };
             for (int i = 0; i < names.Length; i++)
             {
-                Bots.Add(new Bot { Id = 20001 + i, Name = names[i], Ability = 60 + i * 70, Stars = 3 + i * 3, ThroughCount = 2 + i * 2 });
+                Bots.Add(new Bot { Id = 20001 + i, Name = names[i], Ability = 60 + i * 70, WeekAbility = 40 - i * 8, Stars = 3 + i * 3, ThroughCount = 2 + i * 2 });
             }
             Account student = NewAccount();
             student.StudentNo = "100010001";
@@ -537,6 +542,12 @@ namespace GameServer
         public bool CourseBought(int courseId)
         {
             return CoursesBought.Contains(courseId);
+        }
+
+        /// <summary>The Monday that starts this week.</summary>
+        public static DateTime Monday()
+        {
+            return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
         }
 
         public static int AbilityLevel(int ability)
