@@ -756,7 +756,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_TheAfterClassReminderCanBeMutedForToday()
+        public void J21_TheAfterClassRemindersOpenAMiniProgramOrAPageAndCanBeMutedForToday()
         {
             GameObject shareSdk = new GameObject("ShareSDK", typeof(cn.sharesdk.unity3d.ShareSDK));
             try
@@ -768,24 +768,24 @@ namespace Tests
                 Assert.True(Shown(RemindPath));
                 Assert.False(Find("UICommonRemindPanel/parents/flagToggle").GetComponent<Toggle>().isOn);
 
-                Click("UICommonRemindPanel/parents/flagToggle");
-                string key = DataManager.Singleton.playerData.UserToken + "Remind" + DateTime.UtcNow.ToString("yyyyMMdd") + "1";
-                Assert.Equal(1, PlayerPrefsSystem.Singleton.GetInt(key, -1));
+                // Closed, the next reminder shows: muted for today, its "go" opens its web page with the token.
                 Click("UICommonRemindPanel/parents/ExitButtonEx");
+                Assert.True(Shown(RemindPath));
+                Click("UICommonRemindPanel/parents/flagToggle");
+                string key = DataManager.Singleton.playerData.UserToken + "Remind" + DateTime.UtcNow.ToString("yyyyMMdd") + "2";
+                Assert.Equal(1, PlayerPrefsSystem.Singleton.GetInt(key, -1));
+                Click("UICommonRemindPanel/parents/GoButtonEx");
                 Assert.False(Shown(RemindPath));
+                Assert.Equal(m_Server.BaseUrl + "/h5/remind2?token=" + DataManager.Singleton.playerData.UserToken,
+                    Find("WebPCMacUrlPanel/WebView/Browser").GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>().Url);
 
-                // Muted for today: the next log-in's reminder list queues no popup.
-                CommonNetRequest.Singleton.IsInitRemind = false;
-                CommonNetRequest.Singleton.ReqRemind();
-                Settle();
-                Assert.Null(PromptManager.Singleton.PeekGameAction());
-
-                // Unmuted, it shows again; "go" opens the class's mini program (the ShareSDK stand-in) and closes it.
-                PlayerPrefsSystem.Singleton.SetInt(key, 0);
+                // The next log-in's reminder list queues only the class's; "go" opens its mini program (the ShareSDK
+                // stand-in) and closes it.
                 CommonNetRequest.Singleton.IsInitRemind = false;
                 CommonNetRequest.Singleton.ReqRemind();
                 Assert.True(Until(() => PromptManager.Singleton.PeekGameAction() != null));
                 ShowQueuedPopup();
+                Assert.Null(PromptManager.Singleton.PeekGameAction());
                 Click("UICommonRemindPanel/parents/GoButtonEx");
                 Assert.False(Shown(RemindPath));
                 NoErrors();

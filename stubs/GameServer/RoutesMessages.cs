@@ -1,5 +1,5 @@
 // Stand-in for the game's own server: praise and comment notices with their read state and paging,
-// the new-message badge, and the after-class reminder.
+// the new-message badge, and the after-class reminders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,16 +13,26 @@ namespace GameServer
 
         void AddMessageRoutes()
         {
-            Auth("/advertPut/getRemindList", r => Ok("data", new[] { J.Obj(
-                "id", 1, "title", "今晚7点上课，别迟到哦", "remindType", 1, "image", Url("/res/remind1.png"), "jumpType", 1,
-                "jumpUrl", "pages/class/index", "jumpId", 0, "jumpPlat", 1, "drift", "", "jumpPlatId", 0,
-                "littleAppUserName", "gh_localclass", "classEndTime", 0, "classStarTime", 0) }));
+            Auth("/advertPut/getRemindList", r => Ok("data", new[]
+            {
+                Remind(1, "今晚7点上课，别迟到哦", 1, "pages/class/index", "gh_localclass"),
+                Remind(2, "本周编程挑战赛开始啦", 2, Url("/h5/remind2"), "")
+            }));
             Auth("/display/getNewMsgNum", r => Ok("data", J.Obj(
                 "praiseNum", r.User.Praises.Count(p => p.ReadSeq == 0), "commentNum", r.User.Comments.Count(c => c.ReadSeq == 0))));
             Auth("/littleApp/getNewPraiseList", GetNewPraiseList);
             Auth("/littleApp/getPraiseList", r => Page(OldItems(r.User, r.User.Praises), r.Int("pageNum"), p => PraiseData(r.User, p)));
             Auth("/display/getNewCommentMsgList", GetNewCommentMsgList);
             Auth("/display/getCommentMsgList", r => Page(OldItems(r.User, r.User.Comments), r.Int("pageNum"), CommentData));
+        }
+
+        /// <summary>An after-class reminder: jumpPlat 1 opens the mini-program littleApp at jumpUrl, 2 the web page at jumpUrl.</summary>
+        JsonData Remind(int id, string title, int jumpPlat, string jumpUrl, string littleApp)
+        {
+            return J.Obj(
+                "id", id, "title", title, "remindType", 1, "image", Url("/res/remind" + id + ".png"), "jumpType", 1,
+                "jumpUrl", jumpUrl, "jumpId", 0, "jumpPlat", jumpPlat, "drift", "", "jumpPlatId", 0,
+                "littleAppUserName", littleApp, "classEndTime", 0, "classStarTime", 0);
         }
 
         JsonData PraiseData(Account a, Praise p)
