@@ -617,7 +617,9 @@ namespace Tests
             ShowEditor();
             string name = DataManager.Singleton.playerData.UserName;
 
-            EventSystem.Type(Find("UIInfoEditorPanel/Panel/MobileInput"), "12345");
+            // Eleven digits, but not 1[3-9]: the server refuses the edit, the new name with it.
+            EventSystem.Type(Find("UIInfoEditorPanel/Panel/NameInput"), "小红");
+            EventSystem.Type(Find("UIInfoEditorPanel/Panel/MobileInput"), "12345678901");
             Click("UIInfoEditorPanel/Panel/SureButton");
             Settle();
 
@@ -670,16 +672,20 @@ namespace Tests
             const string rows = "UIRankLevelPanel/Panel/List/Viewport/Content";
             Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7);
             Assert.Equal(7, Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            // The week: what was earned this week.
             Assert.Equal("1", Find(rows).transform.GetChild(1).Find("rank").GetComponent<Text>().text);
-            Assert.Equal("朵朵", Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text);
-            Assert.Equal("340", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
+            Assert.Equal("乐乐", Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text);
+            Assert.Equal("40", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
             Assert.True(Find("UIRankLevelPanel/Panel/MyRank").activeSelf);
             Assert.Equal(DataManager.Singleton.playerData.UserName, TextAt("UIRankLevelPanel/Panel/MyRank/name"));
             Assert.Matches(@"^\d{4}-\d\d-\d\d-\d{4}-\d\d-\d\d$", TextAt("UIRankLevelPanel/Panel/TimeText"));
 
             Click("UIRankLevelPanel/Panel/WeekToggle");
             Assert.False(Find("UIRankLevelPanel/Panel/TimeText").activeSelf);
-            Assert.True(Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7));
+            // All time: all of it.
+            Assert.True(Until(() => Find(rows).transform.Cast<Transform>().Count(t => t.gameObject.activeSelf) == 7
+                && Find(rows).transform.GetChild(1).Find("name").GetComponent<Text>().text == "朵朵"));
+            Assert.Equal("340", Find(rows).transform.GetChild(1).Find("value").GetComponent<Text>().text);
             Click("UIRankLevelPanel/Panel/CloseButton");
             Assert.False(Shown(RankPath));
             NoErrors();
@@ -752,7 +758,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_TheAfterClassReminderCanBeMutedForToday()
+        public void J21_TheAfterClassRemindersOpenAMiniProgramOrAPageAndCanBeMutedForToday()
         {
             GameObject shareSdk = new GameObject("ShareSDK", typeof(cn.sharesdk.unity3d.ShareSDK));
             try
@@ -764,24 +770,24 @@ namespace Tests
                 Assert.True(Shown(RemindPath));
                 Assert.False(Find("UICommonRemindPanel/parents/flagToggle").GetComponent<Toggle>().isOn);
 
-                Click("UICommonRemindPanel/parents/flagToggle");
-                string key = DataManager.Singleton.playerData.UserToken + "Remind" + DateTime.UtcNow.ToString("yyyyMMdd") + "1";
-                Assert.Equal(1, PlayerPrefsSystem.Singleton.GetInt(key, -1));
+                // Closed, the next reminder shows: muted for today, its "go" opens its web page with the token.
                 Click("UICommonRemindPanel/parents/ExitButtonEx");
+                Assert.True(Shown(RemindPath));
+                Click("UICommonRemindPanel/parents/flagToggle");
+                string key = DataManager.Singleton.playerData.UserToken + "Remind" + DateTime.UtcNow.ToString("yyyyMMdd") + "2";
+                Assert.Equal(1, PlayerPrefsSystem.Singleton.GetInt(key, -1));
+                Click("UICommonRemindPanel/parents/GoButtonEx");
                 Assert.False(Shown(RemindPath));
+                Assert.Equal(m_Server.BaseUrl + "/h5/remind2?token=" + DataManager.Singleton.playerData.UserToken,
+                    Find("WebPCMacUrlPanel/WebView/Browser").GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>().Url);
 
-                // Muted for today: the next log-in's reminder list queues no popup.
-                CommonNetRequest.Singleton.IsInitRemind = false;
-                CommonNetRequest.Singleton.ReqRemind();
-                Settle();
-                Assert.Null(PromptManager.Singleton.PeekGameAction());
-
-                // Unmuted, it shows again; "go" opens the class's mini program (the ShareSDK stand-in) and closes it.
-                PlayerPrefsSystem.Singleton.SetInt(key, 0);
+                // The next log-in's reminder list queues only the class's; "go" opens its mini program (the ShareSDK
+                // stand-in) and closes it.
                 CommonNetRequest.Singleton.IsInitRemind = false;
                 CommonNetRequest.Singleton.ReqRemind();
                 Assert.True(Until(() => PromptManager.Singleton.PeekGameAction() != null));
                 ShowQueuedPopup();
+                Assert.Null(PromptManager.Singleton.PeekGameAction());
                 Click("UICommonRemindPanel/parents/GoButtonEx");
                 Assert.False(Shown(RemindPath));
                 NoErrors();
@@ -846,9 +852,10 @@ namespace Tests
                 Engine.Step();
                 Assert.Contains("button OpenSetting", GUIDriver.Drawn);
 
-                // FillCode posts the level's right answer to the coding window as its program.
-                const string answer = "[{\"id\":1101,\"full_name\":\"Client.Game.Code.BehaviorMove\",\"param\":{\"player\":0,\"number\":4}}]";
-                GameData.mapData.AddMapLevel(1, new List<MapListData> { new MapListData { Mapid = 101, Scenesid = 1, Mapno = 1, Rightanswer = answer } });
+                // FillCode posts the level's right answer, as the server sends it with the level list, to the coding
+                // window as its program.
+                LogIn();
+                EnterChapter(1);
                 MapMgr.Singleton.section = 1;
                 MapMgr.Singleton.level = 1;
                 List<Client.Game.Code.CmdSerializeData> filled = null;
@@ -865,8 +872,8 @@ namespace Tests
                 Engine.Step();
 
                 Assert.NotNull(filled);
-                Assert.Equal(1101, filled.Single().id);
-                Assert.Equal("Client.Game.Code.BehaviorMove", filled.Single().fullName);
+                Assert.Equal("Client.Game.Code.CodeFunc", filled.Single().fullName);
+                Assert.Contains("Client.Game.Code.BehaviorMove", filled.Single().param);
             }
             finally
             {

@@ -12,8 +12,8 @@ namespace GameServer
         void AddWorkRoutes()
         {
             Auth("/advertPut/getRecommendList", r => Ok("data", new[] { 1, 2, 3 }.Select(i => J.Obj(
-                "id", i, "image", Url("/res/banner" + i + ".png"), "title", "精选作品" + i, "url", Url("/h5/preview?banner=" + i)))));
-            Auth("/display/getPopWork", r => Ok("data", WorkList(r.User, ByPraise(), 0, Count(r.Int("num")), false)));
+                "id", i, "image", Url("/res/banner" + i + ".png"), "title", "精选作品" + i, "url", Url("/h5/banner" + i)))));
+            Auth("/display/getPopWork", r => Ok("data", WorkList(r.User, r.Int("isRandom") == 1 ? Published().OrderBy(w => m_Random.Next()) : ByPraise(), 0, Count(r.Int("num")), false)));
             Auth("/display/getNewRank", r => Ok("data", WorkList(r.User, ByTime(), r.Int("lastRow"), Count(r.Int("num")), false)));
             Auth("/display/getPraiseRank", r => Ok("data", WorkList(r.User, ByPraise(), r.Int("lastRow"), Count(r.Int("num")), true)));
             Auth("/coding/getWorksMore", GetWorksMore);
@@ -29,6 +29,9 @@ namespace GameServer
             Auth("/homework/getHomework", GetHomework);
             Auth("/display/getHomeworkList", GetHomeworkList);
         }
+
+        /// <summary>Picks the recommended works that isRandom asks for.</summary>
+        readonly Random m_Random = new Random();
 
         static int Count(int num)
         {
@@ -215,23 +218,17 @@ namespace GameServer
             return Ok("data", WorkList(r.User, MyWorks(r.User), (page - 1) * 10, 10, false));
         }
 
-        /// <summary>The player's free-style draft, made on first use.</summary>
+        /// <summary>The player's newest draft of that works type (2 free style), or workId 0 when there is none.</summary>
         JsonData GetFreeWorkDraft(Req r)
         {
-            Account a = r.User;
-            Work draft = MyWorks(a).FirstOrDefault(w => w.Id == a.FreeDraftId && w.Status != 1);
-            if (draft == null)
-            {
-                draft = m_State.AddWork(a, "自由创作", 0, 0);
-                draft.WorksType = r.Int("worksType");
-                a.FreeDraftId = draft.Id;
-            }
-            return Ok("data", J.Obj("workId", draft.Id));
+            Work draft = MyWorks(r.User).FirstOrDefault(w => w.Status != 1 && w.WorksType == r.Int("worksType"));
+            return Ok("data", J.Obj("workId", draft != null ? draft.Id : 0));
         }
 
         /// <summary>
-        /// Saves a work from the H5 IDE: a section's homework marks that section done (a course star);
-        /// an own work becomes finished with the given name, brief, image and showState; workId 0 makes a new work.
+        /// Saves a work from the H5 IDE: a section's homework marks that section done (a course star), refused for a
+        /// course not bought; an own work becomes finished with the given name, brief, image and showState; workId 0
+        /// makes a new work.
         /// </summary>
         JsonData UpdateWork(Req r)
         {
@@ -240,6 +237,11 @@ namespace GameServer
             CourseSection section = m_State.Courses.SelectMany(c => c.Lessons).SelectMany(l => l.Sections).FirstOrDefault(s => s.WorkId == workId);
             if (section != null)
             {
+                m_State.FindSection(section.Id, out Lesson lesson);
+                if (!m_State.CourseBought(lesson.CourseId))
+                {
+                    return Fail(CodeNotBought, "您还未开通此课程，请联系班主任开通");
+                }
                 a.DoneSections.Add(section.Id);
                 return Ok("nouse", 0);
             }
