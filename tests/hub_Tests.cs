@@ -770,8 +770,10 @@ namespace Tests
                 Assert.True(Shown(RemindPath));
                 Assert.False(Find("UICommonRemindPanel/parents/flagToggle").GetComponent<Toggle>().isOn);
 
-                // Closed, the next reminder shows: muted for today, its "go" opens its web page with the token.
-                Click("UICommonRemindPanel/parents/ExitButtonEx");
+                // "go" opens the class's mini program (the ShareSDK stand-in), not the page of the reminder queued next,
+                // which shows once this one closes: muted for today, its "go" opens its web page with the token.
+                Click("UICommonRemindPanel/parents/GoButtonEx");
+                Assert.Null(TestSetup.Find("WebPCMacUrlPanel"));
                 Assert.True(Shown(RemindPath));
                 Click("UICommonRemindPanel/parents/flagToggle");
                 string key = DataManager.Singleton.playerData.UserToken + "Remind" + DateTime.UtcNow.ToString("yyyyMMdd") + "2";
@@ -781,14 +783,13 @@ namespace Tests
                 Assert.Equal(m_Server.BaseUrl + "/h5/remind2?token=" + DataManager.Singleton.playerData.UserToken,
                     Find("WebPCMacUrlPanel/WebView/Browser").GetComponent<ZenFulcrum.EmbeddedBrowser.Browser>().Url);
 
-                // The next log-in's reminder list queues only the class's; "go" opens its mini program (the ShareSDK
-                // stand-in) and closes it.
+                // The next log-in's reminder list queues only the class's, and closing it leaves none.
                 CommonNetRequest.Singleton.IsInitRemind = false;
                 CommonNetRequest.Singleton.ReqRemind();
                 Assert.True(Until(() => PromptManager.Singleton.PeekGameAction() != null));
                 ShowQueuedPopup();
                 Assert.Null(PromptManager.Singleton.PeekGameAction());
-                Click("UICommonRemindPanel/parents/GoButtonEx");
+                Click("UICommonRemindPanel/parents/ExitButtonEx");
                 Assert.False(Shown(RemindPath));
                 NoErrors();
             }

@@ -158,24 +158,26 @@ namespace Client
         /// </summary>
         public void OpenWindow()
         {
+            // Closing may show the next queued reminder in this panel, so this one's data is kept first.
+            RemindListData remindData = mRemindData;
             ToBack();
             // ToBack runs first, so the panel is closed even when a check below returns early.
-            switch ((JUMPPLATTYPE)mRemindData.jumpPlat)
+            switch ((JUMPPLATTYPE)remindData.jumpPlat)
             {
                 case JUMPPLATTYPE.WXMIN:    //小程序跳转
                     // Both the path and the user name must be set; if either is missing, an error
                     // is logged and nothing opens.
-                    if (string.IsNullOrEmpty(mRemindData.jumpUrl))
+                    if (string.IsNullOrEmpty(remindData.jumpUrl))
                     {
                         LogManager.LogError("缺少 微信小程序 path");
                         return;
                     }
-                    if (string.IsNullOrEmpty(mRemindData.littleAppUserName))
+                    if (string.IsNullOrEmpty(remindData.littleAppUserName))
                     {
                         LogManager.LogError("缺少 微信小程序 UserName");
                         return;
                     }
-                    ShareManeger.OpenMiniProgram(mRemindData.littleAppUserName, mRemindData.jumpUrl);
+                    ShareManeger.OpenMiniProgram(remindData.littleAppUserName, remindData.jumpUrl);
                     break;
                 case JUMPPLATTYPE.H5:       //h5跳转
                     {
@@ -183,7 +185,7 @@ namespace Client
                         PlayerSetting playerSetting = TSingleton<DataManager>.Singleton.GetData<PlayerSetting>();                        
                         // The page URL is followed by a "token" name and the user's token as the
                         // parameter list.
-                        WebUrlParam webParam = new WebUrlParam { m_params = new[] { mRemindData.jumpUrl, "token", playerSetting.playerData.UserToken },isProtrait= false ,isExitNeedPlayAudio = true };
+                        WebUrlParam webParam = new WebUrlParam { m_params = new[] { remindData.jumpUrl, "token", playerSetting.playerData.UserToken },isProtrait= false ,isExitNeedPlayAudio = true };
                         OpenH5Page(webParam);
                     }
                     break;
