@@ -138,12 +138,8 @@ namespace GameServer
                 level.PassCount++;
             }
             a.Ability += add;
-            if (a.WeekOf != State.Monday())
-            {
-                a.WeekOf = State.Monday();
-                a.WeekAbility = 0;
-            }
-            a.WeekAbility += add;
+            a.WeekAbility = a.ThisWeeksAbility() + add;
+            a.WeekOf = State.Monday();
             a.Coins += addCoin;
             best.Star = Math.Max(best.Star, star);
             best.CodeRows = best.CodeRows == 0 ? rows : Math.Min(best.CodeRows, rows);
@@ -213,7 +209,7 @@ namespace GameServer
                 .Concat(m_State.Accounts.Where(x => x.Token != m_State.TouristToken).Select(x => new
                 {
                     x.Id, Name = x.UserName, Head = x.HeadPhoto, ThroughCount = x.Results.Values.Count(v => v.Star > 0), x.Ability,
-                    Value = !week ? x.Ability : x.WeekOf == State.Monday() ? x.WeekAbility : 0
+                    Value = week ? x.ThisWeeksAbility() : x.Ability
                 }))
                 .OrderByDescending(x => x.Value).ThenBy(x => x.Id).ToList();
             return rows.Select((x, i) => new KeyValuePair<int, JsonData>(x.Id, J.Obj(

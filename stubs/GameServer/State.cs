@@ -29,6 +29,8 @@ namespace GameServer
         /// <summary>The ability earned in the week that starts on WeekOf (a Monday).</summary>
         public int WeekAbility;
         public DateTime WeekOf = DateTime.MinValue;
+        /// <summary>The ability earned this week: none when WeekAbility was kept for an earlier week.</summary>
+        public int ThisWeeksAbility() { return WeekOf == State.Monday() ? WeekAbility : 0; }
         public string GuideProgress = "0";
         public Dictionary<int, LevelResult> Results = new Dictionary<int, LevelResult>();
         public HashSet<int> UnlockedMaps = new HashSet<int>();
