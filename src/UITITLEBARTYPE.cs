@@ -13,7 +13,9 @@ public enum UITITLEBARTYPE
     BACK = 1 << 5,//32
     MAX = 1 << 6,//64
     NONE = None,
-    NEED_LIFE = LIFECOUNT,
-    NEED_COIN = COIN,
+    // The main map and the level list show these two together, with the rule and back buttons
+    // both views carry.
+    NEED_LIFE = LIFECOUNT | RULE | BACK,
+    NEED_COIN = COIN | RULE | BACK,
     SETTING = 1 << 7,//128
 }

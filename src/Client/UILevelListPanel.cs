@@ -287,6 +287,15 @@ namespace Client
 			ToolsFunctions.SetLayer(m_BookObject, 8, true);
 
 		}
+		/// <summary>
+		/// The main map hid itself when the list opened, so back shows it again.
+		/// </summary>
+		public override void ToBack()
+		{
+			base.ToBack();
+			UIManager.ShowWindow("Prefabs/UI/Main/UIMainMapWindow");
+		}
+
 		public void OnLifeClick()
 		{
 			CommonNetRequest.Singleton.REQLifeTaskInfo(false);
