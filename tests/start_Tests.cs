@@ -278,6 +278,7 @@ namespace Tests
             Assert.Equal(2, Sent("/user/openApp"));
             Assert.Equal(2, Sent("/user/userSign"));
             Assert.Equal("Begin", SceneManager.GetActiveScene().name);
+            Assert.Equal("0/100", Text(HubPath, "LTopGroup/AbilityBtn/AbilityText"));
             Until(() => Active("Prefabs/UI/Main/SignIn/UIWeekSignInPanel") || Active("Prefabs/UI/Main/UIUserPrizePanel"), "the first start-of-day popup");
         }
 

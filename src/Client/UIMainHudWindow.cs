@@ -528,6 +528,7 @@ namespace Client
             cardCountText.text = GameData.growthNumData.LearningCard.ToString();
             lifeCountText.text = GameData.growthNumData.LifeCount.ToString();
             goldCoinText.text = GameData.growthNumData.GoldCoins.ToString();
+            UpdateAbilityText();
             TSingleton<CommonNetRequest>.Singleton.REQMyAlibityRank(false);//拉取排行榜信息，主要用于更新自身能力值信息
         }
 
