@@ -476,7 +476,11 @@ public class CommonNetRequest : TSingleton<CommonNetRequest>
         {
             VideoData param = new VideoData();
             param.Url = mapList.Videourl;
-            UIManager.ShowWindow("Prefabs/UI/Main/UIPlayVideoPanel", param);
+            WWindow video = UIManager.Singleton.ShowWindow<WWindow>("Prefabs/UI/Main/UIPlayVideoPanel", param);
+            if (video != null)
+            {
+                video.OnHideAction = onHideAction;
+            }
         };
 
         // The video panel opens through the loading window's action, not directly.

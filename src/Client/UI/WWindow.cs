@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -14,6 +15,11 @@ namespace Client.UI
         /// </summary>
         [SerializeField]
         protected bool m_ClickToBack = false;
+
+        /// <summary>
+        /// Called with the window the next time it hides, then cleared.
+        /// </summary>
+        public Action<WWindow> OnHideAction;
 
         public new RectTransform cachedTransform
         {
@@ -39,6 +45,12 @@ namespace Client.UI
         {
             TSingleton<UIManager>.Singleton.OnWindowHide(this);
             base.OnHide();
+            Action<WWindow> onHide = OnHideAction;
+            OnHideAction = null;
+            if (onHide != null)
+            {
+                onHide(this);
+            }
         }
 
         /// <summary>
