@@ -242,6 +242,9 @@ namespace Tests
             Pump(() => Shown("Prefabs/UI/Main/StarTipsPanel"));
             Assert.Equal("0%", Text("StarTipsPanel/Panel/Text"));
             Click("StarTipsPanel/Panel/CloseBtn");
+            Click("UIMainMapWindow/UITitleBar/RuleBtn");
+            Assert.True(Shown("Prefabs/UI/Main/RuleTipsPanel"));
+            Click("RuleTipsPanel/Panel/CloseBtn");
             Assert.True(Active("UIMainMapWindow/Chapter1/Unlock"));
             // Chapter 2 needs stars first: locked, under a cloud, and its click opens nothing.
             Assert.True(Active("UIMainMapWindow/Chapter2/Lock") && Active("UIMainMapWindow/Chapter2/Cloud"));
@@ -254,6 +257,10 @@ namespace Tests
             Pump(() => Shown(LevelListPath));
             Assert.Equal(1, DataManager.Singleton.playerData.selectedSection);
             Assert.Equal("04", Text(Levels + "LevelBtn(4)/Number"));
+
+            // The list's back shows the map again, which hid itself when the list opened.
+            Click("UILevelListWindow/UITitleBar/BackBtn");
+            Assert.True(Shown(MainMapPath) && !Shown(LevelListPath));
         }
 
         [Fact]
@@ -286,6 +293,8 @@ namespace Tests
         [Fact]
         public void J10J11TheFirstLevelsGuideLeadsToAProgramThatReachesTheTargetAndTheServersStars()
         {
+            StringWriter requests = new StringWriter();
+            m_Server.Log = TextWriter.Synchronized(requests);
             // The level's tip and the one chained to it, then the guide.
             List<string> tips = EnterLevel(1, 1, false);
             MapTipData tip = MaptipConfig.Singleton.GetDataBySectionAndLevel(1, 1);
@@ -303,6 +312,14 @@ namespace Tests
             SetMoveCount(4);
             Click("UIGuideWindow/TargetParent/StartToggle");
             Assert.False(Shown(GuidePath));
+            // The guide's end is saved on the server: read back at the next start, it keeps the guide away.
+            Pump(() => requests.ToString().Contains("POST /user/modifyInfo userName=&headPhoto=&sex=&guideProgress=1"));
+            GuideConfig.Singleton.Progress = 0;
+            bool opened = false;
+            CommonNetRequest.Singleton.REQOpenApp(ok => opened = true);
+            Pump(() => opened);
+            Assert.Equal(1, GuideConfig.Singleton.Progress);
+            Assert.False(GuideConfig.Singleton.IsInGuide());
             Pump(() => Shown(SuccPath), 30);
             Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
             Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
@@ -315,6 +332,17 @@ namespace Tests
             Assert.Equal("00:01", Text("UICodingWindow/CodingPanel/Functions/Time"));
             Engine.RunSeconds(1f);
             Assert.Equal("00:02", Text("UICodingWindow/CodingPanel/Functions/Time"));
+            UIGuideWindow.ShowGuide();
+            Assert.False(Shown(GuidePath));
+
+            // The clock stops while the bought tutorial plays, and counts on once its window is closed.
+            Click("UICodingWindow/TopLeft/Edit/BuyTutorial");
+            Pump(() => Shown("Prefabs/UI/Main/UIPlayVideoPanel"));
+            Engine.RunSeconds(1f);
+            Assert.Equal("00:02", Text("UICodingWindow/CodingPanel/Functions/Time"));
+            Click("UIPlayVideoPanel/ExitButton");
+            Engine.RunSeconds(1f);
+            Assert.Equal("00:03", Text("UICodingWindow/CodingPanel/Functions/Time"));
         }
 
         [Fact]

@@ -399,7 +399,8 @@ namespace Client
             // chain untouched.
             Queue<GuideInfo> guideQueue = TSingleton<GuideConfig>.Singleton.GetGuideQueue(key);
 
-            if (guideQueue != null && guideQueue.Count > 0)
+            // A guide at or below the saved progress has ended before, finished or skipped.
+            if (guideQueue != null && guideQueue.Count > 0 && key > m_Progress)
             {
                 return true;
             }
@@ -407,9 +408,19 @@ namespace Client
             return false;
         }
 
+        /// <summary>
+        /// Saves the level's mission as the progress, on the server too, so its guide is not
+        /// shown again.
+        /// </summary>
         public void FinishGuide()
         {
             TSingleton<NpcMgr>.Singleton.ReusemeMoveNpc();
+            int key = (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
+            if (key > m_Progress)
+            {
+                Progress = key;
+                TSingleton<CommonNetRequest>.Singleton.REQGuideProgress(key.ToString());
+            }
         }
 
         #region Embed

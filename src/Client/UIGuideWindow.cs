@@ -68,8 +68,8 @@ namespace Client
 			int mission = (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
 			Queue<GuideConfig.GuideInfo> queue = TSingleton<GuideConfig>.Singleton.GetGuideQueue(mission);
 			// No window is opened when the mission has no guide steps, so a level without a guide
-			// never shows the overlay.
-			if (queue == null || queue.Count <= 0)
+			// never shows the overlay, nor when the saved progress says it has ended before.
+			if (queue == null || queue.Count <= 0 || mission <= TSingleton<GuideConfig>.Singleton.Progress)
 			{
 				return;
 			}
