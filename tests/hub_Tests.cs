@@ -733,13 +733,17 @@ namespace Tests
             Assert.Equal(0, Send(new GetNewMsgNumReq()).receiver.data.praiseNum);
 
             // Pulled up past its end, the list loads the next page of older praises.
-            for (int i = 0; i < 4 && NoticeRows().Count == 13; i++)
+            void PullUp(int rows)
             {
-                Transform last = Find(Notices).GetComponentsInChildren<SuperScrollView.LoopListViewItem2>().OrderBy(i => i.ItemIndex).Last(i => i.name.StartsWith("ItemPrefab1")).transform;
-                EventSystem.Drag(last.gameObject, Find("UIMessageNoticePanel/Animation/bg/closeBtn"));
-                Settle(0.3);
+                for (int i = 0; i < 4 && NoticeRows().Count == rows; i++)
+                {
+                    Transform last = Find(Notices).GetComponentsInChildren<SuperScrollView.LoopListViewItem2>().OrderBy(i => i.ItemIndex).Last(i => i.name.StartsWith("ItemPrefab1")).transform;
+                    EventSystem.Drag(last.gameObject, Find("UIMessageNoticePanel/Animation/bg/closeBtn"));
+                    Settle(0.3);
+                }
+                Assert.Equal(rows + 10, NoticeRows().Count);
             }
-            Assert.Equal(23, NoticeRows().Count);
+            PullUp(13);
             Assert.Contains("POST /littleApp/getPraiseList pageNum=2", requests.ToString());
 
             // The unread counts, as a tab switch asks for them: the comment (on numImg1), no more praise (numImg2 hidden).
@@ -754,6 +758,18 @@ namespace Tests
             Assert.Equal(new[] { "王老师", "--", "李老师", "王老师" }, NoticeRows());
             Click("UIMessageNoticePanel/Animation/bg/closeBtn");
             Assert.False(Shown(MessagePath));
+
+            // Opened again (on the comments) and back on the praises, now all read, the list still pages, and after a reopen too.
+            UIManager.Singleton.ShowWindow<UIMessageNoticePanel>(MessagePath);
+            Assert.True(Until(() => NoticeRows().Count == 3));
+            Click("UIMessageNoticePanel/Animation/bg/group/Toggle1");
+            Assert.True(Until(() => NoticeRows().Count == 10));
+            PullUp(10);
+            Click("UIMessageNoticePanel/Animation/bg/closeBtn");
+            UIManager.Singleton.ShowWindow<UIMessageNoticePanel>(MessagePath);
+            Assert.True(Until(() => NoticeRows().Count == 10));
+            PullUp(10);
+            Assert.Equal(3, requests.ToString().Split('\n').Count(l => l.StartsWith("POST /littleApp/getPraiseList pageNum=2")));
             NoErrors();
         }
 

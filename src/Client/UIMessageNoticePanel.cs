@@ -345,9 +345,9 @@ namespace Client
             else
             {
                 mLoopListView.SetListItemCount(0, true);
-                // Unlike the first-time branch this count has no +1, so the loading tip slot is
-                // left out until OnDataSourceLoadMoreFinished restores it.
-                mLoopListView.SetListItemCount(mTotalItemCount, true);
+                // As in the first-time branch, the +1 is the loading tip slot that OnEndDrag
+                // pulls from.
+                mLoopListView.SetListItemCount(mTotalItemCount + 1, true);
                 mLoopListView.RefreshAllShownItem();
             }
         }
