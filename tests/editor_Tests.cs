@@ -28,7 +28,7 @@ namespace Tests
         const string Window = "Canvas/MEMainWindow(Clone)/";
         const string Palette = Window + "Coding/UICodingWindow/CmdTypePanel/";
         const string Program = Window + "Coding/UICodingWindow/CodingPanel/CanvasGroup/EditFuncPanel(Clone)/ScrollView/ExecuteScrollContentView/";
-        const int Booker = 10001, Stone = 41001, Box = 20101, SnowMonster = 20701, Spider = 20801;
+        const int Booker = 10001, Stone = 41001, Box = 20101, SnowMonster = 20701, Spider = 20801, DeckBuilder = 30013;
         const int PlaySection = 90;
 
         readonly string m_Name = "editor-test-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -342,9 +342,12 @@ namespace Tests
             Assert.Equal(4, ReadLevel(OutputFile).objects.Single(o => o.objectId == Stone).y);
             Click(Window + "MsgBox/BtnOk");
 
-            // A change left unsaved, then the file imported from the list: the map is the file's again.
+            // A change left unsaved and a deck builder placed and deleted again, then the file imported from the list:
+            // the map is the file's again.
             DragPiece(Pieces(Stone).Single(), 0, -100);
             Assert.Equal(3, Pieces(Stone).Single().mapGridData.y);
+            RightClick(Point(Place(3, DeckBuilder)));
+            Click(Window + "ShortCut/BtnDelete");
             Click(Window + "Menu/BtnImport");
             Click(Window + "ImportPanel/Files/File_" + m_Name + ".Json");
             Click(Window + "ImportPanel/BtnOk");
@@ -353,6 +356,7 @@ namespace Tests
             Assert.Equal(FileCreateModeEnum.Load, Data.FileCreateMode);
             Assert.Equal(new Vector2(5, 4), new Vector2(Pieces(Booker).Single().mapGridData.x, Pieces(Booker).Single().mapGridData.y));
             Assert.Equal(4, Pieces(Stone).Single().mapGridData.y);
+            Assert.Empty(Pieces(DeckBuilder));
             Assert.Equal(Booker, Pieces(MEConfig.ID_TERMINAL_POINT).Single().mapGridData.target);
             Assert.Equal(11, Data.mapGrids.GetLength(0));
         }

@@ -225,10 +225,11 @@ namespace Client.Game.Role {
             // The route heading is kept between GetRoute calls, so it is cleared here along with
             // the tables.
             m_RouteDirect = DirectionType.None;
-            m_RouteDict.Clear();
+            // In the editor's scene Init returned before either table was made.
+            m_RouteDict?.Clear();
             m_RouteDict = null;
 
-            m_Pool.Clear();
+            m_Pool?.Clear();
             m_Pool = null;
         }
     }
