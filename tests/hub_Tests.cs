@@ -721,8 +721,8 @@ namespace Tests
             LogIn();
             Assert.Equal(3, Send(new GetNewMsgNumReq()).receiver.data.praiseNum + Send(new GetNewMsgNumReq()).receiver.data.commentNum);
             UIManager.Singleton.ShowWindow<UIMessageNoticePanel>(MessagePath);
-            // The first open asks for the unread counts: the comment's badge shows.
-            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
+            // The first open asks for the unread counts: the comment's badge shows beside the comments tab.
+            Assert.True(Until(() => Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf));
 
             // Two unread praises, the gap, then the first page of the ones read before.
             Assert.True(Until(() => NoticeRows().Count == 13));
@@ -746,11 +746,11 @@ namespace Tests
             PullUp(13);
             Assert.Contains("POST /littleApp/getPraiseList pageNum=2", requests.ToString());
 
-            // The unread counts, as a tab switch asks for them: the comment (on numImg1), no more praise (numImg2 hidden).
+            // The unread counts, as a tab switch asks for them: no more praise (numImg1 by the likes hidden), the comment on numImg2.
             // Asked here, before the comment tab's own list marks the comment read, which races the count it sends.
             Find("UIMessageNoticePanel").GetComponent<UIMessageNoticePanel>().REQGetNewMsgNum();
-            Assert.True(Until(() => !Find("UIMessageNoticePanel/Animation/bg/group/numImg2").activeSelf));
-            Assert.Equal("1", TextAt("UIMessageNoticePanel/Animation/bg/group/numImg1/NumText"));
+            Assert.True(Until(() => !Find("UIMessageNoticePanel/Animation/bg/group/numImg1").activeSelf));
+            Assert.Equal("1", TextAt("UIMessageNoticePanel/Animation/bg/group/numImg2/NumText"));
 
             // The teacher's comments: one unread, the gap, two read.
             Click("UIMessageNoticePanel/Animation/bg/group/Toggle2");

@@ -589,8 +589,8 @@ namespace Client
         }
 
         /// <summary>
-        /// Unread counts: the commentNum badge sits on numImg1 beside the likes toggle, and
-        /// praiseNum on numImg2 beside the review toggle.
+        /// Unread counts: the praiseNum badge sits on numImg1 beside the likes toggle, and
+        /// commentNum on numImg2 beside the review toggle.
         /// </summary>
         public void REQGetNewMsgNum()
         {
@@ -602,18 +602,18 @@ namespace Client
                     return;
                 }
                 // A zero count hides the badge instead of showing 0.
-                if (req.receiver.data.commentNum > 0)
+                if (req.receiver.data.praiseNum > 0)
                 {
-                    mNumTxt1.text = req.receiver.data.commentNum.ToString();
+                    mNumTxt1.text = req.receiver.data.praiseNum.ToString();
                     mNumTxt1GO.gameObject.SetActive(true);
                 }
                 else
                 {
                     mNumTxt1GO.gameObject.SetActive(false);
                 }
-                if (req.receiver.data.praiseNum > 0)
+                if (req.receiver.data.commentNum > 0)
                 {
-                    mNumTxt2.text = req.receiver.data.praiseNum.ToString();
+                    mNumTxt2.text = req.receiver.data.commentNum.ToString();
                     mNumTxt2GO.gameObject.SetActive(true);
                 }
                 else
