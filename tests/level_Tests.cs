@@ -295,6 +295,9 @@ namespace Tests
         {
             StringWriter requests = new StringWriter();
             m_Server.Log = TextWriter.Synchronized(requests);
+            // The ability rank, as the hub loads it, for the result's ability bar.
+            CommonNetRequest.Singleton.REQMyAlibityRank(false);
+            Pump(() => GameData.playerInfoData.myAlibityRankRsp != null);
             // The level's tip and the one chained to it, then the guide.
             List<string> tips = EnterLevel(1, 1, false);
             MapTipData tip = MaptipConfig.Singleton.GetDataBySectionAndLevel(1, 1);
@@ -324,6 +327,10 @@ namespace Tests
             Pump(() => Find("UICodingSuccWindow/Success").gameObject.activeSelf);
             Assert.Equal(new Vector2(4.5f, 1.5f), (Vector2)((Client.Game.Vision.VisionPlayer)PlayerMgr.Singleton.primary.iPlayer).transform.position);
             Pump(() => Active("UICodingSuccWindow/Success/animation/a_xingxing3"));
+            // The ability bar counts the gain once: its fill is the label's value over the next level's.
+            Assert.Equal("35/", Text("UICodingSuccWindow/Success/Data/Ability/Value"));
+            Assert.Equal("100", Text("UICodingSuccWindow/Success/Data/Ability/Next"));
+            Assert.Equal(0.35, Find("UICodingSuccWindow/Success/Data/Ability/Slider").GetComponent<Slider>().normalizedValue, 3);
 
             // Retry: the level's clock, paused while the program ran, counts again from 00:00.
             Pump(() => Active("UICodingSuccWindow/Success/Wind/ReStartBtn"));

@@ -288,14 +288,14 @@ namespace Client
 
             abilityDesText.text = GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue.ToString();
 
-            // The slider runs after UpdateMyAlibityData, so abilityValue here may already include
-            // the gain, and it is added once more in the fraction. A ratio of 0.165 or below is
+            // The slider runs after UpdateMyAlibityData, so abilityValue here already includes
+            // the gain. A ratio of 0.165 or below is
             // floored to 0.165 so some fill is always visible; zero ability shows empty.
             if (GameData.playerInfoData.myAlibityRankRsp.abilityValue > 0)
             {
                 if ((float)GameData.playerInfoData.myAlibityRankRsp.abilityValue / (float)GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue > 0.165f)
                 {
-                    abilitySlider.normalizedValue = ((float)GameData.playerInfoData.myAlibityRankRsp.abilityValue + (float)rspData.addAbilityValue) / (float)GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue;
+                    abilitySlider.normalizedValue = (float)GameData.playerInfoData.myAlibityRankRsp.abilityValue / (float)GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue;
                 }
                 else
                 {

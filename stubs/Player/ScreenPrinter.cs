@@ -49,6 +49,8 @@ namespace Player
         {
             var input = go.GetComponent<InputField>();
             if (input != null) return "[input] \"" + input.text + "\"";
+            var slider = go.GetComponent<Slider>();
+            if (slider != null) return "[slider " + slider.normalizedValue.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) + "]";
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null) return "[toggle " + (toggle.isOn ? "on" : "off") + "]";
             var text = go.GetComponent<Text>();
