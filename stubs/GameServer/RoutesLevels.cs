@@ -184,7 +184,7 @@ namespace GameServer
                 case "3":
                     if (a.Coins < State.OpenMapCards * State.CoinsPerCard)
                     {
-                        return Fail(CodeNotEnough, "金币不足");
+                        return Fail(CodeNotEnough, "图灵币不足");
                     }
                     a.Coins -= State.OpenMapCards * State.CoinsPerCard;
                     break;

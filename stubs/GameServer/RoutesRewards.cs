@@ -231,7 +231,7 @@ namespace GameServer
                     int price = byCoins ? level.CoinPrice : level.VideoPrice;
                     if ((byCoins ? a.Coins : a.Cards) < price)
                     {
-                        return Fail(CodeNotEnough, byCoins ? "金币不足" : "学习卡不足");
+                        return Fail(CodeNotEnough, byCoins ? "图灵币不足" : "学习卡不足");
                     }
                     if (byCoins)
                     {
