@@ -390,11 +390,19 @@ namespace Client
             return (int)TSingleton<PlayerMgr>.Singleton.GetActorByActorId(PLAYER_ACTOR_ID).direction;
         }
 
-        public bool IsInGuide()
-        { 
+        /// <summary>
+        /// The current level's mission number, the key of its guide.
+        /// </summary>
+        public int GetMission()
+        {
             // The key assumes 40 levels per section: section 2, level 3 gives 43. It must match
             // the level values used in guide.xml.
-            int key = (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
+            return (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
+        }
+
+        public bool IsInGuide()
+        { 
+            int key = GetMission();
             // Cloning the whole queue just to test for it is wasteful, but it leaves the stored
             // chain untouched.
             Queue<GuideInfo> guideQueue = TSingleton<GuideConfig>.Singleton.GetGuideQueue(key);
@@ -415,7 +423,7 @@ namespace Client
         public void FinishGuide()
         {
             TSingleton<NpcMgr>.Singleton.ReusemeMoveNpc();
-            int key = (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
+            int key = GetMission();
             if (key > m_Progress)
             {
                 Progress = key;

@@ -65,7 +65,7 @@ namespace Client
 		{
 			// Guide configs are keyed by a flat mission number with 40 levels per section. For
 			// example, section 2, level 3 gives (2 - 1) * 40 + 3 = 43.
-			int mission = (TSingleton<MapMgr>.Singleton.section - 1) * 40 + TSingleton<MapMgr>.Singleton.level;
+			int mission = TSingleton<GuideConfig>.Singleton.GetMission();
 			// No window is opened when the mission has no guide steps, so a level without a guide
 			// never shows the overlay, nor when the saved progress says it has ended before.
 			if (!TSingleton<GuideConfig>.Singleton.IsInGuide())
