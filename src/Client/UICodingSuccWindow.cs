@@ -289,8 +289,8 @@ namespace Client
             abilityDesText.text = GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue.ToString();
 
             // The slider runs after UpdateMyAlibityData, so abilityValue here already includes
-            // the gain. A ratio of 0.165 or below is
-            // floored to 0.165 so some fill is always visible; zero ability shows empty.
+            // the gain. A ratio of 0.165 or below is floored to 0.165 so some fill is always
+            // visible; zero ability shows empty.
             if (GameData.playerInfoData.myAlibityRankRsp.abilityValue > 0)
             {
                 if ((float)GameData.playerInfoData.myAlibityRankRsp.abilityValue / (float)GameData.playerInfoData.myAlibityRankRsp.nextAbilityValue > 0.165f)
