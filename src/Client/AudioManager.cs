@@ -164,7 +164,9 @@ namespace Client
                      {
                          if (source != null && source.clip != null)
                          {
-                             m_AudioList.Remove(source.clip.name);
+                             AudioInfo current;
+                             if (m_AudioList.TryGetValue(source.clip.name, out current) && current.audioSource == source)
+                                 m_AudioList.Remove(source.clip.name);
                              GameObject.Destroy(audioObj);
                              if (callBack != null)
                              {
@@ -380,6 +382,14 @@ namespace Client
         {
             if (audioSource == null)
                 return;
+            AudioInfo info;
+            if (!m_AudioList.TryGetValue(audioSource.clip.name, out info) || info.audioSource != audioSource)
+            {
+                audioSource.Stop();
+                delayList.RemoveAll((item) => { return item.audioSource == audioSource; });
+                GameObject.Destroy(audioSource.gameObject);
+                return;
+            }
             Stop(audioSource.clip.name, false);
         }
 
@@ -405,8 +415,8 @@ namespace Client
         {
             try
             {
-                // Clears pending end actions for every sound, including the effects kept below.
-                delayList.Clear();
+                // Clears pending end actions for the background sounds stopped below; effects keep theirs.
+                delayList.RemoveAll((d) => { foreach (var a in m_AudioList.Values) { if (!a.isEffect && a.audioSource == d.audioSource) return true; } return false; });
                 // Builds a new dictionary instead of removing entries while enumerating, since
                 // changing m_AudioList inside the foreach would throw.
                 Dictionary<string, AudioInfo> newList = new Dictionary<string, AudioInfo>();
@@ -440,7 +450,7 @@ namespace Client
         {
             try
             {
-                delayList.Clear();
+                delayList.RemoveAll((d) => { foreach (var a in m_AudioList.Values) { if (a.isEffect && a.audioSource == d.audioSource) return true; } return false; });
                 Dictionary<string, AudioInfo> newList = new Dictionary<string, AudioInfo>();
                 foreach (var item in m_AudioList)
                 {
@@ -502,6 +512,11 @@ namespace Client
                 else
                 {
                     item.Value.audioSource.UnPause();
+                }
+                var delayOne = delayList.Find((d) => { return d.audioSource == item.Value.audioSource; });
+                if (delayOne != null)
+                {
+                    delayOne.isPause = pause;
                 }
             }
         }
