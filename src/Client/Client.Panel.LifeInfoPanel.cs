@@ -314,8 +314,9 @@ namespace Client
                 }
                 m_atalist.Clear();
                 // The list becomes the response's own list. An empty list is allowed; a null list
-                // makes OnGetItemByIndexEX fail when it reads m_atalist.Count.
+                // makes the read of m_atalist.Count fail.
                 m_atalist = req.receiver.lifeProduct;
+                m_loopListViewEX.SetListItemCount(m_atalist.Count, false);
                 m_loopListViewEX.RefreshAllShownItem();
             };
             NLoader.Send(req);

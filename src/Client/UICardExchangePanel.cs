@@ -31,8 +31,7 @@ namespace Client
                 m_atalist = new List<LifeProductData>();
             }
 
-            // Starts the list with 2 items; the count is not updated after replies arrive, so at
-            // most two rows are shown.
+            // Starts the list with 2 items; the life reply sets the count to its products.
             this.m_loopListView.InitListView(2, OnGetItemByIndex);
             this.Subcribe<int>("update_learningCard");
             // The handler is attached to the "update_lifeCount" subscription but only acts on the
@@ -101,6 +100,7 @@ namespace Client
                 // Replaces the list instead of filling the cleared one, so the next Show clears
                 // the response's list.
                 m_atalist = req.receiver.lifeProduct;
+                this.m_loopListView.SetListItemCount(m_atalist.Count, false);
             };
 
             NLoader.Send(req);
