@@ -164,7 +164,7 @@ namespace Client
 
         public static void StartLoadingAnim(Transform aniParent)
         {
-            if (Screen.width / Screen.height * 1f > 1.624f)
+            if (Screen.width * 1f / Screen.height > 1.624f)
             {
                 // Keeps the visible half-width at 8.12 units, so a 2:1 screen gets size 4.06. The
                 // camera then sits at 5 - size - 1.8, which holds the top edge at 3.2.
