@@ -64,7 +64,7 @@ namespace Client
             });
 
             #endregion
-            if (Screen.width / Screen.height * 1f > (16f / 9f))
+            if (Screen.width * 1f / Screen.height > (16f / 9f))
             {
                 // On screens wider than 16:9 this fixes the half-width at 9.6, and the top edge
                 // stays at 5.4 - 1.8 = 3.6.
