@@ -62,9 +62,11 @@ namespace Client
                 _courseList.AddRange(req.receiver.data.courseList);
                 courseListView.SetListItemCount(_courseList.Count);
                 courseListView.RefreshAllShownItem();
-                // Selects the first course automatically; an empty course list makes
-                // _courseList[0] throw inside OnCourseClick.
-                OnCourseClick(0);
+                // Selects the first course automatically when the list has one.
+                if (_courseList.Count > 0)
+                {
+                    OnCourseClick(0);
+                }
             };
             NLoader.Send(req);
         }
@@ -85,8 +87,11 @@ namespace Client
                 lessonListView.SetListItemCount(_lessonList.Count);
                 lessonListView.RefreshAllShownItem();
                 // Auto-selects the first lesson, which chains into the homework request; an empty
-                // list throws the same way.
-                OnLessonClick(0);
+                // list selects nothing.
+                if (_lessonList.Count > 0)
+                {
+                    OnLessonClick(0);
+                }
             };
             NLoader.Send(req);
         }

@@ -185,10 +185,10 @@ namespace Client
             {
                 _singleCourseList[_currentCourse].OnClickBtn();
             }
-            else
+            else if (_singleCourseList.Count > 0)
             {
                 // Falls back to the first course when the server's current course is not among the
-                // shown entries; this throws if the course list is empty.
+                // shown entries; an empty course list selects nothing.
                 _singleCourseList[0].OnClickBtn();
             }
         }
