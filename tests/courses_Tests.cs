@@ -463,6 +463,11 @@ namespace Tests
             var last = Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 2);
             Assert.Equal("还没想好", last.Find("ItemPrefab1/courseNameText").GetComponent<Text>().text);
             Assert.False(last.Find("ItemPrefab2").gameObject.activeSelf);
+
+            // Pulled up past its end and let go, the list loads the next page below the first.
+            Assert.True(EventSystem.Drag(last.gameObject, Find(CreatePanel + "TopPanel").gameObject, 5, 0.5f));
+            Pump(() => Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 2).Find("ItemPrefab3").gameObject.activeSelf);
+            Assert.Equal("作品8", Item(CreatePanel + "BottomPanel/AllWorksScrollView/Viewport/Content", 0).Find("ItemPrefab0/courseNameText").GetComponent<Text>().text);
         }
 
         const string Collection = "DIYWorksCollectionWindow/parents/Scroll View/Viewport/Content/";

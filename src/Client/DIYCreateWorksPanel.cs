@@ -231,10 +231,14 @@ namespace Client
             GetCreateWorkListReq req = new GetCreateWorkListReq(reqNum, lastId, type);
             req.callback = (NHSender sender) =>
             {
-                // A failed request returns here without calling OnComplete, so the list and
-                // loading tip stay as they are.
+                // A failed request leaves the list as it is. If a load-more is in flight, OnComplete
+                // still runs so the loading tip is reset.
                 if (!sender.recevieSuccess)
                 {
+                    if (mLoadingTipStatus == LoadingTipStatus.WaitLoad)
+                    {
+                        OnComplete?.Invoke();
+                    }
                     return;
                 }
                 GetCreateWorkListRsp resp = req.receiver;
@@ -259,9 +263,12 @@ namespace Client
                             break;
                     }
                 }
-                // The list's contents are replaced by the reply, not appended to. The list only
-                // ever holds the page just received.
-                dataList.Clear();
+                // The first page (lastId 0) replaces the list's contents, and later pages are
+                // appended to it.
+                if (lastId == 0)
+                {
+                    dataList.Clear();
+                }
 
                 if (resp.data != null)
                 {
@@ -352,15 +359,17 @@ namespace Client
         }
 
         /// <summary>
-        /// Rows hold four works each, so 10 works give ceil(10/4) = 3 rows.
+        /// Rows hold four works each, plus a tip row while more pages remain, so 10 works with
+        /// more to come give ceil(10/4) + 1 = 4 rows.
         /// </summary>
         void InitScrollView(LoopListView2 loopList, List<CreateWorkListData> dataList)
         {
+            bool hasNext = loopList == allWorkListView ? hasNextAllworkData : loopList == unPublishListView ? hasNextUnpublishData : loopList == publishedListView ? hasNextPublishedData : hasNextDraftData;
             int itemTotalCount = Mathf.CeilToInt(dataList.Count / 4.0f);
             // An empty list turns scrolling off but still gets one row, because the list view is
             // never given a count of zero.
             loopList.GetComponent<UnityEngine.UI.ScrollRect>().enabled = itemTotalCount > 0;
-            itemTotalCount = itemTotalCount <= 0 ? 1 : itemTotalCount;
+            itemTotalCount = itemTotalCount <= 0 ? 1 : itemTotalCount + (hasNext ? 1 : 0);
             if (!loopList.mListViewInited)
             {
                 LoopListViewInitParam param = LoopListViewInitParam.CopyDefaultInitParam();
@@ -382,12 +391,12 @@ namespace Client
         /// </summary>
         void OnDrag()
         {
-            bool hasNext = myAllWork.isOn ? hasNextAllworkData : hasNextUnpublishData;
+            bool hasNext = myAllWork.isOn ? hasNextAllworkData : myUnpublishedwork.isOn ? hasNextUnpublishData : publishedwork.isOn ? hasNextPublishedData : hasNextDraftData;
             if (!hasNext)
             {
                 return;
             }
-            LoopListView2 loopListView = myAllWork.isOn ? allWorkListView : unPublishListView;
+            LoopListView2 loopListView = myAllWork.isOn ? allWorkListView : myUnpublishedwork.isOn ? unPublishListView : publishedwork.isOn ? publishedListView : draftListView;
             if (loopListView.ShownItemCount == 0)
             {
                 return;
@@ -400,11 +409,19 @@ namespace Client
             int index = 0;
             if (myAllWork.isOn)
             {
-                index = Mathf.CeilToInt((cachedAllWorkInfoList.Count + 1) / 4.0f) + 1;
+                index = Mathf.CeilToInt(cachedAllWorkInfoList.Count / 4.0f) + 1;
+            }
+            else if (myUnpublishedwork.isOn)
+            {
+                index = Mathf.CeilToInt(cachedUnpublishworkInfoList.Count / 4.0f) + 1;
+            }
+            else if (publishedwork.isOn)
+            {
+                index = Mathf.CeilToInt(cachedPublishedInfoList.Count / 4.0f) + 1;
             }
             else
             {
-                index = Mathf.CeilToInt(cachedUnpublishworkInfoList.Count / 4.0f) + 1;
+                index = Mathf.CeilToInt(cachedDraftInfoList.Count / 4.0f) + 1;
             }
             LoopListViewItem2 item = loopListView.GetShownItemByItemIndex(index - 1);
             if (item == null)
@@ -446,12 +463,12 @@ namespace Client
         /// </summary>
         void OnEndDrag()
         {
-            bool hasNext = myAllWork.isOn ? hasNextAllworkData : hasNextUnpublishData;
+            bool hasNext = myAllWork.isOn ? hasNextAllworkData : myUnpublishedwork.isOn ? hasNextUnpublishData : publishedwork.isOn ? hasNextPublishedData : hasNextDraftData;
             if (!hasNext)
             {
                 return;
             }
-            LoopListView2 loopListView = myAllWork.isOn ? allWorkListView : unPublishListView;
+            LoopListView2 loopListView = myAllWork.isOn ? allWorkListView : myUnpublishedwork.isOn ? unPublishListView : publishedwork.isOn ? publishedListView : draftListView;
             if (loopListView.ShownItemCount == 0)
             {
                 return;
@@ -626,14 +643,7 @@ namespace Client
                 hasNext = hasNextDraftData;
                 loopList = cachedDraftInfoList;
             }
-            if (loopList.Count % 4 == 0)
-            {
-                itemTotalCount = Mathf.CeilToInt(loopList.Count / 4.0f);
-            }
-            else
-            {
-                itemTotalCount = Mathf.CeilToInt(loopList.Count / 4.0f) + 1;
-            }
+            itemTotalCount = Mathf.CeilToInt(loopList.Count / 4.0f) + (hasNext ? 1 : 0);
             if (index < 0 || index >= itemTotalCount)
             {
                 return null;

@@ -260,8 +260,8 @@ namespace Client
              {
                  if (!req1.recevieSuccess)
                  {
-                    // On failure OnComplete is never called, so a pending pull-up stays in
-                    // WaitLoad.
+                    // On failure OnComplete still runs, so a pending pull-up leaves WaitLoad.
+                    OnComplete?.Invoke();
                     return;
                  }
                  if (req1.receiver.data != null)
@@ -301,6 +301,7 @@ namespace Client
             {
                 if (!hsender.recevieSuccess)
                 {
+                    OnComplete?.Invoke();
                     return;
                 }
                 if (req.receiver.data != null)
