@@ -49,8 +49,8 @@ public class SingleLessonObj : MonoBehaviour
         {
             StarBGList[i].SetActive(false);
         }
-        // Challenge sections never get a star slot; more sections than StarBGList entries throw.
-        for (int i = 0; i < obj.sections.Count; i++)
+        // Challenge sections never get a star slot; sections beyond the StarBGList entries get none.
+        for (int i = 0; i < obj.sections.Count && i < StarBGList.Count; i++)
         {
             StarBGList[i].SetActive(true);
             if (obj.sections[i].isChallenge != 0)
@@ -60,15 +60,20 @@ public class SingleLessonObj : MonoBehaviour
         }
 
         // starSectionNumList holds 1-based section numbers, for example "1,3" lights stars 0 and
-        // 2; a blank entry or an out-of-range number throws.
+        // 2; a blank entry throws, and numbers past the sections or the star slots are skipped.
         if (obj.starSectionNumList != null && obj.starSectionNumList != "")
         {
             string[] list = obj.starSectionNumList.Split(',');
             for (int i = 0; i < list.Length; i++)
             {
-                if (obj.sections[Convert.ToInt32(list[i]) - 1].isChallenge == 0)
+                int secNum = Convert.ToInt32(list[i]) - 1;
+                if (secNum < 0 || secNum >= obj.sections.Count || secNum >= FinishStarList.Count)
                 {
-                    FinishStarList[Convert.ToInt32(list[i]) - 1].SetActive(true);
+                    continue;
+                }
+                if (obj.sections[secNum].isChallenge == 0)
+                {
+                    FinishStarList[secNum].SetActive(true);
                 }
             }
         }

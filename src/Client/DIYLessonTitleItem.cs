@@ -97,6 +97,10 @@ namespace Client
                 foreach (var strSecNum in secNumList)
                 {
                     int secNum = Mathf.Clamp(Convert.ToInt32(strSecNum) - 1, 0, data.sections.Count - 1);
+                    if (secNum < 0 || secNum >= data.sections.Count || secNum >= FinishStarList.Count)
+                    {
+                        continue;
+                    }
                     FinishStarList[secNum].SetActive(data.sections[secNum].isChallenge == 0);
                 }
             }
