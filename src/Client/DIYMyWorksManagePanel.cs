@@ -118,9 +118,14 @@ public class DIYMyWorksManagePanel : WObject
     {
         GetMyWorkReq req = new GetMyWorkReq(1, reqNum, lastId, type);
         req.callback = (NHSender sender) => {
-            // On a failed request OnComplete never runs, so a loading tip stays in WaitLoad.
+            // On a failed request OnComplete does not run; a pending load-more is still finished so
+            // its loading tip leaves WaitLoad.
             if (!sender.recevieSuccess)
             {
+                if (OnComplete == (Action)OnDataSourceLoadMoreFinished)
+                {
+                    OnDataSourceLoadMoreFinished();
+                }
                 return;
             }
 
