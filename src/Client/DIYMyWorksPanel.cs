@@ -63,9 +63,9 @@ public class DIYMyWorksPanel : WObject
                 courseInfoList.AddRange(rsp.CourseVoList);
             }
 
-            // The grid is only set up when there are courses; otherwise only the empty area is
-            // shown.
-            if(courseInfoList.Count > 0)
+            // The grid is first set up only when there are courses; an already set-up grid is
+            // refreshed to the current count, and the empty area is shown when there are none.
+            if(courseInfoList.Count > 0 || mLoopListView.IsInited)
             {
                 InitScrollView();
             }
