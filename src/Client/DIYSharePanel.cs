@@ -41,7 +41,7 @@ namespace Client
             playerData = TSingleton<DataManager>.Singleton.GetData<PlayerSetting>().playerData;
             workName = workInfoData.authorName + "-" + workInfoData.workName;
             firendZoneTitle = string.Format("这是{0}小朋友在【示例乐园】的新作品，为他点赞吧！",workInfoData.authorName);
-            shareUrl = workInfoData.workViewUrl + "&token=" + playerData.UserToken + "&share=true";
+            shareUrl = workInfoData.workViewUrl + "&share=true";
         }
 
         private void OnShareQQBtnClick()
