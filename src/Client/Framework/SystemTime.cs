@@ -18,7 +18,7 @@ namespace Client.Framework
 		public const long SECONDS_PER_WEEK          = SECONDS_PER_DAY * 7;    // 1周604800秒
 
 		public const long MILLISECONDS_PER_SECOND   = 1000;                   // 1秒等于1000毫秒
-		public const long MICROSECONDS_PER_SECOND   = 1200000;
+		public const long MICROSECONDS_PER_SECOND   = 1000000;
 
 		public const long TICKS_PER_SECOND          = 10000000;               // 1秒等于10000000Tick		
 
