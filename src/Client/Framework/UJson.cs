@@ -16,10 +16,10 @@ namespace Client.Framework
             jsr.AllowComments = false;
             jsr.AllowSingleQuotedStrings = false;
             JsonData jd = JsonMapper.ToObject(jsr);
-            // An empty result is parsed again from the same reader, which has already been read.
-            if (jd.Count == 0)//解析异常尝试另外的解析方式
+            // An empty object or array is parsed again from the original text.
+            if (jd != null && (jd.IsObject || jd.IsArray) && jd.Count == 0)//解析异常尝试另外的解析方式
             {
-                jd = JsonMapper.ToObject(jsr);
+                jd = JsonMapper.ToObject(json);
             }
             jsr.Close();
             return jd;
@@ -59,8 +59,8 @@ namespace Client.Framework
             }
             else
             {
-                // Casting a non-object that is not a string, such as a number, throws.
-                return (string)jd;
+                // Strings are returned as they are; other kinds are written as JSON text.
+                return jd.IsString ? (string)jd : jd.ToJson();
             }
         }
 
@@ -87,9 +87,17 @@ namespace Client.Framework
             {
                 return (long)jd;
             }
+            else if (jd.IsDouble)
+            {
+                return (long)(double)jd;
+            }
+            else if (jd.IsBoolean)
+            {
+                return (bool)jd ? 1 : 0;
+            }
             else
             {
-                // Any kind that is not string or long is cast to int, which throws for doubles.
+                // Any remaining kind is cast to int.
                 return (int)jd;
             }
         }
@@ -157,6 +165,10 @@ namespace Client.Framework
                 }
                 return resut;
             }
+            else if (jd.IsDouble)
+            {
+                return (int)(double)jd;
+            }
             else
             {
                 return (int)jd;
@@ -182,7 +194,7 @@ namespace Client.Framework
             }
             else
             {
-                LogManager.Log("ToBool error. jd = " + (string)jd);
+                LogManager.Log("ToBool error. jd = " + jd.ToJson());
                 return false;
             }
         }
