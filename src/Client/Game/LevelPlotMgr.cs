@@ -135,13 +135,14 @@ namespace Client.Game
             // start the next step right away.
             MapMgr.Singleton.SetCameraCurPlayer(PlayerMgr.Singleton.primary);
             
-            if (m_Finish != null)
-            {
-                m_Finish();
-                // Cleared after the call so a later GameOver cannot run it again.
-                m_Finish = null;
-            }
+            // Cleared before the call so a later GameOver cannot run it again.
+            Action finish = m_Finish;
+            m_Finish = null;
             Clear();
+            if (finish != null)
+            {
+                finish();
+            }
         }
 
         public void Clear()
