@@ -33,7 +33,7 @@ namespace Client.Game.Role {
 
 
             // A status of zero or below would give no routes, so at least one is forced.
-            if (m_MapGridData.status < 0) {
+            if (m_MapGridData.status <= 0) {
                 m_MapGridData.status = 1;
             }
 
@@ -140,6 +140,7 @@ namespace Client.Game.Role {
         /// </summary>
         private List<MapPointData> GetRoute(int friend) {
             List<MapPointData> gridList = new List<MapPointData>();
+            m_RouteDirect = DirectionType.None;
 
             MapRectData rectData = m_MapRectData.Copy();
             bool isExited;
@@ -222,8 +223,7 @@ namespace Client.Game.Role {
                 m_TimeLine = null;
             }
 
-            // The route heading is kept between GetRoute calls, so it is cleared here along with
-            // the tables.
+            // GetRoute resets the route heading itself; it is cleared here along with the tables.
             m_RouteDirect = DirectionType.None;
             // In the editor's scene Init returned before either table was made.
             m_RouteDict?.Clear();
