@@ -31,7 +31,11 @@ namespace Client.Game.Role
 
         public void OnWaitAction(int time)
         {
-            // A second trigger replaces the stored timeline without unregistering the first one.
+            // A second trigger unregisters and replaces the stored timeline.
+            if (m_TimeLine != null)
+            {
+                TimerManager.UnRegister(m_TimeLine);
+            }
             m_TimeLine = TimerManager.Register(time, this.DoWait,false);
             m_TimeLine.CallbackInterval = 1;
         }
