@@ -74,9 +74,9 @@ namespace Client.Game.Role
             if (SceneManager.GetActiveScene().name != "_MapEditorScene")
             {
                 m_TargetRectData = CollectRoad(m_MapRectData);
-                // With no track next to the penguin the target equals its own tile and it never
-                // starts throwing.
-                if (m_TargetRectData.EqualPoint(m_MapRectData))
+                // With no track next to the penguin there is no target, or it equals its own tile,
+                // and it never starts throwing.
+                if (m_TargetRectData == null || m_TargetRectData.EqualPoint(m_MapRectData))
                     return;
 
                 if (IsInGuide())
@@ -98,6 +98,8 @@ namespace Client.Game.Role
         public void DoGuide()
 		{
             m_TargetRectData = CollectRoad(m_MapRectData, true);
+            if (m_Friend == null || m_TargetRectData == null)
+                return;
             m_Friend.Move(m_TargetRectData, null);
         }
 
@@ -112,6 +114,8 @@ namespace Client.Game.Role
         public void StartMove()
         {
             m_TargetRectData = CollectRoad(m_MapRectData);
+            if (m_Friend == null || m_TargetRectData == null)
+                return;
             m_Friend.Move(m_TargetRectData, StartMove);
         }
 
