@@ -266,7 +266,7 @@ namespace Client.Game.Role
             }
             if(m_CurTweener != null)
             {
-                DOTween.Kill(m_CurTweener, true);
+                m_CurTweener.Kill(false);
                 m_CurTweener = null;
             }
         }
