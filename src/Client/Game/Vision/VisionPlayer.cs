@@ -87,6 +87,7 @@ namespace Client.Game.Vision {
             // in subclasses) is overridden by the start direction.
             int degree = MapHelper.GetDegreeForDircet(direct);
             transform.rotation = Quaternion.AngleAxis(degree, rotateAxis);
+            UpdateTowards(transform.localRotation.eulerAngles.y);
         }
 
         private void InitDataAsset(int objectId) {
