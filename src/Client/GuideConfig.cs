@@ -349,7 +349,8 @@ namespace Client
                                 break;
                             }
                             npc.isObstacle = false;
-                            SpriteRenderer sp = npc.gameObject.transform.Find("route").GetComponent<SpriteRenderer>();
+                            Transform routeTrans = npc.gameObject.transform.Find("route");
+                            SpriteRenderer sp = routeTrans != null ? routeTrans.GetComponent<SpriteRenderer>() : null;
                             if (sp != null)
                             {
                                 spList.Add(sp);
@@ -360,6 +361,10 @@ namespace Client
                                 break;
                             }
                             spList.Add(spR);
+                            if (sp == null)
+                            {
+                                break;
+                            }
                             // The route sprite takes the NPC sprite's sorting order and z so that
                             // it draws level with that NPC.
                             sp.sortingOrder = spR.sortingOrder;
