@@ -48,6 +48,11 @@ namespace Client
         /// </summary>
         private static int[] m_sLogFileCount_ = new int[(int)LogType.Exception + 2];
         /// <summary>
+        /// Set while OutPutLog runs on the current thread, so messages logged from inside it are not written again.
+        /// </summary>
+        [ThreadStatic]
+        private static bool m_sInOutPutLog_;
+        /// <summary>
         /// One lock object per log file name. The threaded log callback and the main thread share
         /// these, so appends and renames on the same file do not interleave.
         /// </summary>
@@ -69,7 +74,6 @@ namespace Client
         private void Awake()
         {
             UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
-            Application.logMessageReceived += OutPutLog;
             Application.logMessageReceivedThreaded += OutPutLog;
 
             m_sLogStorePath_ = Application.persistentDataPath + "/log/";
@@ -147,6 +151,8 @@ namespace Client
 
         private void OutPutLog(string condition, string stackTrace, LogType type)
         {
+            if (m_sInOutPutLog_) return;
+            m_sInOutPutLog_ = true;
             try
             {
                 var time = System.DateTime.Now.ToString();
@@ -174,6 +180,10 @@ namespace Client
             catch (IOException e)
             {
                 LogException(e);
+            }
+            finally
+            {
+                m_sInOutPutLog_ = false;
             }
         }
 
