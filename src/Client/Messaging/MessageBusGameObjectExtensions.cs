@@ -9,7 +9,8 @@ namespace Client.Messaging
 	{
 		public static MessageBusSubscriber SubcribeToMessage<T>(this GameObject gameObject, string messageKey)
 		{
-			var subscriber = gameObject.GetComponent<MessageBusSubscriber>() ?? gameObject.AddComponent<MessageBusSubscriber>();
+			var subscriber = gameObject.GetComponent<MessageBusSubscriber>();
+			if (subscriber == null) subscriber = gameObject.AddComponent<MessageBusSubscriber>();
 			subscriber.Subcribe<T>(messageKey);
 
 			return subscriber;
@@ -17,7 +18,8 @@ namespace Client.Messaging
 
 		public static MessageBusSubscriber CreateSubscriber(this GameObject gameObject)
 		{
-			return gameObject.GetComponent<MessageBusSubscriber>() ?? gameObject.AddComponent<MessageBusSubscriber>();
+			var subscriber = gameObject.GetComponent<MessageBusSubscriber>();
+			return subscriber != null ? subscriber : gameObject.AddComponent<MessageBusSubscriber>();
 		}
 
 		public static MessageBusSubscriber GetSubscriber(this GameObject gameObject)
