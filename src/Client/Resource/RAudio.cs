@@ -47,7 +47,7 @@ namespace Client.Resource
 
             try
             {
-                if (www.isDone)
+                if (string.IsNullOrEmpty(www.error))
                 {
                     // The clip is read only when a completion callback exists; without one the
                     // download result is dropped.
