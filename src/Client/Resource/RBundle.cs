@@ -45,8 +45,8 @@ namespace Client.Resource
 
         /// <summary>
         /// Lookup order is the static cache, then the dynamic cache, then built-in Resources.
-        /// Cached objects match by name only, and systemTypeInstance is not checked, so the first
-        /// same-named asset in list order wins.
+        /// Cached objects match by name and systemTypeInstance, so the first same-named asset of
+        /// that type in list order wins.
         /// </summary>
         public Object LoadResource(string resourceFile, System.Type systemTypeInstance)
         {
@@ -56,14 +56,14 @@ namespace Client.Resource
             List<Object> objectList;
             if (StaticLoadedObject.TryGetValue(bundelName, out objectList))
             {
-                Object find = objectList.Find(item => item.name == fileName);
+                Object find = objectList.Find(item => item.name == fileName && (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(item)));
                 if (find != null)
                     return find;
             }
 
             if (DynamicLoadedObject.TryGetValue(bundelName, out objectList))
             {
-                Object find = objectList.Find(item => item.name == fileName);
+                Object find = objectList.Find(item => item.name == fileName && (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(item)));
                 if (find != null)
                     return find;
             }
