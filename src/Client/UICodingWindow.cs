@@ -402,6 +402,7 @@ namespace Client
             m_CurEditFunc.Hide();
             m_CurEditFunc = funcPanel;
             funcPanel.Show();
+            returnButton.gameObject.SetActive(funcPanel != m_MainFunc);
         }
 
         // 切换到主函数
@@ -412,6 +413,7 @@ namespace Client
                 m_CurEditFunc.Hide();
                 m_MainFunc.Show();
                 m_CurEditFunc = m_MainFunc;
+                returnButton.gameObject.SetActive(false);
             }
         }
 
