@@ -121,11 +121,17 @@ namespace Client
                 //时间
                 if (!string.IsNullOrEmpty(mRemindData.classStarTime.ToString()))
                 {
-                    // The number is turned into text and parsed as a date, so it must be in a form
-                    // DateTime.Parse accepts or this throws.
-                    DateTime startime = DateTime.Parse(mRemindData.classStarTime.ToString());
-                    DateTime endTime = DateTime.Parse(mRemindData.classEndTime.ToString());
-                    mTimeText.text = StringUtils.LinkText(startime.ToString("yyyy/MM/dd"), "-", endTime.ToString("yyyy/MM/dd"));
+                    // The number is turned into text and parsed as a date; if that text is not a
+                    // date, the time range is hidden.
+                    DateTime startime;
+                    DateTime endTime;
+                    if (DateTime.TryParse(mRemindData.classStarTime.ToString(), out startime) && DateTime.TryParse(mRemindData.classEndTime.ToString(), out endTime))
+                        mTimeText.text = StringUtils.LinkText(startime.ToString("yyyy/MM/dd"), "-", endTime.ToString("yyyy/MM/dd"));
+                    else
+                    {
+                        mBgImage.SetActive(false);
+                        mTimeText.text = "";
+                    }
                 }
             }
           
