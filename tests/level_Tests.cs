@@ -367,6 +367,24 @@ namespace Tests
         }
 
         [Fact]
+        public void J10TheRunButtonShowsOnlyWhileTheProgramHoldsABlock()
+        {
+            EnterLevel(1, 2);
+            Assert.True(Active(Program + "/CmdEmpty"));
+            Assert.False(Active("UICodingWindow/CodingPanel/Functions/StartToggle"));
+            ChooseType("TypeItem");
+            Append("CmdMove");
+            Assert.False(Active(Program + "/CmdEmpty"));
+            Assert.True(Active("UICodingWindow/CodingPanel/Functions/StartToggle"));
+            // The last block dragged back onto the palette is deleted: the empty hint returns and the run button goes.
+            Assert.True(EventSystem.Drag(Statements()[0].gameObject, Find(Palette).gameObject, 5, 1f));
+            Settle(0.2);
+            Assert.Empty(Statements());
+            Assert.True(Active(Program + "/CmdEmpty"));
+            Assert.False(Active("UICodingWindow/CodingPanel/Functions/StartToggle"));
+        }
+
+        [Fact]
         public void J11NextLevelLeadsToTheNextLevelWhoseRunEndsToo()
         {
             // The first level's game over must not stay over: the next level's run ends with its own result.

@@ -292,7 +292,14 @@ namespace Client
 
         void OnChildSizeChanged()
         {
-            OnCmdSizeChanged(cachedTransform.childCount);
+            // Only the commands count; the start block, the empty hint and the line marks sit beside them.
+            int size = 0;
+            for (int i = 0; i < m_DropCodeState.cachedTransform.childCount; i++)
+            {
+                if (m_DropCodeState.cachedTransform.GetChild(i).GetComponent<UICodeState>() != null)
+                    size++;
+            }
+            OnCmdSizeChanged(size);
             // Restarting the coroutine means only the latest change runs the delayed recount.
             StopAllCoroutines();
             StartCoroutine(SyncCaleView());
