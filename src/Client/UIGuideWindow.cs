@@ -1074,6 +1074,12 @@ namespace Client
 				effScale.x = -1;
 				rect.localScale = effScale;
 			}
+			else
+			{
+				Vector3 effScale = rect.localScale;
+				effScale.x = 1;
+				rect.localScale = effScale;
+			}
 			Vector3 curEuler = rect.localRotation.eulerAngles;
 			curEuler.z = angleZ;
 			rect.localRotation = Quaternion.Euler(curEuler);
