@@ -137,7 +137,10 @@ namespace Client
                 {
                     Slider.value = 0;
                     SliderText.text = "0%";
-                    DownloadFile(_url, _currDownFile);
+                    _isDownLoad = false;
+                    Debug.LogError(webRequest.error);
+                    LoadBottom.gameObject.SetActive(false);
+                    Bottom.gameObject.SetActive(true);
                 }
                 else if (webRequest.isDone)
                 {
