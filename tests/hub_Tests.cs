@@ -596,6 +596,10 @@ namespace Tests
             Assert.True(EventSystem.Type(Find("UIInfoEditorPanel/Panel/NameInput"), "小红"));
             Assert.True(EventSystem.Type(Find("UIInfoEditorPanel/Panel/MobileInput"), "13812345678"));
             Click("UIInfoEditorPanel/Panel/Sex/Toggle2");
+            // The girl's toggle shows itself chosen, and the boy's stays unchosen.
+            Assert.True(Find("UIInfoEditorPanel/Panel/Sex/Toggle2/show").activeSelf);
+            Assert.False(Find("UIInfoEditorPanel/Panel/Sex/Toggle2/hide").activeSelf);
+            Assert.False(Find("UIInfoEditorPanel/Panel/Sex/Toggle1/show").activeSelf);
             Click("UIInfoEditorPanel/Panel/SureButton");
 
             Assert.True(Until(() => !Shown(EditorPath)));

@@ -69,7 +69,7 @@ namespace Client
             mWomenHideGo = toggle2.transform.Find("hide").gameObject;
             mWomenShowGo = toggle2.transform.Find("show").gameObject;
             toggle1.onValueChanged.AddListener(OnChangeToggle1);
-            toggle1.onValueChanged.AddListener(OnChangeToggle2);
+            toggle2.onValueChanged.AddListener(OnChangeToggle2);
         }
 
         public override void Show(object param)
@@ -98,21 +98,17 @@ namespace Client
             }
         }
 
-        /// <summary>
-        /// Works the opposite way from OnChangeToggle1: when selected it shows the "hide" child and
-        /// hides "show".
-        /// </summary>
         public void OnChangeToggle2(bool isselet)
         {
             if (isselet)
             {
-                this.mWomenShowGo.SetActive(false);
-                this.mWomenHideGo.SetActive(true);
+                this.mWomenShowGo.SetActive(true);
+                this.mWomenHideGo.SetActive(false);
             }
             else
             {
-                this.mWomenShowGo.SetActive(true);
-                this.mWomenHideGo.SetActive(false);
+                this.mWomenShowGo.SetActive(false);
+                this.mWomenHideGo.SetActive(true);
             }
         }
 
@@ -149,7 +145,7 @@ namespace Client
             }
             // Sex 0 turns both toggles off, 1 selects toggle1 and 2 selects toggle2. Any other
             // value leaves the toggles as they were.
-            switch (GameData.playerInfoData.userProfileRsp.sex)
+            switch (GameData.playerInfoData?.userProfileRsp?.sex ?? -1)
             {
                 case 0:
                     this.toggle1.isOn = false;
