@@ -29,9 +29,8 @@ namespace Client
 		{
 			if (Platform.IsPad())
 			{
-				// Both sides are int, so this division truncates; 1334x750 gives 1, and the check
-				// against 1.777 only passes at ratio 2 or more.
-				float pwidth = Screen.width / Screen.height;
+				// Width over height as a float ratio, compared against 16:9.
+				float pwidth = (float)Screen.width / Screen.height;
 				if (pwidth > 1.7777778f)
 				{
 					ReferenceResolutionx = 1334f;
