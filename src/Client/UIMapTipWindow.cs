@@ -123,10 +123,11 @@ namespace Client
                 {
                     gameObject.SetActive(false);
                     ToBack();
-                    if (m_Finish != null)
+                    System.Action finish = m_Finish;
+                    m_Finish = null;
+                    if (finish != null)
                     {
-                        m_Finish();
-                        m_Finish = null;
+                        finish();
                     }
                 });
         }
