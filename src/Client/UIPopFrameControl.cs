@@ -83,11 +83,11 @@ namespace Client
 
             // Only the right edge is checked; overflow there shifts the frame left by the excess,
             // and the left edge is never corrected.
-            if (pivotPos.x + width * 0.5f > parent.localPosition.x + parent.rect.width * .5f)
+            if (pivotPos.x + width * 0.5f > parent.rect.width * .5f)
             {
                 // The same shift is stored so the arrow can move back by it and keep pointing at
                 // the target.
-                m_Offset.x = pivotPos.x + width * 0.5f - parent.localPosition.x - parent.rect.width * .5f;
+                m_Offset.x = pivotPos.x + width * 0.5f - parent.rect.width * .5f;
                 pivotPos.x -= m_Offset.x;
             }
             else
