@@ -102,7 +102,7 @@ namespace Client
                 mDesTextRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, theRealValue);
                 // The row grows by the amount the text box grows beyond its prefab height.
                 mParentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mParentRectV2.y + theRealValue - mDesTextRectV2.y);
-                mArrImage.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                mArrImage.transform.localRotation = Quaternion.identity;
                 mBtnText.text = "收起";
                 mDesText.text = mCommentMsgListData.comment;
             }
