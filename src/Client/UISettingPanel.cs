@@ -175,12 +175,11 @@ namespace Client
         }
 
         /// <summary>
-        /// The stored flag is written only when PlayerSetting was found, even though the value
-        /// lives in GameSetting; the save runs either way.
+        /// The stored flag is written only when GameSetting was found; the save runs either way.
         /// </summary>
         private void SaveMAData(AMTYPE mtype, bool isSwitch)
         {
-            if (setting != null)
+            if (gameSetting != null)
             {
                 if (mtype == AMTYPE.MUSIC)
                 {
