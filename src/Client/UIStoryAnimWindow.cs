@@ -177,8 +177,9 @@ namespace Client
             ToBack();
             if (m_Finish != null)
             {
-                m_Finish();
+                var finish = m_Finish;
                 m_Finish = null;
+                finish();
             }
         }
     }
