@@ -74,6 +74,7 @@ namespace Client
             }
             // Clearing only drops the references. DestroyItem must run first, or the old item
             // objects stay under parent.
+            DestroyItem();
             userPrizeItems.Clear();
             if (m_currenRewardListData != null)
             {
