@@ -228,7 +228,7 @@ namespace Client
                     _sectionDataList = new List<LessonSectionData>();
                 }
                 _sectionDataList.Clear();
-                _sectionDataList = _callBackData.LessonSectionDatas;
+                _sectionDataList = new List<LessonSectionData>(_callBackData.LessonSectionDatas);
 
                 if (LoopListObj.mListViewInited == true)
                 {
@@ -311,10 +311,10 @@ namespace Client
                     LoopListObj.SetListItemCount(_sectionDataList.Count);
                     LoopListObj.RefreshAllShownItem();
                     // Sections arrive one at a time. Only a response that arrives while the player
-                    // is idle starts playback. The check `_playIndex + 1 <= Count` waits until the
-                    // section at _playIndex has been loaded. For example, with _playIndex 2,
+                    // is idle starts playback. The check `_playIndex + 1 == Count` passes only on the
+                    // response that loads the section at _playIndex. For example, with _playIndex 2,
                     // playback begins on the third response.
-                    if (MediaPlayer != null && MediaPlayer.Control != null && !MediaPlayer.Control.IsPlaying() && _playIndex + 1 <= _sectionDataList.Count)
+                    if (MediaPlayer != null && MediaPlayer.Control != null && !MediaPlayer.Control.IsPlaying() && _playIndex + 1 == _sectionDataList.Count)
                     {
                         TitleName.text = _sectionDataList[_playIndex].sectionName;
                         PlayMedia(_sectionDataList[_playIndex].videoUrl2, _sectionDataList[_playIndex].sectionName);
