@@ -325,7 +325,8 @@ namespace Client
         /// </summary>
         private void ReqSubscribeLogin()
         {
-            SubscribeLoginReq req = new SubscribeLoginReq(mTicket);
+            string ticket = mTicket;
+            SubscribeLoginReq req = new SubscribeLoginReq(ticket);
             req.callback += (NHSender message) =>
             {
                 if (!req.recevieSuccess)
@@ -338,6 +339,12 @@ namespace Client
                 }
                 if (!string.IsNullOrEmpty(req.receiver.data.token))
                 {
+                    // Only the first reply with a token for the current ticket logs in.
+                    if (ticket == null || ticket != mTicket)
+                    {
+                        return;
+                    }
+                    mTicket = null;
                     CancelInvoke();
                     WXLogin(req.receiver.data.token);
                 }

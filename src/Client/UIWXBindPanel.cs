@@ -68,7 +68,8 @@ namespace Client
 
         void ReqSubscribeLogin()
         {
-            Framework.SubscribeLoginReq req = new Framework.SubscribeLoginReq(mTicket);
+            string ticket = mTicket;
+            Framework.SubscribeLoginReq req = new Framework.SubscribeLoginReq(ticket);
             req.callback += (Framework.NHSender message) =>
             {
                 if (!req.recevieSuccess)
@@ -82,6 +83,11 @@ namespace Client
                 if (!string.IsNullOrEmpty(req.receiver.data.token))
                 {
                     // Stops polling once a token arrives so the bind request is sent only once.
+                    if (ticket == null || ticket != mTicket)
+                    {
+                        return;
+                    }
+                    mTicket = null;
                     CancelInvoke();
                     var setting = DataManager.Singleton.GetData<PlayerSetting>();
                     if (setting == null)
