@@ -56,6 +56,7 @@ namespace Client
             if (!isInit)
             {
                 mPageCount = m_ListData.Count;
+                mLoopListView.SetListItemCount(mPageCount);
                 InitDots();
                 isInit = true;
             }
