@@ -134,7 +134,7 @@ public class DownLoadManager
                     }
                 }
             }
-            if (mDownLoading.ContainsKey(url)) {
+            if ((resp == null || !resp.IsSuccess || resp.IsStreamingFinished) && mDownLoading.ContainsKey(url)) {
                 mDownLoading.Remove(url);
             }
         
