@@ -7,7 +7,7 @@ namespace ExifLibrary
     public enum ColorSpace : ushort
     {
         sRGB = 1,
-        Uncalibrated = 0xfff,
+        Uncalibrated = 0xFFFF,
     }
 
     public enum Compression : ushort
