@@ -359,6 +359,8 @@ namespace Tests
             Assert.Empty(Pieces(DeckBuilder));
             Assert.Equal(Booker, Pieces(MEConfig.ID_TERMINAL_POINT).Single().mapGridData.target);
             Assert.Equal(11, Data.mapGrids.GetLength(0));
+            // The imported map is driven by the same camera control as the new one was.
+            Assert.Single(Camera.main.GetComponents<MECameraControl>());
         }
 
         [Fact]

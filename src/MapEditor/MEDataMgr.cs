@@ -267,10 +267,14 @@ namespace MapEditor
         /// </summary>
         private void InitCameraControl()
         {
-            // A new MECameraControl component is added on every call. Repeated InitMap or LoadMap
-            // calls therefore stack components on the main camera, because ClearMap only drops the
+            // An existing MECameraControl component on the main camera is reused, so repeated
+            // InitMap or LoadMap calls do not stack components even though ClearMap only drops the
             // reference.
-            m_CameraControl = Camera.main.gameObject.AddComponent<MECameraControl>();
+            m_CameraControl = Camera.main.gameObject.GetComponent<MECameraControl>();
+            if (m_CameraControl == null)
+            {
+                m_CameraControl = Camera.main.gameObject.AddComponent<MECameraControl>();
+            }
             Vector2 mapSize = new Vector2(TSingleton<MEDataMgr>.Singleton.mapData.width, TSingleton<MEDataMgr>.Singleton.mapData.height);
             m_CameraControl.InitCamera(mapSize);
         }
@@ -286,6 +290,11 @@ namespace MapEditor
             m_FileCreateMode = FileCreateModeEnum.Load;
             ClearMap();
             LoadMapData(filePath);
+            if (m_MapData == null)
+            {
+                m_MapData = new MapData();
+                InitMapData();
+            }
             LoadMapBg();
             InitMapGrid();
             LoadMapObjects();
@@ -342,7 +351,7 @@ namespace MapEditor
             string jsonStr = FileUtils.ReadAllText(filePath);
             Debug.Log("Load >>>" + jsonStr);
             // On an empty file or a parse failure this returns early with m_MapData still null,
-            // which makes the following steps of LoadMap fail.
+            // and LoadMap then falls back to the default map data.
             if (string.IsNullOrEmpty(jsonStr))
             {
                 LogManager.LogError("MapLoader.LoadMap err! map data json is not found!");
@@ -368,7 +377,7 @@ namespace MapEditor
         {
             // Plain objects are created before extended ones. Each gets its id from CreateActor in
             // this order, so ids depend on file order.
-            for (int i = 0; i < m_MapData.objects.Count; i++)
+            for (int i = 0, count = m_MapData.objects.Count; i < count; i++)
             {
                 var actorInfo = TSingleton<ActorConfig>.Singleton.GetAvtarInfo(m_MapData.objects[i].objectId);
                 CreateMapElement(actorInfo, m_MapData.objects[i]);
@@ -460,6 +469,7 @@ namespace MapEditor
                     // the new element does not tile again. Its width and height are assumed to be
                     // 1 after the copy.
                     CreateMapElement(npc.actorInfo, data);
+                    m_MapData.objects.Add(data);
                 }
             }
         }
@@ -688,12 +698,20 @@ namespace MapEditor
             }
             // A new terminal point is given target 10001. CheckTerminalPoint refuses to save while
             // the target is -1.
-            if(info.id == MEConfig.ID_TERMINAL_POINT)
+            if(info.id == MEConfig.ID_TERMINAL_POINT && mode == ElementCreateMode.Click)
             {
                 gridData.target = 10001;
             }
             // 实例化
             GameObject go = InstantiateMapObject(gridData, info);
+            if (go == null)
+            {
+                if (mode == ElementCreateMode.Click)
+                {
+                    m_MapData.objects.Remove(gridData);
+                }
+                return;
+            }
             // 创建Actor （Actor数据类）
             Actor actor = CreateActor(gridData, info);
             if (actor != null)
@@ -830,17 +848,9 @@ namespace MapEditor
             {
                 fs.Write(bytes, 0, bytes.Length);
                 fs.Flush();
-            }
-            catch (Exception ex)
-            {
-                TSingleton<MEUIController>.Singleton.ShowMsgBox(ex.Message);
-            }
-            finally
-            {
-                // This block also runs after a write failure, so the path, the filename message
-                // and the success box are all updated even then. The Unity .meta file beside the
-                // map is deleted so the asset is not tracked.
-                fs.Close();
+                // The path, the filename message and the success box are only updated after a
+                // successful write. The Unity .meta file beside the map is deleted so the asset is
+                // not tracked.
                 m_FilePath = filePath;
                 // The filename is taken after the last '/'. Paths that use '\' are shown whole.
                 string[] filePathArr = filePath.Split('/');
@@ -848,6 +858,14 @@ namespace MapEditor
                 AddMessage<string>("me_show_filename_main", fileName);
                 TSingleton<MEUIController>.Singleton.ShowMsgBox(MEConfig.MSG_SAVE_SUCCESS);
                 File.Delete(m_FilePath + ".meta");
+            }
+            catch (Exception ex)
+            {
+                TSingleton<MEUIController>.Singleton.ShowMsgBox(ex.Message);
+            }
+            finally
+            {
+                fs.Close();
             }
         }
         /// <summary>
