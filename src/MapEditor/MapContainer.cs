@@ -76,8 +76,8 @@ namespace MapEditor
 
         void GameObjectDragAndDrog()
         {
-            // While the pointer is over UI, no press, release or drag is handled this frame.
-            if (CheckGuiRaycastObjects())
+            // While the pointer is over UI and no drag is active, nothing is handled this frame.
+            if (CheckGuiRaycastObjects() && !isMouseDrag)
                 return;
 
             if (Input.GetMouseButtonDown(0))
@@ -107,7 +107,7 @@ namespace MapEditor
                     }
                 }
             }
-            else if(Input.GetMouseButtonDown(1))
+            else if(Input.GetMouseButtonDown(1) && !isMouseDrag)
             {
                 RaycastHit hit;
                 mDragTarget = ReturnGameObjectDrag(out hit);
