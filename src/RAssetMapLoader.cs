@@ -16,6 +16,7 @@ public static class RAssetMapLoader
             if (item == null)
 			{
 				LogUtils.LogError(StringUtils.LinkText("Deserialize resourceinfo Error! path is", path));
+				return;
 			}
 			RAssetMap map = RAssetMap.Singleton;
 			if (map == null)
