@@ -82,14 +82,14 @@ public class SocketClient
 			while(mAllPackages.Count > 0)
 			{//防止堆积
 				message = mAllPackages.Dequeue();
-			}
-			if (message != null)
-			{
-				if(disPatcherAction != null)
-					disPatcherAction(message);
-				else
+				if (message != null)
 				{
-					LogUtils.LogError("Dispatcher tcp msg error!");
+					if(disPatcherAction != null)
+						disPatcherAction(message);
+					else
+					{
+						LogUtils.LogError("Dispatcher tcp msg error!");
+					}
 				}
 			}
 		}
@@ -120,7 +120,7 @@ public class SocketClient
 			}
 			else
 			{
-				return answer.AddressList[0];//IP列表
+				return Array.Find(answer.AddressList, a => a.AddressFamily == AddressFamily.InterNetwork);//IP列表
 			}
 		}
 		catch(Exception e)
@@ -262,6 +262,7 @@ public class SocketClient
 
 	private void Send(byte[] bytes)
 	{
+		bool resent = false;
 		try
 		{					
 			mSocket.Send(bytes);
@@ -271,6 +272,7 @@ public class SocketClient
 			//重发,是否需要等待一段时间
 			if(e.NativeErrorCode.Equals(10035))
 			{
+                resent = true;
                 Send(bytes);
 			}
 			else
@@ -281,7 +283,10 @@ public class SocketClient
 		finally
 		{
 			//从列表中移除一个发送包
-			mSendList.RemoveAt(0);
+			if (!resent)
+			{
+				mSendList.RemoveAt(0);
+			}
 		}
 	}
 
@@ -324,6 +329,7 @@ public class SocketClient
 				break;
 			default:
 				LogUtils.LogError("Process Tcp Msg Error! Msg id is " + messageId);
+				GetBytesReceive(length);
 				break;
 			}
 			if (message != null)
