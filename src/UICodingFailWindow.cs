@@ -21,6 +21,8 @@ public class UICodingFailWindow : WWindow
 
     private int endLifeCount;
 
+    private bool hasEndLifeCount;
+
     protected override void Init()
     {
         base.Init();
@@ -47,6 +49,7 @@ public class UICodingFailWindow : WWindow
         try
         {
             textLifeCount.text = GameData.growthNumData.LifeCount.ToString();
+            hasEndLifeCount = false;
             AddThroughReq req = new AddThroughReq(TSingleton<MapMgr>.Singleton.section, TSingleton<MapMgr>.Singleton.level, TSingleton<ExecutionMgr>.Singleton.Serialize(), 0, TSingleton<ExecutionMgr>.Singleton.lineCount, 0, TSingleton<ExecutionMgr>.Singleton.spendTime);
             // Errors are handled in the callback below. Only code -1 gets a dialog; any other
             // failure leaves the panel hidden.
@@ -60,6 +63,7 @@ public class UICodingFailWindow : WWindow
                     // The server's life count is authoritative. It is held here and applied to the
                     // text and GameData after a delay.
                     endLifeCount = req.receiver.lifeCount;
+                    hasEndLifeCount = true;
                     GameData.lifeData.MylifeResData.lifeCountDown = req.receiver.lifeCountDown;
                     GameData.lifeData.StartLifeCountDown();
                     ReqShow();
@@ -205,8 +209,11 @@ public class UICodingFailWindow : WWindow
     {
         // This applies the server count even if the window closes before the one-second coroutine
         // has run.
-        textLifeCount.text = endLifeCount.ToString();
-        GameData.growthNumData.LifeCount = endLifeCount;
+        if (hasEndLifeCount)
+        {
+            textLifeCount.text = endLifeCount.ToString();
+            GameData.growthNumData.LifeCount = endLifeCount;
+        }
         base.OnHide();
         SingletonMono<AudioManager>.Singleton.StopAll(false);
     }
