@@ -76,10 +76,15 @@ public class WeiXinUtl : Client.TSingleton<WeiXinUtl>
         }
         else if (state == cn.sharesdk.unity3d.ResponseState.Fail)
         {
+            wxResult = WXLOGINRESULT.AUTH_FAIL;
+            this.AddMessage("wx_login_result", wxResult);
         }
         else if (state == cn.sharesdk.unity3d.ResponseState.Cancel)
         {
             print("cancel !");
+
+            wxResult = WXLOGINRESULT.AUTH_FAIL;
+            this.AddMessage("wx_login_result", wxResult);
         }
     }
 
