@@ -270,6 +270,8 @@ namespace Tests
         public void J06_ASavedLogInGoesStraightToTheHubWithItsStartOfDayPopups()
         {
             LogInByPhone("13800000003");
+            // The hub's own requests are answered before the game quits, so no reply of that run reaches the next one.
+            TestSetup.Settle();
             Quit();
 
             Boot();
