@@ -14,7 +14,7 @@ using ZenFulcrum.EmbeddedBrowser;
 
 namespace Tests
 {
-    // Courses, video lessons, works and web pages (jobs J22-J26), through the game's own windows, views and requests,
+    // Courses, video lessons, works and web pages, through the game's own windows, views and requests,
     // against an in-process stand-in server: the player logs in as student 100010001 after the start-up version check.
     public class CoursesTests : IDisposable
     {
@@ -153,7 +153,7 @@ namespace Tests
         const string Lesson3 = "UICodeEntrancePanel/parents/LessonObj/MapScrollView/Viewport/Content/Map0/Obj2/SingleLesson(Clone)";
 
         [Fact]
-        public void J22TheCourseEntranceListsTheCoursesAndTheFirstCoursesLessons()
+        public void TheCourseEntranceListsTheCoursesAndTheFirstCoursesLessons()
         {
             OpenEntrance();
 
@@ -166,7 +166,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22AnUnboughtLessonOpensThePurchaseWindowWhosePayPageCannotBuyTheCourse()
+        public void AnUnboughtLessonOpensThePurchaseWindowWhosePayPageCannotBuyTheCourse()
         {
             OpenEntrance();
 
@@ -190,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22ABoughtStartedLessonPlaysItsFirstSectionsVideoFromTheDecryptedUrl()
+        public void ABoughtStartedLessonPlaysItsFirstSectionsVideoFromTheDecryptedUrl()
         {
             m_Server.SetCourseBought(1, true);
             OpenEntrance();
@@ -206,7 +206,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22ALessonNotStartedShowsItsStartDate()
+        public void ALessonNotStartedShowsItsStartDate()
         {
             m_Server.SetCourseBought(1, true);
             OpenEntrance();
@@ -223,7 +223,7 @@ namespace Tests
         const string Sections = "UIVideoPanel/RightObj/SectionScrollView/Viewport/Content/";
 
         [Fact]
-        public void J22AReachedStarPrizeGoesToTheAddressWindowWhichRefusesAnEmptyNameOrPhone()
+        public void AReachedStarPrizeGoesToTheAddressWindowWhichRefusesAnEmptyNameOrPhone()
         {
             // The homework of a course not bought earns no star; bought, every section's homework of course 1 is done: six stars.
             Assert.False(Send(new UpdateWorkReq(8011, "", "", "", "", "", 1, 0, 0)).recevieSuccess);
@@ -264,7 +264,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J22TheHomeworkPageOfAVideoGetsTheDecryptedVideoAndItsGoHomeCallLeavesTheLesson()
+        public void TheHomeworkPageOfAVideoGetsTheDecryptedVideoAndItsGoHomeCallLeavesTheLesson()
         {
             m_Server.SetCourseBought(1, true);
             OpenEntrance();
@@ -339,7 +339,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J23FreeStyleReopensTheDraftInTheIdeAndThePagesPublishCallPublishesIt()
+        public void FreeStyleReopensTheDraftInTheIdeAndThePagesPublishCallPublishesIt()
         {
             OpenEntrance();
             Pump(() => Global.FreeStyleWorkID != 0);
@@ -386,7 +386,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24ClassHomeworkOfAnUnboughtCourseIsOnlyAPlaceholderThatAsksToBuy()
+        public void ClassHomeworkOfAnUnboughtCourseIsOnlyAPlaceholderThatAsksToBuy()
         {
             OpenEntrance();
             Click("UICodeEntrancePanel/parents/Layout/MyWorkBtn");
@@ -403,7 +403,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24OwnWorksCanBeWithdrawnAndThenDeletedAfterTheDialogConfirms()
+        public void OwnWorksCanBeWithdrawnAndThenDeletedAfterTheDialogConfirms()
         {
             OpenCreatedWorks();
             Assert.Equal("[1]", Text(CreatePanel + "TopPanel/TitleToggleGroud/Toggle3/Label/textNum"));
@@ -426,7 +426,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24WithNoWorksTheEmptyItemOpensTheIdeForANewWork()
+        public void WithNoWorksTheEmptyItemOpensTheIdeForANewWork()
         {
             foreach (var work in Send(new GetCreateWorkListReq(10, 0, 2)).receiver.data)
             {
@@ -480,7 +480,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25TheCollectionShowsBannerRecommendedNewestAndRankAndACardOpensItsPreview()
+        public void TheCollectionShowsBannerRecommendedNewestAndRankAndACardOpensItsPreview()
         {
             OpenCollection();
 
@@ -511,7 +511,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25MoreListsEveryPublishedWorkByPraiseAndAPraiseCountsOncePerWork()
+        public void MoreListsEveryPublishedWorkByPraiseAndAPraiseCountsOncePerWork()
         {
             OpenCollection();
             Click(Collection + "WCRankPanel/Title/Image");
@@ -544,7 +544,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26WithTheServersSwitchOnTheHubsActivityButtonOpensTheCodeMatchPage()
+        public void WithTheServersSwitchOnTheHubsActivityButtonOpensTheCodeMatchPage()
         {
             var scene = OpenHub();
             try
@@ -562,7 +562,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26WithTheSwitchOffThereIsNoActivityButton()
+        public void WithTheSwitchOffThereIsNoActivityButton()
         {
             m_Server.SetCodeMatchSwitch(false);
             bool checkedAgain = false;

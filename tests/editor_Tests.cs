@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The map editor (J29, issue 11) in its own scene, laid as the Player's --scene MapEditor lays it (camera, Canvas,
+    // The map editor in its own scene, laid as the Player's --scene MapEditor lays it (camera, Canvas,
     // MapContainer, EventSystem, MainEntrance): its window's buttons and fields, pieces picked on the map with the
     // mouse through MapContainer, files under Assets/_MapEditor/OutPut/ (each test's own, removed after it), and the
     // level a designer makes, read and played by the game.
@@ -173,10 +173,10 @@ namespace Tests
             return map;
         }
 
-        // ---- the jobs -----------------------------------------------------------------------------------------------
+        // ---- editing, saving and loading -----------------------------------------------------------------------------
 
         [Fact]
-        public void J29NewMapTakesThePanelsSizeAndLaysItsGrid()
+        public void NewMapTakesThePanelsSizeAndLaysItsGrid()
         {
             Assert.True(Shown(Window + "NewMapPanel"));
             Assert.Equal("11", Find(Window + "NewMapPanel/Width").GetComponent<InputField>().text);
@@ -201,7 +201,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29PalettePiecesArePlacedOnTheMap()
+        public void PalettePiecesArePlacedOnTheMap()
         {
             // No map yet: nothing is placed.
             Click(Window + "Palette/Categories/Category1");
@@ -239,7 +239,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29APieceIsMovedWithTheMouseAndAnotherDeletedFromItsShortcutMenu()
+        public void APieceIsMovedWithTheMouseAndAnotherDeletedFromItsShortcutMenu()
         {
             NewMap();
             MapElement booker = Place(1, Booker);
@@ -269,7 +269,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29PlayerParametersAndAllowedCommandsReachTheCodingWindow()
+        public void PlayerParametersAndAllowedCommandsReachTheCodingWindow()
         {
             NewMap();
             Place(1, Booker);
@@ -313,7 +313,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29ThePresetProgramIsWrittenInTheGamesCodingWindowAndSaved()
+        public void ThePresetProgramIsWrittenInTheGamesCodingWindowAndSaved()
         {
             LayLevel();
             WriteMove();
@@ -326,7 +326,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29SaveWritesTheLevelFileAndImportBringsItBack()
+        public void SaveWritesTheLevelFileAndImportBringsItBack()
         {
             LayLevel();
             SaveAs();
@@ -364,7 +364,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J29SavingWithoutATerminalGivesTheEditorsMessageAndNoFile()
+        public void SavingWithoutATerminalGivesTheEditorsMessageAndNoFile()
         {
             NewMap();
             Place(1, Booker);
@@ -384,7 +384,7 @@ namespace Tests
             Assert.False(File.Exists(OutputFile));
         }
 
-        // ---- the checks the jobs rest on ----------------------------------------------------------------------------
+        // ---- the checks these rest on -------------------------------------------------------------------------------
 
         [Fact]
         public void TheTerminalTargetsTheBookerAndATerminalWithoutATargetIsRefused()

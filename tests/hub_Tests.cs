@@ -22,7 +22,7 @@ using static Tests.TestSetup;
 namespace Tests
 {
     /// <summary>
-    /// The hub's jobs (issue 9) through the game's own code: a phone log-in against an in-process game server, the
+    /// The hub through the game's own code: a phone log-in against an in-process game server, the
     /// window opened by its prefab path (or by the request that opens it) and clicked as a player would.
     /// </summary>
     public class hub_Tests : IDisposable
@@ -180,10 +180,10 @@ namespace Tests
 
         #endregion
 
-        #region J09 unlock a star-locked level
+        #region unlock a star-locked level
 
         [Fact]
-        public void J09_AStarLockedLevelOpensWithCoins()
+        public void AStarLockedLevelOpensWithCoins()
         {
             LogIn(coins: 200);
             EnterChapter(1);
@@ -203,7 +203,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J09_TooFewCoinsGivesTheShortageToastAndSendsNothing()
+        public void TooFewCoinsGivesTheShortageToastAndSendsNothing()
         {
             LogIn(coins: 119);
             EnterChapter(1);
@@ -219,7 +219,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J09_J18_AFriendsHelpOpensTheLevelOnce()
+        public void AFriendsHelpOpensTheLevelOnce()
         {
             LogIn();
             EnterChapter(1);
@@ -249,10 +249,10 @@ namespace Tests
 
         #endregion
 
-        #region J12 level tutorial video
+        #region level tutorial video
 
         [Fact]
-        public void J12_ALevelWithNoVideoShowsTheToast()
+        public void ALevelWithNoVideoShowsTheToast()
         {
             LogIn();
             EnterChapter(1);
@@ -265,7 +265,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_AVideoToBuyIsExchangedForCoinsThenOpens()
+        public void AVideoToBuyIsExchangedForCoinsThenOpens()
         {
             LogIn(coins: 100);
             EnterChapter(1);
@@ -292,7 +292,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_TooFewCoinsOrCardsBuyNothing()
+        public void TooFewCoinsOrCardsBuyNothing()
         {
             LogIn(coins: 49, cards: 0);
             EnterChapter(1);
@@ -310,7 +310,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_ABoughtVideoPlaysInTheVideoPanel()
+        public void ABoughtVideoPlaysInTheVideoPanel()
         {
             LogIn();
             EnterChapter(1);
@@ -330,7 +330,7 @@ namespace Tests
 
         #endregion
 
-        #region J13 week sign-in, J14 prizes and the reward popup
+        #region week sign-in, prizes and the reward popup
 
         /// <summary>Shows the popups queued at log-in, as the hub does a second after it opens.</summary>
         static void ShowQueuedPopup()
@@ -340,7 +340,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_TheWeekSignInClaimsTodaysPrizeIntoTheRewardPopup()
+        public void TheWeekSignInClaimsTodaysPrizeIntoTheRewardPopup()
         {
             LogIn(coins: 100);
             CommonNetRequest.Singleton.REQWeekSgin();
@@ -367,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_TheSignInDayFollowsTheDaysClaimedAndTodayIsClaimedOnce()
+        public void TheSignInDayFollowsTheDaysClaimedAndTodayIsClaimedOnce()
         {
             LogIn(lives: 5);
             m_Server.SetSignedDays(Phone, 3);
@@ -392,7 +392,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_TheSystemGiftPackIsClaimedFromItsPanel()
+        public void TheSystemGiftPackIsClaimedFromItsPanel()
         {
             LogIn(coins: 100, cards: 2);
             CommonNetRequest.Singleton.RequestUserPrize();
@@ -416,7 +416,7 @@ namespace Tests
 
         #endregion
 
-        #region J15 lives
+        #region lives
 
         /// <summary>Frames with the game's timers ticking, as ClientManager.MainLoop ticks them, for simulated seconds.</summary>
         static void RunWithTimers(float seconds)
@@ -431,7 +431,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_TheLifePanelCountsDownToTheNextLife()
+        public void TheLifePanelCountsDownToTheNextLife()
         {
             LogIn(lives: 3);
             CommonNetRequest.Singleton.REQLifeTaskInfo(false);
@@ -454,7 +454,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_WhenTheCountdownRunsOutTheLifeComesFromTheServer()
+        public void WhenTheCountdownRunsOutTheLifeComesFromTheServer()
         {
             LogIn(lives: 9);
             m_Server.SetNextLifeIn(Phone, 1.5);
@@ -475,7 +475,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_LearningCardsAreExchangedForLivesIntoTheRewardPopup()
+        public void LearningCardsAreExchangedForLivesIntoTheRewardPopup()
         {
             LogIn(lives: 3, cards: 2);
             CommonNetRequest.Singleton.REQLifeTaskInfo(false);
@@ -506,7 +506,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_ALevelEnteredWithNoLivesOpensTheLifePanel()
+        public void ALevelEnteredWithNoLivesOpensTheLifePanel()
         {
             LogIn(lives: 0);
             EnterChapter(1);
@@ -527,7 +527,7 @@ namespace Tests
 
         #endregion
 
-        #region J16 player info, J17 leaderboard
+        #region player info and leaderboard
 
         /// <summary>The hub's avatar button: the player's own profile.</summary>
         static void ShowOwnProfile()
@@ -546,7 +546,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_ThePlayerInfoShowsTheProfileThenAbilityAndRules()
+        public void ThePlayerInfoShowsTheProfileThenAbilityAndRules()
         {
             LogIn();
             ShowOwnProfile();
@@ -584,7 +584,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_TheProfileEditorSendsNameSexAndParentsPhone()
+        public void TheProfileEditorSendsNameSexAndParentsPhone()
         {
             LogIn();
             ShowOwnProfile();
@@ -615,7 +615,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_AWrongParentsPhoneIsRefusedAndChangesNothing()
+        public void AWrongParentsPhoneIsRefusedAndChangesNothing()
         {
             LogIn();
             ShowEditor();
@@ -633,7 +633,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_APickedAvatarIsUploadedAndBecomesTheHeadPhoto()
+        public void APickedAvatarIsUploadedAndBecomesTheHeadPhoto()
         {
             Texture2D picture = new Texture2D(8, 6);
             picture.SetPixels(Enumerable.Repeat(new Color(0.2f, 0.6f, 0.9f, 1f), 48).ToArray());
@@ -668,7 +668,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_TheLeaderboardShowsTheWeekAndAllTime()
+        public void TheLeaderboardShowsTheWeekAndAllTime()
         {
             LogIn();
             UIManager.ShowWindow(RankPath);
@@ -697,7 +697,7 @@ namespace Tests
 
         #endregion
 
-        #region J20 messages, J21 reminders
+        #region messages and reminders
 
         const string Notices = "UIMessageNoticePanel/Animation/ScrollView/Viewport/Content";
 
@@ -718,7 +718,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J20_PraiseAndCommentNoticesLoadNewThenOlderPages()
+        public void PraiseAndCommentNoticesLoadNewThenOlderPages()
         {
             StringWriter requests = new StringWriter();
             m_Server.Log = TextWriter.Synchronized(requests);
@@ -778,7 +778,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_TheAfterClassRemindersOpenAMiniProgramOrAPageAndCanBeMutedForToday()
+        public void TheAfterClassRemindersOpenAMiniProgramOrAPageAndCanBeMutedForToday()
         {
             GameObject shareSdk = new GameObject("ShareSDK", typeof(cn.sharesdk.unity3d.ShareSDK));
             try
@@ -820,7 +820,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_TheHolidayCoursePopupLeadsToItsLessonVideos()
+        public void TheHolidayCoursePopupLeadsToItsLessonVideos()
         {
             LogIn();
             CommonNetRequest.Singleton.ReqGetConf();
@@ -839,10 +839,10 @@ namespace Tests
 
         #endregion
 
-        #region J28 debug tools
+        #region debug tools
 
         [Fact]
-        public void J28_TheDebugToolsShowToggleWithCtrlQAndFillTheAnswer()
+        public void TheDebugToolsShowToggleWithCtrlQAndFillTheAnswer()
         {
             GameObject app = new GameObject("ClientApp", typeof(ClientDebug));
             try

@@ -21,10 +21,10 @@ using static Tests.TestSetup;
 
 namespace Tests
 {
-    // The core job (J07, J08, J10, J11): the chapter map, the level list and start panel, the coding window with its
+    // The levels: the chapter map, the level list and start panel, the coding window with its
     // palette and blocks, running a program on a shipped level, and the result windows, through the game's own
     // windows, views, level data and requests against an in-process stand-in server (student 100010001 logged in),
-    // with the game's main loop (ClientManager) ticking every frame as ClientApp ticks it. Then the rules the jobs
+    // with the game's main loop (ClientManager) ticking every frame as ClientApp ticks it. Then the rules these
     // rest on, through the game's interpreter on a loaded level.
     public class LevelTests : IDisposable
     {
@@ -222,10 +222,10 @@ namespace Tests
             Assert.Equal(cells.ToString(), move.transform.Find("Number/IntVal/val").GetComponent<Text>().text);
         }
 
-        // ---- J07, J08 ---------------------------------------------------------------------------------------------
+        // ---- the chapter map and the level list ---------------------------------------------------------------------
 
         [Fact]
-        public void J07TheMainMapShowsTheServersChaptersAndOpensTheFirst()
+        public void TheMainMapShowsTheServersChaptersAndOpensTheFirst()
         {
             // As the hub's adventure item does once the intro has played.
             CommonNetRequest.Singleton.RequestToMainMap(null);
@@ -264,7 +264,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J08TheLevelListOpensTheStartPanelOfAnOpenLevelOnlyAndItsStartEntersTheLevel()
+        public void TheLevelListOpensTheStartPanelOfAnOpenLevelOnlyAndItsStartEntersTheLevel()
         {
             LoadChapters();
             CommonNetRequest.Singleton.RequestToLevel(1, null, true);
@@ -288,10 +288,10 @@ namespace Tests
             Assert.Equal("1-1", Text("UICodingWindow/CodingPanel/Functions/Level"));
         }
 
-        // ---- J10, J11 ---------------------------------------------------------------------------------------------
+        // ---- the coding window and its result windows ---------------------------------------------------------------
 
         [Fact]
-        public void J10J11TheFirstLevelsGuideLeadsToAProgramThatReachesTheTargetAndTheServersStars()
+        public void TheFirstLevelsGuideLeadsToAProgramThatReachesTheTargetAndTheServersStars()
         {
             StringWriter requests = new StringWriter();
             m_Server.Log = TextWriter.Synchronized(requests);
@@ -353,7 +353,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10J11AProgramThatHitsTheStoneShowsTheFailureAndTheServerTakesALife()
+        public void AProgramThatHitsTheStoneShowsTheFailureAndTheServerTakesALife()
         {
             EnterLevel(1, 2);
             int lives = GameData.growthNumData.LifeCount;
@@ -367,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10TheRunButtonShowsOnlyWhileTheProgramHoldsABlock()
+        public void TheRunButtonShowsOnlyWhileTheProgramHoldsABlock()
         {
             EnterLevel(1, 2);
             Assert.True(Active(Program + "/CmdEmpty"));
@@ -385,7 +385,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11NextLevelLeadsToTheNextLevelWhoseRunEndsToo()
+        public void NextLevelLeadsToTheNextLevelWhoseRunEndsToo()
         {
             // The first level's game over must not stay over: the next level's run ends with its own result.
             EnterLevel(1, 1);
@@ -406,7 +406,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10TurnsChosenInTheirIconPickerLeadAroundTheStone()
+        public void TurnsChosenInTheirIconPickerLeadAroundTheStone()
         {
             // Level 1-2: the booker at (0, 0) facing right, a stone at (2, 0), the terminal at (4, 0).
             EnterLevel(1, 2);

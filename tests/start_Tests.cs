@@ -15,8 +15,9 @@ using Xunit;
 
 namespace Tests
 {
-    // The start (issue 7): the Player lays the boot scene, the game starts itself from there, and the jobs J01–J06, J19
-    // and J27 run through the Player's command loop against an in-process stand-in server.
+    // The start: the Player lays the boot scene, the game starts itself from there, and the version check, the log-ins,
+    // the log-out and the return from the background run through the Player's command loop against an in-process
+    // stand-in server.
     public class StartTests : IDisposable
     {
         const string LoadBarPath = "Prefabs/UI/Loading/UIResourceLoadWindow";
@@ -144,7 +145,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J01_BootLoadsChecksTheVersionAndOffersTheUpdateWhenTheServersIsNewer()
+        public void BootLoadsChecksTheVersionAndOffersTheUpdateWhenTheServersIsNewer()
         {
             m_Server.SetLatestVersion(101, false);
             Boot();
@@ -163,7 +164,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J02_EveryLogInButtonAsksForTheAgreementFirst()
+        public void EveryLogInButtonAsksForTheAgreementFirst()
         {
             ToTheStartWindow();
 
@@ -189,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J03_PhoneLogInShowsTheServersRefusalOfAWrongCodeThenEntersTheHub()
+        public void PhoneLogInShowsTheServersRefusalOfAWrongCodeThenEntersTheHub()
         {
             ToTheStartWindow();
             Play("click PrivateBtn", "click ConfirmBtn", "click LoginBtn", "type Mobile 13800000001", "click SendBtn");
@@ -229,7 +230,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J04_StudentNumberLogInChecksTheFormThenEntersTheHub()
+        public void StudentNumberLogInChecksTheFormThenEntersTheHub()
         {
             ToTheStartWindow();
             Play("click PrivateBtn", "click ConfirmBtn", "click AccountBtn", "type Account 10001", "type Password 123456", "click OkBtn");
@@ -247,7 +248,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J05_WeChatQrLogInBindsAPhoneTheFirstTimeThenEntersTheHub()
+        public void WeChatQrLogInBindsAPhoneTheFirstTimeThenEntersTheHub()
         {
             ToTheStartWindow();
             Play("click PrivateBtn", "click ConfirmBtn", "click WxLoginBtn");
@@ -267,7 +268,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J06_ASavedLogInGoesStraightToTheHubWithItsStartOfDayPopups()
+        public void ASavedLogInGoesStraightToTheHubWithItsStartOfDayPopups()
         {
             LogInByPhone("13800000003");
             // The hub's own requests are answered before the game quits, so no reply of that run reaches the next one.
@@ -285,7 +286,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_TheAfterClassReminderInTheHubGoesOnToItsMiniProgram()
+        public void TheAfterClassReminderInTheHubGoesOnToItsMiniProgram()
         {
             LogInByPhone("13800000007");
             // The start-of-day popups come one by one; the reminder follows the others.
@@ -303,7 +304,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J19_LogOutFromTheHubsSettingsGoesBackToTheStartWindow()
+        public void LogOutFromTheHubsSettingsGoesBackToTheStartWindow()
         {
             LogInByPhone("13800000004");
 
@@ -335,7 +336,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_AfterMoreThanFiveHoursInTheBackgroundTheGameLogsInAgain()
+        public void AfterMoreThanFiveHoursInTheBackgroundTheGameLogsInAgain()
         {
             LogInByPhone("13800000006");
             var hub = UIManager.Singleton.GetWindow(HubPath);
