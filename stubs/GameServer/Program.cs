@@ -1,6 +1,5 @@
 // Stand-in for the game's own server: an HTTP server on 127.0.0.1 that answers the routes the
-// game's jobs send (shared/server-api.md), in the shapes their receivers read, and keeps what a job
-// changes in memory.
+// game sends, in the shapes their receivers read, and keeps what the game changes in memory.
 //
 // Start:   mono stubs/GameServer/bin/Debug/net48/GameServer.exe [PORT [VERSION [force]]]
 //          PORT: the first argument, else env GAME_SERVER_PORT, else 18080 (game.xml uses 18080).

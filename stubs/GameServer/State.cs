@@ -7,7 +7,7 @@ using LitJson;
 
 namespace GameServer
 {
-    /// <summary>A player account: log-in keys, counters and everything a job changes.</summary>
+    /// <summary>A player account: log-in keys, counters and everything the game changes.</summary>
     public class Account
     {
         public int Id;
