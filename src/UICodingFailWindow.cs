@@ -207,8 +207,8 @@ public class UICodingFailWindow : WWindow
 
     protected override void OnHide()
     {
-        // This applies the server count even if the window closes before the one-second coroutine
-        // has run.
+        // This applies the server's count, once it has arrived, even if the window closes before
+        // the one-second coroutine has run.
         if (hasEndLifeCount)
         {
             textLifeCount.text = endLifeCount.ToString();

@@ -158,8 +158,8 @@ namespace Client
 
                 if (!loop)
                 {
-                    // Cleanup for one-shot sounds: it drops the entry, destroys the object, then
-                    // runs the callback.
+                    // Cleanup for one-shot sounds: it drops the entry if it is still this source's,
+                    // destroys the object, then runs the callback.
                     Action action = () =>
                      {
                          if (source != null && source.clip != null)
