@@ -62,6 +62,8 @@ namespace Tests
             m_Server.Start(0);
             TextConfig.Singleton.Init();
             DataManager.Singleton.Init();
+            // As a fresh install: no choice saved by another test's run.
+            DataManager.Singleton.GetData<PlayerSetting>().Clear();
             m_Client = new ClientManager(m_Root);
             Engine.BeforeFrame += Tick;
             var config = GameConfig.Singleton;
