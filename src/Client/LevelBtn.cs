@@ -220,11 +220,11 @@ namespace Client
         {
             // The static flag here means a tip is already showing; it blocks repeat taps on any
             // locked button for 1.5 seconds.
-            if (LevelPanel.canTouch)
+            if (LevelPanel.tipShowing)
             {
                 return;
             }
-            LevelPanel.canTouch = true;
+            LevelPanel.tipShowing = true;
             Invoke("CanTouch", 1.5f);
             Toast.ShowWith(TEXT_TYPE.TEXT_INFO_LOCK_TIPS);
             // The shake animation only plays on plain locked levels; special levels show the toast
@@ -250,7 +250,7 @@ namespace Client
 
         void CanTouch()
         {
-            LevelPanel.canTouch = false;
+            LevelPanel.tipShowing = false;
         }
 
         public void OnBtnClick()

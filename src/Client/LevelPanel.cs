@@ -11,7 +11,7 @@ namespace Client
 {
     public class LevelPanel : WPanel
     {
-        public static bool canTouch;
+        public static bool tipShowing;
         public int mapIndex;
 
         [SerializeField]

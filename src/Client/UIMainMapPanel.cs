@@ -268,18 +268,18 @@ namespace Client
         {
         }
 
-        private bool cantouch;
+        private bool tipShowing;
         public void OnTipsLockClick(int index)
         {
             if (index < 0)
             {
                 return;
             }
-            if (cantouch)
+            if (tipShowing)
             {
                 return;
             }
-            cantouch = true;
+            tipShowing = true;
             // Guards against repeat taps for 1.5 s; ChangeTouch is called by name, so renaming it
             // breaks the reset.
             Invoke("ChangeTouch", 1.5f);
@@ -300,7 +300,7 @@ namespace Client
 
         private void ChangeTouch()
         {
-            cantouch = false;
+            tipShowing = false;
         }
         bool IsCloudMoveIng = false;
         public void OnLockCloudClick(int index)
