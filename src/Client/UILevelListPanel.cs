@@ -139,7 +139,7 @@ namespace Client
 				// -1 means no level has been entered yet, so the marker goes on the last unlocked
 				// level, e.g. unlock index 4 gives button 3. CurrentLevel is then set to 1 so this
 				// branch runs only once.
-				if (Global.CurrentLevel == -1)
+				if (Global.CurrentLevel == Global.INVALID_INT)
 				{
 					Global.CurrentLevel = 1;
 					level = GameData.mapData.GetCacheUnlockIndex(DataManager.Singleton.playerData.selectedSection) - 1;
@@ -281,10 +281,10 @@ namespace Client
 			m_BookObject.transform.position = Vector3.zero;
 			m_BookObject.transform.localScale = Vector3.one;
 
-			m_BookObject.GetComponent<VisionPlayer>().Init(3, -1, 10001);
-			// Layer 8 is the layer the marker camera renders, so the marker appears only in
+			m_BookObject.GetComponent<VisionPlayer>().Init(3, -1, PlayerMgr.PRIMARY_ID);
+			// The Game layer is the layer the marker camera renders, so the marker appears only in
 			// bookerImage.
-			ToolsFunctions.SetLayer(m_BookObject, 8, true);
+			ToolsFunctions.SetLayer(m_BookObject, Layer.Game, true);
 
 		}
 		/// <summary>

@@ -124,8 +124,8 @@ namespace Client
             m_OldSize = cam.orthographicSize;
             m_OldPosition = cam.transform.position;
             m_CullingMask = cam.cullingMask;
-            // Only layer 9 is drawn while the cutscene plays.
-            cam.cullingMask = 1 << 9;
+            // Only the SpineAnimation layer is drawn while the cutscene plays.
+            cam.cullingMask = 1 << Layer.SpineAnimation;
         }
         private void ResetCamera(Camera cam)
         {

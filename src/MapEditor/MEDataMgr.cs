@@ -696,11 +696,11 @@ namespace MapEditor
                 gridData.width = 3;
                 gridData.height = 3;
             }
-            // A new terminal point is given target 10001. CheckTerminalPoint refuses to save while
+            // A new terminal point targets the player. CheckTerminalPoint refuses to save while
             // the target is -1.
             if(info.id == MEConfig.ID_TERMINAL_POINT && mode == ElementCreateMode.Click)
             {
-                gridData.target = 10001;
+                gridData.target = PlayerMgr.PRIMARY_ID;
             }
             // 实例化
             GameObject go = InstantiateMapObject(gridData, info);
@@ -1363,17 +1363,16 @@ namespace MapEditor
 
         public void CheckCodeMask()
         {
-            bool isTerminal = false;
+            bool hasPlayer = false;
             foreach(MapElement single in m_Elements)
             {
-                // Id 10001 is the element the code mask depends on. The mask is shown while no
-                // such element exists.
-                if(single.actorInfo.id == 10001)
+                // The code mask is shown while the player is not on the map.
+                if(single.actorInfo.id == PlayerMgr.PRIMARY_ID)
                 {
-                    isTerminal = true;
+                    hasPlayer = true;
                 }
             }
-            AddMessage<bool>("me_show_codemask", !isTerminal);
+            AddMessage<bool>("me_show_codemask", !hasPlayer);
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace MapEditor
             if (CheckGuiRaycastObjects() && !isMouseDrag)
                 return;
 
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(MapElement.MOUSE_BUTTON_LEFT))
             {
                 RaycastHit hit;
                 mDragTarget = ReturnGameObjectDrag(out hit);
@@ -107,7 +107,7 @@ namespace MapEditor
                     }
                 }
             }
-            else if(Input.GetMouseButtonDown(1) && !isMouseDrag)
+            else if(Input.GetMouseButtonDown(MapElement.MOUSE_BUTTON_RIGHT) && !isMouseDrag)
             {
                 RaycastHit hit;
                 mDragTarget = ReturnGameObjectDrag(out hit);
@@ -125,7 +125,7 @@ namespace MapEditor
                 }
             }
 
-            if (Input.GetMouseButtonUp(0))
+            if (Input.GetMouseButtonUp(MapElement.MOUSE_BUTTON_LEFT))
             {
                 // Any left release hides the shortcut menu, even with no piece picked.
                 TSingleton<MEUIController>.Singleton.TryHideShortCut();
@@ -143,7 +143,7 @@ namespace MapEditor
                     }
                 }
             }
-            else if (Input.GetMouseButtonDown(1))
+            else if (Input.GetMouseButtonDown(MapElement.MOUSE_BUTTON_RIGHT))
             {
                 TSingleton<MEUIController>.Singleton.TryHideShortCut();
             }
