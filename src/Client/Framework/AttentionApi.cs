@@ -28,9 +28,9 @@ namespace Client.Framework
             // Every request sets the API path, URL type, HTTP method and content type in its
             // constructor. The base class is expected to read these when it sends the request.
             mApi = "/display/getNewCommentMsgList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mPageNum = pageNum;
 
@@ -89,9 +89,9 @@ namespace Client.Framework
         public GetPraiseListReq(int pageNum, int praiseId)
         {
             mApi = "/littleApp/getPraiseList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mPageNum = pageNum;
             mPraiseId = praiseId;
@@ -141,9 +141,9 @@ namespace Client.Framework
         public GetNewPraiseListReq(int pageNum)
         {
             mApi = "/littleApp/getNewPraiseList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mPageNum = pageNum;
 
@@ -191,9 +191,9 @@ namespace Client.Framework
         public GetNewMsgNumReq()
         {
             mApi = "/display/getNewMsgNum";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetNewMsgNumRsp();
         }

@@ -25,8 +25,8 @@ namespace Client.Framework
         {
             mApi = "/user/myScenes";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new MyScenesRsp();
         }
@@ -52,8 +52,8 @@ namespace Client.Framework
         {
             mApi = "/user/openApp";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new OpenAppRsp();
         }
@@ -79,8 +79,8 @@ namespace Client.Framework
         {
             mApi = "/user/life";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new LifeRsp();
         }
@@ -108,8 +108,8 @@ namespace Client.Framework
         {
             mApi = "/user/myMapList";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mScenesId = scenesId;
             mReceiver = new MyMapListRsp();
             mForm = new HTTPUrlEncodedForm();
@@ -159,8 +159,8 @@ namespace Client.Framework
         {
             mApi = "/user/addStudent";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mMobile = mobile;
             mStudentId = studentId;
             mReceiver = new AddStudentRsp();
@@ -212,8 +212,8 @@ namespace Client.Framework
         {
             mApi = "/user/addInvite";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mCode = code;
             mReceiver = new AddInviteRsp();
             mForm = new HTTPUrlEncodedForm();
@@ -274,8 +274,8 @@ namespace Client.Framework
         {
             mApi = "/user/addThrough";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mScenesId = scenesId;
             mMapNo = mapNo;
             mAnswer = answer;
@@ -349,8 +349,8 @@ namespace Client.Framework
         {
             mApi = "/user/getInvite";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mInviteType = inviteType;
             mReceiver = new GetInviteRsp();
             mForm = new HTTPUrlEncodedForm();
@@ -387,8 +387,8 @@ namespace Client.Framework
         {
             mApi = "/user/share";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new NHReceiver();
         }
@@ -414,8 +414,8 @@ namespace Client.Framework
         {
             mApi = "/user/getShare";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetShareRsp();
         }
@@ -442,8 +442,8 @@ namespace Client.Framework
         {
             mApi = "/user/beatAllRate";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new BeatAllRateRsp();
         }

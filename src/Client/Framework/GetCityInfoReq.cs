@@ -24,9 +24,9 @@ namespace Client.Framework
         public GetCityInfoReq(int id) 
         {
             mApi = "/prize/getCityInfo";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mId = id;
 
@@ -92,9 +92,9 @@ namespace Client.Framework
             string studentName) 
         {
             mApi = "/prize/submitCoursePrizeAddress";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mCourseId = courseId;
             mPrizeIndex = prizeIndex;

@@ -22,9 +22,9 @@ namespace Client.Framework
         public GetConfReq()
         {
             mApi = "/featurette/getConf";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetConfRsp();
         }

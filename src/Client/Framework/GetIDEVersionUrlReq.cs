@@ -26,7 +26,7 @@ namespace Client.Framework
             // This is the only request here with mUrlType 2; all the others use 3.
             mUrlType = 2;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             // The version is sent as an integer. It is not split into parts.
             mVersion = version;

@@ -22,9 +22,9 @@ namespace Client.Framework
         public GetRemindListReq()
         {
             mApi = "/advertPut/getRemindList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetRemindListRsp();
         }

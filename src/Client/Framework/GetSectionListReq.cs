@@ -25,9 +25,9 @@ namespace Client.Framework
         public GetSectionListReq(int lessonId)
         {
             mApi = "/featurette/getSectionList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mLessonId = lessonId;
 

@@ -26,8 +26,8 @@ namespace Client.Framework
         {
             mApi = "/base/getVersion";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mDeviceType = deviceType;
             mReceiver = new GetVersionRsp();

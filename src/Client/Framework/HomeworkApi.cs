@@ -28,9 +28,9 @@ namespace Client.Framework
             int worksType) 
         {
             mApi = "/homework/getFreeWorkDraft";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mWorksType = worksType;
 
@@ -89,9 +89,9 @@ namespace Client.Framework
             int index) 
         {
             mApi = "/course/acceptCoursePrize";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mCourseId = courseId;
             mCoursePrizeId = coursePrizeId;
@@ -173,9 +173,9 @@ namespace Client.Framework
             // Goes to /prize/submitAddress. SubmitCoursePrizeAddressReq uses a different path and
             // also sends a prizeIndex.
             mApi = "/prize/submitAddress";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mCourseId = courseId;
             mCoursePrizeId = coursePrizeId;
@@ -254,9 +254,9 @@ namespace Client.Framework
             int courseId) 
         {
             mApi = "/course/getLastCoursePrize";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mCourseId = courseId;
 
@@ -306,9 +306,9 @@ namespace Client.Framework
         public GetHomeworkReq(int workId) 
         {
             mApi = "/homework/getHomework";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mWorkId = workId;
 
@@ -379,9 +379,9 @@ namespace Client.Framework
             int worksCategory) 
         {
             mApi = "/homework/updateWork";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mWorkId = workId;
             mOperationBrief = operationBrief;

@@ -22,8 +22,8 @@ namespace Client.Framework
         {
             mApi = "/order/addOrder";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mUser_id = user_id;
             mProduct_ids = product_ids;
             mBill_id = bill_id;
@@ -75,8 +75,8 @@ namespace Client.Framework
             // This path has no /order or /user prefix.
             mApi = "/refundOrder";
             mUrlType = 0;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mStudentId = studentId;
             mUserId = userId;
             mProductId = productId;

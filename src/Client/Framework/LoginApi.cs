@@ -20,9 +20,9 @@ namespace Client.Framework
         public IsBindWxReq()
         {
             mApi = "/student/isBindWx";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new IsBindWxRsp();
         }
@@ -44,9 +44,9 @@ namespace Client.Framework
         public GetLoginTicketReq()
         {
             mApi = "/student/getLoginTicket";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetLoginTicketRsp();
         }
@@ -76,9 +76,9 @@ namespace Client.Framework
         public SubscribeLoginReq(string ticket)
         {
             mApi = "/student/subscribeLogin";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mTicket = ticket;
 
@@ -131,9 +131,9 @@ namespace Client.Framework
             string mobileToken)
         {
             mApi = "/student/bindMobileToWx";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mWxToken = wxToken;
             mMobileToken = mobileToken;

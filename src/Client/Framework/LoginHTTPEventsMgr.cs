@@ -28,9 +28,9 @@ namespace Client.Framework
         public LoginReq(string loginName, string password)
         {
             mApi = "/poetry/student/login";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mLoginName = loginName;
             mPassword = password;
@@ -82,9 +82,9 @@ namespace Client.Framework
         public RegisterMobileExistsReq(string mobile)
         {
             mApi = "/poetry/student/register-mobile-exists";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mReceiver = new NHReceiver();
@@ -135,9 +135,9 @@ namespace Client.Framework
         public RegisterCreateReq(string mobile, string username, string password, string code)
         {
             mApi = "/poetry/student/register-create";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mUsername = username;
@@ -191,9 +191,9 @@ namespace Client.Framework
             // Unlike the other requests in this file, this path does not start with
             // /poetry/student.
             mApi = "/v1/user/delAccount";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mReceiver = new NHReceiver();
         }
@@ -221,9 +221,9 @@ namespace Client.Framework
         public RegisterVerifyCodeReq(string mobile, string sendCnt)
         {
             mApi = "/poetry/student/register-verify-code";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mSendCnt = sendCnt;
@@ -268,9 +268,9 @@ namespace Client.Framework
         public RegisterCheckVerifyCodeReq(string mobile, string passwordCode)
         {
             mApi = "/poetry/student/register-check-verify-code";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mPasswordCode = passwordCode;
@@ -316,9 +316,9 @@ namespace Client.Framework
         public ForgetModifyPasswordReq(string mobile, string passwordCode, string newPassword)
         {
             mApi = "/poetry/student/forget-modify-password";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mPasswordCode = passwordCode;
@@ -366,9 +366,9 @@ namespace Client.Framework
         public ForgetVerifyCodeReq(string mobile, string sendCnt)
         {
             mApi = "/poetry/student/forget-verify-code";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mSendCnt = sendCnt;
@@ -412,9 +412,9 @@ namespace Client.Framework
         public ForgetCheckVerifyCodeReq(string mobile, string passwordCode)
         {
             mApi = "/poetry/student/forget-check-verify-code";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mPasswordCode = passwordCode;

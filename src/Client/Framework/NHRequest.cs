@@ -41,15 +41,15 @@ namespace Client.Framework
             // 99 and 3 each have their own base, and any other value uses the CodeBox base.
             if (!IsNetUri(api))
             {
-                if (mMessage.urlType == 1)
+                if (mMessage.urlType == ServerModule.warmUp)
                 {
                     api = ToURL(api, TSingleton<GameConfig>.Singleton.ServerInterFaceBaseURL);
                 }
-                else if(mMessage.urlType == 99)
+                else if(mMessage.urlType == Net_URLType.PayURL)
                 {
                     api = ToURL(api, TSingleton<GameConfig>.Singleton.AppleInnerBaseUrl);
                 }
-                else if (mMessage.urlType == 3)
+                else if (mMessage.urlType == ServerModule.pyThonWeb)
                 {
 		            api = ToURL(api, TSingleton<GameConfig>.Singleton.CodeBox2InterfaceBaseUrl);
                 }

@@ -14,7 +14,7 @@ namespace Client.Framework
         /// 2 is cast to BestHTTP HTTPMethods in NHttp.Req, which rejects values that are not
         /// defined there.
         /// </summary>
-        protected int mHttpMethods = 2;
+        protected int mHttpMethods = Method.Post;
         protected int mContentType;
         protected string mSendData = "{}";
         protected HTTPFormBase mForm;

@@ -25,9 +25,9 @@ namespace Client.Framework
         public GetVerificationCodeReq(string phoneNum)
         {
             mApi = "/sms/getVerificationCode";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mPhoneNum = phoneNum;
 
@@ -80,9 +80,9 @@ namespace Client.Framework
             string checkCode) 
         {
             mApi = "/student/loginByMobile";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mMobile = mobile;
             mCheckCode = checkCode;
@@ -137,9 +137,9 @@ namespace Client.Framework
             string token) 
         {
             mApi = "/student/getStudentInfo";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mToken = token;
 
@@ -189,9 +189,9 @@ namespace Client.Framework
         public GetRecommendListReq()
         {
             mApi = "/advertPut/getRecommendList";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mReceiver = new GetRecommendListGGRsp();
         }
@@ -217,9 +217,9 @@ namespace Client.Framework
         public GetStudentAndGameInfoReq(string token)
         {
             mApi = "/student/getStudentAndGameInfo";
-            mUrlType = 3;
+            mUrlType = ServerModule.pyThonWeb;
             mHttpMethods = (int)HTTPMethods.Post;
-            mContentType = 0;
+            mContentType = ContentType.Form;
 
             mToken = token;
 

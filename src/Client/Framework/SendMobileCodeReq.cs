@@ -16,9 +16,9 @@ namespace Client.Framework
         public SendMobileCodeReq(string mobile, int smsType)
         {
             mApi = "/user/sendMobileCode";
-            mUrlType = 1;
-            mHttpMethods = 2;
-            mContentType = 0;
+            mUrlType = ServerModule.warmUp;
+            mHttpMethods = Method.Post;
+            mContentType = ContentType.Form;
             mMobile = mobile;
             mSmsType = smsType;
             mReceiver = new NHReceiver();
