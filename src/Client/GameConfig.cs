@@ -268,35 +268,35 @@ namespace Client
             {
                 return string.Empty;
             }
-            string text = paths[0].Replace("\\", "/");
+            string first = paths[0].Replace("\\", "/");
             StringBuilder stringBuilder = new StringBuilder();
-            string text2 = "/";
-            if (!text.EndsWith(text2))
+            string separator = "/";
+            if (!first.EndsWith(separator))
             {
-                text += text2;
+                first += separator;
             }
-            stringBuilder.Append(text);
+            stringBuilder.Append(first);
             for (int i = 1; i < paths.Length; i++)
             {
-                string text3 = paths[i].Replace("\\", "/");
-                if (text3.StartsWith("/"))
+                string part = paths[i].Replace("\\", "/");
+                if (part.StartsWith("/"))
                 {
-                    text3 = text3.Substring(1);
+                    part = part.Substring(1);
                 }
                 // Middle parts end in exactly one slash; the last part is left as it is so a file
                 // name gets no trailing slash.
                 if (i != paths.Length - 1)
                 {
-                    if (text3.EndsWith("/"))
+                    if (part.EndsWith("/"))
                     {
-                        text3 = text3.Substring(0, text3.Length - 1) + text2;
+                        part = part.Substring(0, part.Length - 1) + separator;
                     }
                     else
                     {
-                        text3 += text2;
+                        part += separator;
                     }
                 }
-                stringBuilder.Append(text3);
+                stringBuilder.Append(part);
             }
             return stringBuilder.ToString();
         }

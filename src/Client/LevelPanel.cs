@@ -30,19 +30,19 @@ namespace Client
             m_rectParent = gameObject.transform.parent.GetComponent<RectTransform>();
             m_rectWidth = m_rectParent.rect.width;
             Vector2 resolution = new Vector2(Screen.width,Screen.height);
-            // Log2 ratios of the screen to the 1334x750 reference; Lerp with t = 1 returns value2,
+            // Log2 ratios of the screen to the 1334x750 reference; Lerp with t = 1 returns logHeight,
             // so only the height ratio counts.
-            float value1 = Mathf.Log(resolution.x / ReferenceResolutionx, 2);
-            float value2 = Mathf.Log(resolution.y / ReferenceResolutiony, 2);
-            float lerpValue = Mathf.Lerp(value1, value2, 1);
+            float logWidth = Mathf.Log(resolution.x / ReferenceResolutionx, 2);
+            float logHeight = Mathf.Log(resolution.y / ReferenceResolutiony, 2);
+            float lerpValue = Mathf.Lerp(logWidth, logHeight, 1);
 
             // Turns the height ratio back into a scale and removes the canvas scale, e.g. a 1500
             // pixel high screen with scaleFactor 2 gives 2 / 2 = 1.
-            float wdith = Mathf.Pow(2, lerpValue)/WindowRoot.s_Current.canvas.scaleFactor;
-            cachedTransform.localScale = new Vector3(wdith, wdith, 0);
+            float scale = Mathf.Pow(2, lerpValue)/WindowRoot.s_Current.canvas.scaleFactor;
+            cachedTransform.localScale = new Vector3(scale, scale, 0);
 
             // Widens the parent by the same scale so the scroll content fits the scaled panel.
-            m_rectParent.sizeDelta = new Vector2(m_rectParent.rect.width * wdith, 0);
+            m_rectParent.sizeDelta = new Vector2(m_rectParent.rect.width * scale, 0);
 
 
             base.Init();

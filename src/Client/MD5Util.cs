@@ -25,19 +25,19 @@ namespace Client
         }
 
         /// <summary>
-        /// Splits a byte into its high and low nibbles. For example, 171 (0xAB) gives mod 10 and
-        /// temp 11, which yields "ab".
+        /// Splits a byte into its high and low nibbles. For example, 171 (0xAB) gives high 10 and
+        /// low 11, which yields "ab".
         /// </summary>
-        private static String byteToHexString(Byte aBytes)
+        private static String byteToHexString(Byte value)
         {
-            int n = aBytes;
+            int n = value;
             if (n < 0)
             {
                 n = 256 + n;
             }
-            int mod = n / 16;
-            int temp = n % 16;
-            return hexDigits[mod] + hexDigits[temp];
+            int high = n / 16;
+            int low = n % 16;
+            return hexDigits[high] + hexDigits[low];
         }
 
 

@@ -50,9 +50,9 @@ namespace Client
 
 			mspine = this.transform.Find("spine").GetComponent<SkeletonGraphic>();
 
-			Vector2 referenceResolution = new Vector2(Screen.width, Screen.height);
-			float LogWidth = Mathf.Log(referenceResolution.x / ReferenceResolutionx, 2);
-			float LogHeight = Mathf.Log(referenceResolution.y / ReferenceResolutiony, 2);
+			Vector2 screenSize = new Vector2(Screen.width, Screen.height);
+			float LogWidth = Mathf.Log(screenSize.x / ReferenceResolutionx, 2);
+			float LogHeight = Mathf.Log(screenSize.y / ReferenceResolutiony, 2);
 			// A lerp weight of 1 returns LogHeight alone, so the scale is height over reference
 			// height; 1500 high on 750 gives 2, then divided by the canvas scale factor.
 			float LogWeightedAverage = Mathf.Lerp(LogWidth, LogHeight, 1);
