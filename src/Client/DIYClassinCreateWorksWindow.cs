@@ -12,8 +12,8 @@ namespace Client
     /// </summary>
     public class DIYClassinCreateWorksWindow : WWindow
     {
-        Toggle toggle_Toggle1;
-        Toggle toggle_Toggle2;
+        Toggle toggle_ClassinWork;
+        Toggle toggle_CreateWork;
         UIButtonExtension returnBtn;
         Transform mRoot;
         public DIYClassinWorksPanel m_ClassinWorksPanel;
@@ -22,12 +22,12 @@ namespace Client
         {
             base.Init();
 
-            toggle_Toggle1 = transform.Find("parents/toggle/ClassinWork").GetComponent<Toggle>();
-            toggle_Toggle2 = transform.Find("parents/toggle/CreateWork").GetComponent<Toggle>();
+            toggle_ClassinWork = transform.Find("parents/toggle/ClassinWork").GetComponent<Toggle>();
+            toggle_CreateWork = transform.Find("parents/toggle/CreateWork").GetComponent<Toggle>();
             returnBtn = transform.Find("parents/closeButton").GetComponent<UIButtonExtension>();
             mRoot = transform.Find("mRoot").GetComponent<Transform>();
-            toggle_Toggle1.onValueChanged.AddListener(OnSeleteClick1);
-            toggle_Toggle2.onValueChanged.AddListener(OnSeleteClick2);
+            toggle_ClassinWork.onValueChanged.AddListener(OnSeleteClick1);
+            toggle_CreateWork.onValueChanged.AddListener(OnSeleteClick2);
             // Clears listeners first so that running Init again does not stack duplicate close
             // handlers.
             returnBtn.onClick.RemoveAllListeners();
@@ -43,13 +43,13 @@ namespace Client
         IEnumerator InitRankUI()
         {
             yield return 1;
-            toggle_Toggle1.isOn = true;
+            toggle_ClassinWork.isOn = true;
         }
         public override void Hide()
         {
             // Resetting the toggle hides the class panel and lets the next Show switch it on
             // again.
-            toggle_Toggle1.isOn = false;
+            toggle_ClassinWork.isOn = false;
             base.Hide();
         }
 

@@ -457,18 +457,18 @@ public class DIYMyWorksManagePanel : WObject
             item2Comp.Show();     
             if (type == (int)Framework.WorkType.DIY_HOMEWORK)
             {
-                var twork = cacheList.Count > index * 3 + 1 ? cacheList[index * 3 + 1] : null;
-                var ththreework = cacheList.Count > index * 3 + 2 ? cacheList[index * 3 + 2] : null;
-                item2Comp.SetContent(index == 0, false, cacheList[index * 3], twork, ththreework);
+                var secondWork = cacheList.Count > index * 3 + 1 ? cacheList[index * 3 + 1] : null;
+                var thirdWork = cacheList.Count > index * 3 + 2 ? cacheList[index * 3 + 2] : null;
+                item2Comp.SetContent(index == 0, false, cacheList[index * 3], secondWork, thirdWork);
             }
             else if(type == (int)Framework.WorkType.DIY_WORK)
             {
                 // In row 0, index*3-1 is -1, so the first work slot is null and the self slot
                 // shows instead. For example, row 1 covers cache items 2, 3 and 4.
-                var tfirstwork = index * 3 - 1 > 0 ? cacheList[index * 3 - 1] : null;
-                var tsecondwork = cacheList.Count > index * 3 ? cacheList[index * 3] : null;
-                var tthreework = cacheList.Count > index * 3 + 1 ? cacheList[index * 3 + 1] : null;
-                item2Comp.SetContent(index == 0, true, tfirstwork, tsecondwork, tthreework);
+                var firstWork = index * 3 - 1 > 0 ? cacheList[index * 3 - 1] : null;
+                var secondWork = cacheList.Count > index * 3 ? cacheList[index * 3] : null;
+                var thirdWork = cacheList.Count > index * 3 + 1 ? cacheList[index * 3 + 1] : null;
+                item2Comp.SetContent(index == 0, true, firstWork, secondWork, thirdWork);
             }
         }
 

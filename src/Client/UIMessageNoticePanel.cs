@@ -255,18 +255,18 @@ namespace Client
         /// </summary>
         void ReqGetCommentMsgList(int currenPages, Action OnComplete, int praiseId = 0)
         {
-            GetCommentMsgListReq req1 = new GetCommentMsgListReq(currenPages);
-            req1.callback = (NHSender sender) =>
+            GetCommentMsgListReq req = new GetCommentMsgListReq(currenPages);
+            req.callback = (NHSender sender) =>
              {
-                 if (!req1.recevieSuccess)
+                 if (!req.recevieSuccess)
                  {
                     // On failure OnComplete still runs, so a pending pull-up leaves WaitLoad.
                     OnComplete?.Invoke();
                     return;
                  }
-                 if (req1.receiver.data != null)
+                 if (req.receiver.data != null)
                  {
-                     mCommentMsgListDatas.AddRange(req1.receiver.data);
+                     mCommentMsgListDatas.AddRange(req.receiver.data);
                      InitLoopView();
                      // The page counter only moves forward when data arrived, so an empty page is
                      // requested again on the next pull.
@@ -288,7 +288,7 @@ namespace Client
 
                  OnComplete?.Invoke();
              };
-            NLoader.Send(req1);
+            NLoader.Send(req);
         }
 
         /// <summary>

@@ -79,29 +79,29 @@ namespace Client
         {
             string[] strArray = mCommentMsgListData.comment.Split('\n');
             //这里计算文字区域需要多少行，因为默认有一行可以填充文字，所以初始值为1,充分利用已有位置
-            float theFinalValue = 1;
+            float lineCount = 1;
             for (int i = 0; i < strArray.Length; i++)
             {
-                int quotientLength = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
-                if (quotientLength > mDesTextRectV2.x)
+                int textWidth = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
+                if (textWidth > mDesTextRectV2.x)
                 {
                     // Each source line counts as ceil(width / box width) lines; e.g. a 900-wide
                     // line in a 400-wide box counts as 3.
-                    float quotient = Mathf.Ceil((float)quotientLength / mDesTextRectV2.x);
-                    theFinalValue += quotient;
+                    float quotient = Mathf.Ceil((float)textWidth / mDesTextRectV2.x);
+                    lineCount += quotient;
                 }
                 else
                 {
-                    theFinalValue += 1;
+                    lineCount += 1;
                 }
             }
             //根据算出来的行数减去初始值，然后乘以每行的高度为真实需要拓展的数值
-            float theRealValue = (theFinalValue - 1) * mDesTextRectV2.y / 2f;
+            float expandedHeight = (lineCount - 1) * mDesTextRectV2.y / 2f;
             if (mIsExpand)
             {
-                mDesTextRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, theRealValue);
+                mDesTextRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, expandedHeight);
                 // The row grows by the amount the text box grows beyond its prefab height.
-                mParentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mParentRectV2.y + theRealValue - mDesTextRectV2.y);
+                mParentRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, mParentRectV2.y + expandedHeight - mDesTextRectV2.y);
                 mArrImage.transform.localRotation = Quaternion.identity;
                 mBtnText.text = "收起";
                 mDesText.text = mCommentMsgListData.comment;
@@ -128,10 +128,10 @@ namespace Client
             {
                 if (i == 0)
                 {
-                    int quotientLength = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
-                    if (quotientLength > mDesTextRectV2.x)
+                    int textWidth = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
+                    if (textWidth > mDesTextRectV2.x)
                     {
-                        float quotient = quotientLength / mDesTextRectV2.x;
+                        float quotient = textWidth / mDesTextRectV2.x;
                         txt = StripLength(strArray[i], mDesText, mMAX_WIDTH * 1.8f);
                     }
                     else
@@ -141,10 +141,10 @@ namespace Client
                 }
                 if (i == 1)
                 {
-                    int quotientLength = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
-                    if (quotientLength > mDesTextRectV2.x)
+                    int textWidth = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
+                    if (textWidth > mDesTextRectV2.x)
                     {
-                        float quotient = quotientLength / mDesTextRectV2.x;
+                        float quotient = textWidth / mDesTextRectV2.x;
                         txt = StringUtils.AddText(txt, StripLength(strArray[i], mDesText, mMAX_WIDTH * 0.8f));
                     }
                     else

@@ -68,30 +68,30 @@ namespace Client
             base.Show();
         }
 
-        public void OnMusicClick(bool isSwitch)
+        public void OnMusicClick(bool turnOff)
         {
-            DataRecord.RecordToUmeng(DATA_RECORD_TYPE.CODE_SETTING_MUSIC_CLICK, isSwitch);
-            // isSwitch is true when the player turns the channel off, so the stored flag is its
+            DataRecord.RecordToUmeng(DATA_RECORD_TYPE.CODE_SETTING_MUSIC_CLICK, turnOff);
+            // turnOff is true when the player turns the channel off, so the stored flag is its
             // inverse: true stores 0, false stores 1.
-            SaveMAData(AMTYPE.MUSIC, !isSwitch);
+            SaveMAData(AMTYPE.MUSIC, !turnOff);
 
-            ToolsFunctions.SetActive(musicOnBtn, !isSwitch);
-            ToolsFunctions.SetActive(musicOffBtn, isSwitch);
+            ToolsFunctions.SetActive(musicOnBtn, !turnOff);
+            ToolsFunctions.SetActive(musicOffBtn, turnOff);
 
             // Volume is set straight to 0 or 1 with no level in between.
-            SingletonMono<AudioManager>.Singleton.SetBackgroundVolume(isSwitch == true ? 0 : 1);
+            SingletonMono<AudioManager>.Singleton.SetBackgroundVolume(turnOff == true ? 0 : 1);
         }
 
 
-        public void OnAudioClick(bool isSwitch)
+        public void OnAudioClick(bool turnOff)
         {
-            DataRecord.RecordToUmeng(DATA_RECORD_TYPE.CODE_SETTING_SOUND_CLICK, isSwitch);
-            SaveMAData(AMTYPE.AUDIO, !isSwitch);
+            DataRecord.RecordToUmeng(DATA_RECORD_TYPE.CODE_SETTING_SOUND_CLICK, turnOff);
+            SaveMAData(AMTYPE.AUDIO, !turnOff);
 
-            ToolsFunctions.SetActive(audioOnBtn, !isSwitch);
-            ToolsFunctions.SetActive(audioOffBtn, isSwitch);
+            ToolsFunctions.SetActive(audioOnBtn, !turnOff);
+            ToolsFunctions.SetActive(audioOffBtn, turnOff);
 
-            SingletonMono<AudioManager>.Singleton.SetEffectVolume(isSwitch == true ? 0 : 1);
+            SingletonMono<AudioManager>.Singleton.SetEffectVolume(turnOff == true ? 0 : 1);
         }
 
         public void OnCallIphoneClick()
@@ -177,17 +177,17 @@ namespace Client
         /// <summary>
         /// The stored flag is written only when GameSetting was found; the save runs either way.
         /// </summary>
-        private void SaveMAData(AMTYPE mtype, bool isSwitch)
+        private void SaveMAData(AMTYPE mtype, bool isOn)
         {
             if (gameSetting != null)
             {
                 if (mtype == AMTYPE.MUSIC)
                 {
-                    gameSetting.MusicOn = isSwitch == true ? 1 : 0;
+                    gameSetting.MusicOn = isOn == true ? 1 : 0;
                 }
                 else
                 {
-                    gameSetting.AudioOn = isSwitch == true ? 1 : 0;
+                    gameSetting.AudioOn = isOn == true ? 1 : 0;
                 }
             }
             TSingleton<DataManager>.Singleton.SaveData<GameSetting>();

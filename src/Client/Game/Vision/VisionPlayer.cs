@@ -311,10 +311,10 @@ namespace Client.Game.Vision {
         #endregion
 
         /// <summary>
-        /// Duration is |step| × speed, so speed here means seconds per unit, not units per second.
+        /// Duration is |step| × secondsPerUnit.
         /// </summary>
-        protected Tweener MoveForward(float step, float speed, Action action) {
-            m_AniTweener = transform.DOMove(ForwardPositionForStep(step), Mathf.Abs(step) * speed).SetEase(Ease.Linear).OnComplete(() => {
+        protected Tweener MoveForward(float step, float secondsPerUnit, Action action) {
+            m_AniTweener = transform.DOMove(ForwardPositionForStep(step), Mathf.Abs(step) * secondsPerUnit).SetEase(Ease.Linear).OnComplete(() => {
                 if (action != null) {
                     action();
                 }
@@ -325,11 +325,11 @@ namespace Client.Game.Vision {
 
         /// <summary>
         /// step becomes an absolute Y before the duration is computed, so the duration works out to
-        /// |step| × speed as in MoveForward.
+        /// |step| × secondsPerUnit as in MoveForward.
         /// </summary>
-        protected Tweener MoveY(float step, float speed, Action action) {
+        protected Tweener MoveY(float step, float secondsPerUnit, Action action) {
             step += transform.position.y;
-            m_AniTweener = transform.DOMoveY(step, Mathf.Abs(step - transform.position.y) * speed).SetEase(Ease.Linear).OnComplete(() => {
+            m_AniTweener = transform.DOMoveY(step, Mathf.Abs(step - transform.position.y) * secondsPerUnit).SetEase(Ease.Linear).OnComplete(() => {
                 if (action != null) {
                     action();
                 }
