@@ -211,13 +211,13 @@ namespace Client
             // a matching class in this assembly with a parameterless constructor.
             string sceneCode = StringUtils.LinkText("Client.", m_SceneName_, "Scene");
 
-            SceneInterface type = (SceneInterface)Assembly.GetExecutingAssembly().CreateInstance(sceneCode);
+            SceneInterface sceneInstance = (SceneInterface)Assembly.GetExecutingAssembly().CreateInstance(sceneCode);
             // When no class matches, m_SealedScene_ stays null and both preloads complete
             // immediately.
-            if (type != null)
+            if (sceneInstance != null)
             {
-                m_SealedScene_ = (SceneInterface)type;
-                type.SetParam(m_SceneParam_);
+                m_SealedScene_ = sceneInstance;
+                sceneInstance.SetParam(m_SceneParam_);
             }
 
             //执行共用的地图载入前置工作，然后调用回调。

@@ -911,9 +911,9 @@ namespace Client
 		protected override void OnLocked(bool isLock)
 		{
 			base.OnLocked (isLock);
-			Vector2 vec = (m_DropCodeState.rectTransform as RectTransform).sizeDelta;
+			Vector2 vec = m_DropCodeState.rectTransform.sizeDelta;
 			vec.x = this.rectTransform.sizeDelta.x;
-			(m_DropCodeState.rectTransform as RectTransform).sizeDelta = vec;
+			m_DropCodeState.rectTransform.sizeDelta = vec;
 		}
 
 		/// <summary>

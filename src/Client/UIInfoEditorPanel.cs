@@ -384,9 +384,8 @@ namespace Client
         /// </summary>
         double ConvertToAppleTimeStamp(DateTime date)
         {
-            DateTime d = new DateTime(2001, 1, 1);
-            DateTime d2 = date;
-            TimeSpan timeSpan = d2 - d;
+            DateTime appleEpoch = new DateTime(2001, 1, 1);
+            TimeSpan timeSpan = date - appleEpoch;
             return System.Math.Floor(timeSpan.TotalSeconds);
         }
         /// <summary>

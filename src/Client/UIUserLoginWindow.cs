@@ -198,7 +198,7 @@ namespace Client
                         sendBtn.SetActive(false);
                         coolDownObj.SetActive(true);
                         coolDownLastTime = Global.cooldownTime;
-                        coolDownTime.text = TextConfig.GetString(TEXT_TYPE.TEXT_INFO_LAST_TIME, (int)coolDownLastTime);
+                        coolDownTime.text = TextConfig.GetString(TEXT_TYPE.TEXT_INFO_LAST_TIME, coolDownLastTime);
                         InvokeRepeating("CoodDown", 1f, 1f);
                         Toast.ShowWith(TEXT_TYPE.TEXT_INFO_INPUT_NOTE_REGISTER_PHONENUMBER, mobileNumber.text);
                     }

@@ -83,13 +83,12 @@ namespace Client
             // becomes 3 followed by the unit text; 10000 itself is still shown in full.
             if (m_worksInfoData.praiseCount > 10000)
             {
-                float fStr1 = m_worksInfoData.praiseCount / 10000f;
-                text_goodText.text = string.Format("{0:0}{1}", fStr1, "万赞");
+                float praiseInTenThousands = m_worksInfoData.praiseCount / 10000f;
+                text_goodText.text = string.Format("{0:0}{1}", praiseInTenThousands, "万赞");
             }
             else
             {
-                int fStr1 = m_worksInfoData.praiseCount;
-                text_goodText.text = string.Format("{0}{1}", fStr1, "赞");
+                text_goodText.text = string.Format("{0}{1}", m_worksInfoData.praiseCount, "赞");
             }
             UITools.SetCircleHeadImgByURL((m_worksInfoData.headPhoto), image_header, this);
             // An empty image address leaves the old cover in place; otherwise the "!img160" suffix

@@ -92,13 +92,12 @@ namespace Client
             // 15500 gives 2.
             if (m_worksInfoData.praiseCount > 10000)
             {
-                float fStr1 = (float)m_worksInfoData.praiseCount / 10000f;
-                text_goodText.text = string.Format("{0:0}{1}", fStr1, "万赞");
+                float praiseInTenThousands = m_worksInfoData.praiseCount / 10000f;
+                text_goodText.text = string.Format("{0:0}{1}", praiseInTenThousands, "万赞");
             }
             else
             {
-                int fStr1 = m_worksInfoData.praiseCount;
-                text_goodText.text = string.Format("{0}{1}", fStr1, "赞");
+                text_goodText.text = string.Format("{0}{1}", m_worksInfoData.praiseCount, "赞");
             }
             UITools.SetCircleHeadImgByURL((m_worksInfoData.headPhoto), image_header, this);
 

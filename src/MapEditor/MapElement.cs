@@ -209,7 +209,7 @@ namespace MapEditor
                 y = mapData.height - m_MapGridData.height;
             }
 
-            float posx = (x + m_MapGridData.width * (float)0.5);
+            float posx = (x + m_MapGridData.width * 0.5f);
             float posy = (float) (y + m_MapGridData.height * 0.5);
             // Extended pieces keep their fine offset, so it is taken off the snapped centre before
             // storing.

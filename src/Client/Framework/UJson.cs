@@ -205,8 +205,7 @@ namespace Client.Framework
             if (jd.IsString)//转化为普通Bytes
             {
                 string str = (string)jd;
-                byte[] bytes = System.Text.Encoding.Default.GetBytes(str);
-                return bytes;
+                return System.Text.Encoding.Default.GetBytes(str);
             }
             return null;
         }
