@@ -131,7 +131,6 @@ namespace Client
                     int textWidth = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
                     if (textWidth > mDesTextRectV2.x)
                     {
-                        float quotient = textWidth / mDesTextRectV2.x;
                         txt = StripLength(strArray[i], mDesText, mMAX_WIDTH * 1.8f);
                     }
                     else
@@ -144,7 +143,6 @@ namespace Client
                     int textWidth = GetStringLengthInText(strArray[i], mDesText.font, mDesText.fontSize);
                     if (textWidth > mDesTextRectV2.x)
                     {
-                        float quotient = textWidth / mDesTextRectV2.x;
                         txt = StringUtils.AddText(txt, StripLength(strArray[i], mDesText, mMAX_WIDTH * 0.8f));
                     }
                     else
