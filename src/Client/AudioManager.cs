@@ -415,8 +415,6 @@ namespace Client
         {
             try
             {
-                // Clears pending end actions for the background sounds stopped below; effects keep theirs.
-                delayList.RemoveAll((d) => { foreach (var a in m_AudioList.Values) { if (!a.isEffect && a.audioSource == d.audioSource) return true; } return false; });
                 // Builds a new dictionary instead of removing entries while enumerating, since
                 // changing m_AudioList inside the foreach would throw.
                 Dictionary<string, AudioInfo> newList = new Dictionary<string, AudioInfo>();
@@ -424,6 +422,8 @@ namespace Client
                 {
                     if (!item.Value.isEffect)
                     {
+                        // A stopped background sound loses its pending end action; effects keep theirs.
+                        delayList.RemoveAll((d) => { return d.audioSource == item.Value.audioSource; });
                         item.Value.audioSource.Stop();
                         if (callAction && item.Value.callBack != null)
                         {
@@ -450,12 +450,12 @@ namespace Client
         {
             try
             {
-                delayList.RemoveAll((d) => { foreach (var a in m_AudioList.Values) { if (a.isEffect && a.audioSource == d.audioSource) return true; } return false; });
                 Dictionary<string, AudioInfo> newList = new Dictionary<string, AudioInfo>();
                 foreach (var item in m_AudioList)
                 {
                     if (item.Value.isEffect)
                     {
+                        delayList.RemoveAll((d) => { return d.audioSource == item.Value.audioSource; });
                         item.Value.audioSource.Stop();
                         if (callAction && item.Value.callBack != null)
                         {
