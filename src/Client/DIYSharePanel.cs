@@ -15,7 +15,6 @@ namespace Client
         public UIButtonExtension shareQQBtn;
 
         private WorkInfoData workInfoData;
-        private PlayerData playerData;
         private string firendZoneTitle;
         private string workName;
         private string shareUrl;
@@ -38,7 +37,6 @@ namespace Client
         protected override void OnShow()
         {
             workInfoData = m_Param_ as WorkInfoData;
-            playerData = TSingleton<DataManager>.Singleton.GetData<PlayerSetting>().playerData;
             workName = workInfoData.authorName + "-" + workInfoData.workName;
             firendZoneTitle = string.Format("这是{0}小朋友在【示例乐园】的新作品，为他点赞吧！",workInfoData.authorName);
             shareUrl = workInfoData.workViewUrl + "&share=true";
