@@ -4,7 +4,7 @@ using Client.Framework;
 namespace Client.Game.Code
 {
     /// <summary>
-    /// A while loop on a condition. Note that m_CanExecute holds the inverse of the condition here.
+    /// A while loop on a condition: the block runs, and repeats, while the condition holds.
     /// </summary>
     public class SentenceWhileC : SentenceCondition, ICondition
     {
@@ -42,9 +42,7 @@ namespace Client.Game.Code
                 this.Error();
                 return ErrorCode.Error;
             }
-            // The block runs while the condition is false, and the loop repeats while it stays
-            // false.
-            m_CanExecute = !m_Condition.Execute();
+            m_CanExecute = m_Condition.Execute();
             return ErrorCode.Executing;
         }
 
