@@ -51,8 +51,8 @@ public class UICodingFailWindow : WWindow
             textLifeCount.text = GameData.growthNumData.LifeCount.ToString();
             hasEndLifeCount = false;
             AddThroughReq req = new AddThroughReq(TSingleton<MapMgr>.Singleton.section, TSingleton<MapMgr>.Singleton.level, TSingleton<ExecutionMgr>.Singleton.Serialize(), 0, TSingleton<ExecutionMgr>.Singleton.lineCount, 0, TSingleton<ExecutionMgr>.Singleton.spendTime);
-            // Errors are handled in the callback below. Only code -1 gets a dialog; any other
-            // failure leaves the panel hidden.
+            // Errors are handled in the callback below. Code -1 gets a retry dialog; any other
+            // failure (its message toasted) goes back to the level list.
             req.onErrorShowMessageBox = false;
             // This same callback runs again for each resend from the retry dialog. The dialog can
             // therefore reappear until the send succeeds or the player leaves.
@@ -92,6 +92,11 @@ public class UICodingFailWindow : WWindow
                             AddMessage("coding_levelscene", false);
                         }
                     });
+                }
+                else
+                {
+                    ToBack();
+                    AddMessage("coding_levelscene", false);
                 }
             };
             NLoader.Send(req);

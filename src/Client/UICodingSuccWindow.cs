@@ -126,8 +126,8 @@ namespace Client
             // spent time. Each resend reuses this same request object, so the callback below runs
             // again for it.
             AddThroughReq req = new AddThroughReq(MapMgr.Singleton.section, MapMgr.Singleton.level, ExecutionMgr.Singleton.Serialize(), 1, ExecutionMgr.Singleton.lineCount, 0, ExecutionMgr.Singleton.spendTime);
-            // Errors are not shown by the request itself. Only code -1 gets a dialog here; any
-            // other failure leaves the view hidden with no buttons.
+            // Errors are not shown by the request itself. Code -1 gets a retry dialog here; any
+            // other failure (its message toasted) goes back to the level list.
             req.onErrorShowMessageBox = false;
             req.callback = delegate (NHSender sender)
             {
@@ -177,6 +177,11 @@ namespace Client
                                 AddMessage<bool>("coding_levelscene", false);
                             }
                         });
+                    }
+                    else
+                    {
+                        ToBack();
+                        AddMessage<bool>("coding_levelscene", false);
                     }
                 }
             };
