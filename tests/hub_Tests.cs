@@ -774,6 +774,18 @@ namespace Tests
             Assert.True(Until(() => NoticeRows().Count == 10));
             PullUp(10);
             Assert.Equal(3, requests.ToString().Split('\n').Count(l => l.StartsWith("POST /littleApp/getPraiseList pageNum=2")));
+
+            // Switched to the comments while the praises still load: the praises' late replies move no page of the
+            // comments, whose list holds its first page and whose pull asks for the second.
+            Click("UIMessageNoticePanel/Animation/bg/closeBtn");
+            UIManager.Singleton.ShowWindow<UIMessageNoticePanel>(MessagePath);
+            Click("UIMessageNoticePanel/Animation/bg/group/Toggle2");
+            Assert.True(Until(() => NoticeRows().Count == 3));
+            Settle(0.5);
+            Assert.Equal(3, NoticeRows().Count);
+            Transform lastComment = Find(Notices).GetComponentsInChildren<SuperScrollView.LoopListViewItem2>().OrderBy(i => i.ItemIndex).Last(i => i.name.StartsWith("ItemPrefab2")).transform;
+            EventSystem.Drag(lastComment.gameObject, Find("UIMessageNoticePanel/Animation/bg/closeBtn"));
+            Assert.True(Until(() => requests.ToString().Contains("POST /display/getCommentMsgList pageNum=2")));
             NoErrors();
         }
 

@@ -202,6 +202,12 @@ namespace Client
                 GetNewPraiseListReq reqNewP = new GetNewPraiseListReq(mNewCurrenPage);
                 reqNewP.callback = (NHSender sender) =>
                  {
+                     // A reply that lands after a switch to the other tab is dropped, so it moves
+                     // neither that tab's rows nor the shared page counters.
+                     if (mCurrenNoticePanelType != NOTICEPANELTYPE.GIVEGOOD)
+                     {
+                         return;
+                     }
                      if (!sender.recevieSuccess)
                      {
                          // A failed new-endpoint request still falls through to the old endpoint,
@@ -229,6 +235,10 @@ namespace Client
                 GetNewCommentMsgListReq msgListReq = new GetNewCommentMsgListReq(mNewCurrenPage);
                 msgListReq.callback = (NHSender sender) =>
                  {
+                     if (mCurrenNoticePanelType != NOTICEPANELTYPE.RECIVEW)
+                     {
+                         return;
+                     }
                      // Unlike the likes branch, this checks recevieSuccess on the request object
                      // rather than the sender argument.
                      if (!msgListReq.recevieSuccess)
@@ -258,6 +268,10 @@ namespace Client
             GetCommentMsgListReq req = new GetCommentMsgListReq(currenPages);
             req.callback = (NHSender sender) =>
              {
+                 if (mCurrenNoticePanelType != NOTICEPANELTYPE.RECIVEW)
+                 {
+                     return;
+                 }
                  if (!req.recevieSuccess)
                  {
                     // On failure OnComplete still runs, so a pending pull-up leaves WaitLoad.
@@ -299,6 +313,10 @@ namespace Client
             GetPraiseListReq req = new GetPraiseListReq(currenPages,praiseId);
             req.callback = (NHSender hsender) =>
             {
+                if (mCurrenNoticePanelType != NOTICEPANELTYPE.GIVEGOOD)
+                {
+                    return;
+                }
                 if (!hsender.recevieSuccess)
                 {
                     OnComplete?.Invoke();
