@@ -73,22 +73,22 @@ namespace Client
             // Index of the first level with no stars, or -1 when all have stars, in which case no
             // button gets the unlock state.
             int unLockIndex = GetUnlockIndex(mapData);
+            int unlockIndex = 0;
+            // The first refresh ever uses the cached index minus one for all its buttons, so the
+            // unlock animation can play once; later refreshes use the cached index as is.
+            if(Global.IsLevelFristLoad)
+            {
+                unlockIndex = GameData.mapData.GetCacheUnlockIndex(TSingleton<DataManager>.Singleton.playerData.selectedSection);
+            }
+            else
+            {
+                Global.IsLevelFristLoad = true;
+                unlockIndex = GameData.mapData.GetCacheUnlockIndex(TSingleton<DataManager>.Singleton.playerData.selectedSection) - 1;
+            }
             for (int i = 0; i < mapData.Count && i < levelBtns.Length; i++)
             {
                 MapListData data = mapData[i];
 
-                int unlockIndex = 0;
-                // The first refresh ever uses the cached index minus one so the unlock animation
-                // can play once; later refreshes use the cached index as is.
-                if(Global.IsLevelFristLoad)
-                {
-                    unlockIndex = GameData.mapData.GetCacheUnlockIndex(TSingleton<DataManager>.Singleton.playerData.selectedSection);
-                }
-                else
-                {
-                    Global.IsLevelFristLoad = true;
-                    unlockIndex = GameData.mapData.GetCacheUnlockIndex(TSingleton<DataManager>.Singleton.playerData.selectedSection) - 1;
-                }
                 if (UnLockAnimGo == null)
                 {
                     // Without the animation object the loop stops and the remaining buttons are
