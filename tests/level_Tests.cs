@@ -290,6 +290,23 @@ namespace Tests
             Assert.Equal("1-1", Text("UICodingWindow/CodingPanel/Functions/Level"));
         }
 
+        [Fact]
+        public void TheFirstLevelListOfASessionPlaysTheUnlockOfTheLevelAfterThePassedOnes()
+        {
+            // A new session (as a log-out leaves it), level 1 passed in an earlier one: the list unlocks level 2.
+            Global.Clear();
+            var pass = new AddThroughReq(1, 1, "[]", 1, 1, 1, 12);
+            bool passed = false;
+            pass.callback = sender => passed = sender.recevieSuccess;
+            NLoader.Send(pass);
+            Pump(() => passed);
+            LoadChapters();
+            CommonNetRequest.Singleton.RequestToLevel(1, null, true);
+            Pump(() => Shown(LevelListPath));
+            Pump(() => Active(Levels + "UnLockAnim(Clone)"));
+            Assert.Equal(Find(Levels + "LevelBtn(2)").GetComponent<LevelBtn>().CenterPosition(), Find(Levels + "UnLockAnim(Clone)").position);
+        }
+
         // ---- the coding window and its result windows ---------------------------------------------------------------
 
         [Fact]
@@ -366,6 +383,14 @@ namespace Tests
             Assert.Equal("前面有东西挡住了路", Text("UICodingFailWindow/Fail/Message"));
             Pump(() => GameData.growthNumData.LifeCount == lives - 1);
             Assert.Equal((lives - 1).ToString(), Text("UICodingFailWindow/Fail/Life/Count"));
+
+            // Run again once the log-in has lapsed: the server refuses the result, and the game leaves the level.
+            Settle(2.5);
+            Click("UICodingFailWindow/Fail/RepairBtn");
+            Settle(0.5);
+            DataManager.Singleton.playerData.UserToken = "lapsed";
+            Click("UICodingWindow/CodingPanel/Functions/StartToggle");
+            Pump(() => !Shown(FailPath) && !Shown(CodingPath), 30);
         }
 
         [Fact]
@@ -448,8 +473,8 @@ namespace Tests
         static string If(string condition, params string[] body) { return "{\"id\":1201,\"full_name\":\"Client.Game.Code.SentenceIf\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"condition\":" + condition + "}}"; }
         static string Repeat(int times, params string[] body) { return "{\"id\":1202,\"full_name\":\"Client.Game.Code.SentenceWhile\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"number\":" + times + "}}"; }
         static string RepeatBy(string variable, params string[] body) { return "{\"id\":1202,\"full_name\":\"Client.Game.Code.SentenceWhile\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"number\":" + Variable(variable) + "}}"; }
-        /// <summary>The block runs until the condition holds.</summary>
-        static string Until(string condition, params string[] body) { return "{\"id\":0,\"full_name\":\"Client.Game.Code.SentenceWhileC\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"condition\":" + condition + "}}"; }
+        /// <summary>The block runs, and repeats, while the condition holds.</summary>
+        static string While(string condition, params string[] body) { return "{\"id\":0,\"full_name\":\"Client.Game.Code.SentenceWhileC\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"condition\":" + condition + "}}"; }
         static string Forever(params string[] body) { return "{\"id\":1203,\"full_name\":\"Client.Game.Code.SentenceWhileI\",\"param\":{\"subs\":[" + string.Join(",", body) + "]}}"; }
         static string Main(params string[] body) { return "{\"id\":0,\"full_name\":\"Client.Game.Code.CodeFunc\",\"param\":{\"subs\":[" + string.Join(",", body) + "],\"func_name\":\"main\"}}"; }
 
@@ -515,8 +540,9 @@ namespace Tests
             // Too few steps: main ends short of the target.
             Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(Repeat(3, Move(1))), out at));
             Assert.Equal(new Vector2(3, 1), at);
-            // Walks until the terminal is right ahead, then one more step.
-            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(Until(Sees(30003, 1), Move(1)), Move(1))));
+            // Walks while the terminal is not right ahead, then one more step; a false condition skips the block.
+            Assert.Equal(ErrorCode.ArriveTarget, Run(Main(While(Not(Sees(30003, 1)), Move(1)), Move(1))));
+            Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(While(Sees(30003, 1), Move(4)))));
             // An if runs its body only when its condition holds: no terminal ahead at the start, a stone on the left
             // only after two steps.
             Assert.Equal(ErrorCode.NotArriveTarget, Run(Main(If(Sees(30003, 1), Move(4)))));
