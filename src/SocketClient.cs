@@ -295,50 +295,59 @@ public class SocketClient
 	/// </summary>
 	private void ReceiveThread()
 	{
-		while (true)
+		try
 		{
-            if (mSocket != null && !mSocket.Connected)
-            {
-                if (!IsConnected())
-                {
-                    Loom.QueueOnMainThread(Reconnect);
-                    return;
-                }
-            }
-			TcpMessage message = null;
-			if (IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0)) != 612517207)//包头
+			while (true)
 			{
-				Loom.QueueOnMainThread(Reconnect);
-				return;
-			}
-			int messageId = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0));
-			int length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0));
-			if (length < 0)
-			{
-				LogUtils.LogError("Process Tcp Msg Error! Invalid body length " + length);
-				Loom.QueueOnMainThread(Reconnect);
-				return;
-			}
-			switch((TcpMessage.MessageId)messageId)
-			{
-			case TcpMessage.MessageId.PUSH:
-				message = new TcpMessage((TcpMessage.MessageId)messageId,ProtobufSerilizer.DeSerialize<SCPushMessage>(GetBytesReceive(length)));
-				break;
-			case TcpMessage.MessageId.SCCOMMONMESSAGE:
-				message = new TcpMessage((TcpMessage.MessageId)messageId, ProtobufSerilizer.DeSerialize<SCCommonMessage>(GetBytesReceive(length)));
-				break;
-			default:
-				LogUtils.LogError("Process Tcp Msg Error! Msg id is " + messageId);
-				GetBytesReceive(length);
-				break;
-			}
-			if (message != null)
-			{
-				lock (mAllPackages)
+	            if (mSocket != null && !mSocket.Connected)
+	            {
+	                if (!IsConnected())
+	                {
+	                    Loom.QueueOnMainThread(Reconnect);
+	                    return;
+	                }
+	            }
+				TcpMessage message = null;
+				if (IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0)) != 612517207)//包头
 				{
-					mAllPackages.Enqueue(message);
+					Loom.QueueOnMainThread(Reconnect);
+					return;
+				}
+				int messageId = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0));
+				int length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(GetBytesReceive(4), 0));
+				if (length < 0)
+				{
+					LogUtils.LogError("Process Tcp Msg Error! Invalid body length " + length);
+					Loom.QueueOnMainThread(Reconnect);
+					return;
+				}
+				switch((TcpMessage.MessageId)messageId)
+				{
+				case TcpMessage.MessageId.PUSH:
+					message = new TcpMessage((TcpMessage.MessageId)messageId,ProtobufSerilizer.DeSerialize<SCPushMessage>(GetBytesReceive(length)));
+					break;
+				case TcpMessage.MessageId.SCCOMMONMESSAGE:
+					message = new TcpMessage((TcpMessage.MessageId)messageId, ProtobufSerilizer.DeSerialize<SCCommonMessage>(GetBytesReceive(length)));
+					break;
+				default:
+					LogUtils.LogError("Process Tcp Msg Error! Msg id is " + messageId);
+					GetBytesReceive(length);
+					break;
+				}
+				if (message != null)
+				{
+					lock (mAllPackages)
+					{
+						mAllPackages.Enqueue(message);
+					}
 				}
 			}
+		}
+		catch (SocketException e)
+		{
+			// The server closed or reset the connection: reconnect, as for the faults found above.
+			LogUtils.LogException(e);
+			Loom.QueueOnMainThread(Reconnect);
 		}
 	}
 
