@@ -169,6 +169,14 @@ namespace Client.Framework
             {
                 return (int)(double)jd;
             }
+            else if (jd.IsLong)
+            {
+                return (int)(long)jd;
+            }
+            else if (jd.IsBoolean)
+            {
+                return (bool)jd ? 1 : 0;
+            }
             else
             {
                 return (int)jd;
