@@ -255,12 +255,6 @@ namespace Client.Framework
         /// <returns></returns>
         public static string EncodeBase64(string text)
         {
-            // Input that already passes IsBase64 is returned unchanged. Plain text whose length is
-            // a multiple of 4 and uses only Base64 characters is therefore not encoded.
-            if (IsBase64(text))
-            {
-                return text;
-            }
             string ans = "";
             try
             {
