@@ -152,7 +152,7 @@ public class GamePlayerInfoData
 
     public string GetAbilityDse()
     {
-        return StringUtils.GetDivideText(m_userProfileRsp.nextAbilityValue, m_userProfileRsp.nextAbilityValue);
+        return StringUtils.GetDivideText(m_userProfileRsp.abilityValue, m_userProfileRsp.nextAbilityValue);
     }
 
 
