@@ -376,7 +376,8 @@ namespace Client
 			else
 			{
 				// ShowNext dequeues a step with an empty targetname and returns without showing
-				// it. The timer schedules a second OnShowNext so the step after it still appears.
+				// it. The timer schedules a second OnShowNext so the step after it still appears,
+				// or ends the guide when that step was the last.
 				GuideConfig.GuideInfo info = m_Guidequeue.Peek();
 				if(info != null && info.targetname == string.Empty)
 				{
@@ -384,7 +385,14 @@ namespace Client
 						{
 							if(timeline.IsEnd())
 							{
-								OnShowNext();
+								if(m_Guidequeue.Count > 0)
+								{
+									OnShowNext();
+								}
+								else
+								{
+									ToBack();
+								}
 								TimerManager.UnRegister(timeline);
 							}
 						});
