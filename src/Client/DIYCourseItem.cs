@@ -27,9 +27,15 @@ namespace Client
         protected override void Init()
         {
             base.Init();
-            // Only courseBg is looked up here; the other fields must be assigned before SetContent
-            // or OnCreateClick run.
             courseBg = transform.Find("courseBg").GetComponent<Image>();
+            campImg = transform.Find("campImg").GetComponent<Image>();
+            redBtnImg = transform.Find("redBtnImg").GetComponent<Image>();
+            courseNameText = transform.Find("courseNameText").GetComponent<Text>();
+            createBtnText = transform.Find("createBtn/Text").GetComponent<Text>();
+            previewBtn = transform.Find("previewBtn").GetComponent<UIButtonExtension>();
+            createBtn = transform.Find("createBtn").GetComponent<UIButtonExtension>();
+            previewBtn.onClick.AddListener(OnPreviewClick);
+            createBtn.onClick.AddListener(OnCreateClick);
         }
         public void SetContent(CourseListData courseInfoData, bool isPay)
         {

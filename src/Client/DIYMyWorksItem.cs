@@ -27,6 +27,14 @@ public class DIYMyWorksItem : WObject
     protected override void Init() {
         base.Init();
         courseBg = transform.Find("courseBg").GetComponent<Image>();
+        campImg = transform.Find("campImg").GetComponent<Image>();
+        redBtnImg = transform.Find("redBtnImg").GetComponent<Image>();
+        courseNameText = transform.Find("courseNameText").GetComponent<Text>();
+        createBtnText = transform.Find("createBtn/Text").GetComponent<Text>();
+        previewBtn = transform.Find("previewBtn").GetComponent<UIButtonExtension>();
+        createBtn = transform.Find("createBtn").GetComponent<UIButtonExtension>();
+        previewBtn.onClick.AddListener(OnPreviewClick);
+        createBtn.onClick.AddListener(OnCreateClick);
     }
     public void SetContent(CourseListData courseInfoData,bool isPay)
     {
