@@ -180,8 +180,7 @@ namespace Client
                     }
                     else
                     {
-                        ToBack();
-                        AddMessage<bool>("coding_levelscene", false);
+                        ReturnIndex();
                     }
                 }
             };
