@@ -80,6 +80,8 @@ namespace Tests
                     var common = (SCCommonMessage)received.message;
                     Assert.Equal(99999u, common.code);
                     Assert.Equal("ok", common.msg);
+                    // Closed before the peer: a connection the peer ends would queue a reconnect on Loom for later tests.
+                    client.Close();
                 }
             }
             finally
